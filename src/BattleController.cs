@@ -1689,7 +1689,7 @@ public class BattleController : StateMachine
             {
                 if (tile.troop.moveBackUp == null)//替身攻击不可移动
                 {
-                    Dictionary<Point, MoveCost> area = GetMoveArea(tile.troop);
+                    Dictionary<Point, MoveRange> area = GetMoveArea(tile.troop);
                     if (area.Count > 0)
                     {
                         foreach (Point p in new List<Point>(area.Keys))
@@ -1711,7 +1711,7 @@ public class BattleController : StateMachine
         MapTile tile = GetTile(selectPoint);
         if (tile.troop != null)
         {
-            Dictionary<Point, MoveCost> area = GetMoveArea(tile.troop);
+            Dictionary<Point, MoveRange> area = GetMoveArea(tile.troop);
             if (area.Count > 0)
             {
                 string name = "Prefabs/Battle/MapEffect/attackRegionShow";
@@ -1793,9 +1793,9 @@ public class BattleController : StateMachine
     /// Keeps only tiles a troop can end on: empty ones, or ones holding an enemy with effect 15. A
     /// hidden enemy still blocks nothing, but a friend's tile is removed.
     /// </summary>
-    public Dictionary<Point, MoveCost> GetMoveTargetArea(Troop troop)
+    public Dictionary<Point, MoveRange> GetMoveTargetArea(Troop troop)
     {
-        Dictionary<Point, MoveCost> result = new Dictionary<Point, MoveCost>();
+        Dictionary<Point, MoveRange> result = new Dictionary<Point, MoveRange>();
         result = GetMoveArea(troop);
         if (result.Count > 0)
         {
@@ -1827,11 +1827,11 @@ public class BattleController : StateMachine
     /// it came from. Effects 4, 5 and 12 return an empty map, not even the start tile, so callers
     /// see Count 0 and show nothing.
     /// </summary>
-    public Dictionary<Point, MoveCost> GetMoveArea(Troop troop)
+    public Dictionary<Point, MoveRange> GetMoveArea(Troop troop)
     {
-        Dictionary<Point, MoveCost> toBeCheck = new Dictionary<Point, MoveCost>();
-        Dictionary<Point, MoveCost> check = new Dictionary<Point, MoveCost>();
-        MoveCost start = new MoveCost(troop.currentMove, new Point(-1, -1));
+        Dictionary<Point, MoveRange> toBeCheck = new Dictionary<Point, MoveRange>();
+        Dictionary<Point, MoveRange> check = new Dictionary<Point, MoveRange>();
+        MoveRange start = new MoveRange(new Point(-1, -1), troop.currentMove);
         toBeCheck.Add(troop.point, start);
         if (troop.EffectListContain(4) || troop.EffectListContain(5) || troop.EffectListContain(12))
         {
@@ -1854,21 +1854,21 @@ public class BattleController : StateMachine
                     // ignored, which holds only while every step costs the same.
                     if (!check.ContainsKey(around[j]))//已经检查过的点块儿不再履行
                     {
-                        int cost = toBeCheck[pointList[i]].movementLeft - GetPointMoveCost(troop, around[j]);
+                        int cost = toBeCheck[pointList[i]].moveLeft - GetPointMoveCost(troop, around[j]);
                         if (cost >= 0)
                         {
                             if (toBeCheck.ContainsKey(around[j]))
                             {
                                 // Keeps the larger remaining movement when one frontier tile is
                                 // reached from two neighbours in the same pass.
-                                if (cost > toBeCheck[around[j]].movementLeft)
+                                if (cost > toBeCheck[around[j]].moveLeft)
                                 {
-                                    toBeCheck[around[j]] = new MoveCost(cost, pointList[i]);
+                                    toBeCheck[around[j]] = new MoveRange(pointList[i], cost);
                                 }
                             }
                             else
                             {
-                                toBeCheck.Add(around[j], new MoveCost(cost, pointList[i]));
+                                toBeCheck.Add(around[j], new MoveRange(pointList[i], cost));
                             }
                         }
                     }
@@ -1884,11 +1884,11 @@ public class BattleController : StateMachine
     /// The same fill as GetMoveArea but with AIPointMoveCost. Fog does not block, so the AI plans
     /// over undiscovered tiles.
     /// </summary>
-    public Dictionary<Point, MoveCost> GetAIMoveArea(Troop troop)
+    public Dictionary<Point, MoveRange> GetAIMoveArea(Troop troop)
     {
-        Dictionary<Point, MoveCost> toBeCheck = new Dictionary<Point, MoveCost>();
-        Dictionary<Point, MoveCost> check = new Dictionary<Point, MoveCost>();
-        MoveCost start = new MoveCost(troop.currentMove, new Point(-1, -1));
+        Dictionary<Point, MoveRange> toBeCheck = new Dictionary<Point, MoveRange>();
+        Dictionary<Point, MoveRange> check = new Dictionary<Point, MoveRange>();
+        MoveRange start = new MoveRange(new Point(-1, -1), troop.currentMove);
         toBeCheck.Add(troop.point, start);
         if (troop.EffectListContain(4) || troop.EffectListContain(5) || troop.EffectListContain(12))
         {
@@ -1909,19 +1909,19 @@ public class BattleController : StateMachine
                 {
                     if (!check.ContainsKey(around[j]))//已经检查过的点块儿不再履行
                     {
-                        int cost = toBeCheck[pointList[i]].movementLeft - AIPointMoveCost(troop, around[j]);
+                        int cost = toBeCheck[pointList[i]].moveLeft - AIPointMoveCost(troop, around[j]);
                         if (cost >= 0)
                         {
                             if (toBeCheck.ContainsKey(around[j]))
                             {
-                                if (cost > toBeCheck[around[j]].movementLeft)
+                                if (cost > toBeCheck[around[j]].moveLeft)
                                 {
-                                    toBeCheck[around[j]] = new MoveCost(cost, pointList[i]);
+                                    toBeCheck[around[j]] = new MoveRange(pointList[i], cost);
                                 }
                             }
                             else
                             {
-                                toBeCheck.Add(around[j], new MoveCost(cost, pointList[i]));
+                                toBeCheck.Add(around[j], new MoveRange(pointList[i], cost));
                             }
                         }
                     }
@@ -1936,7 +1936,7 @@ public class BattleController : StateMachine
     public List<Point> GetMoveAreaNoTroop(Troop troop)
     {
         List<Point> result = new List<Point>();
-        Dictionary<Point, MoveCost> check = GetAIMoveArea(troop);
+        Dictionary<Point, MoveRange> check = GetAIMoveArea(troop);
         if (check.Count > 0)
         {
             foreach (Point point in check.Keys)
@@ -1966,12 +1966,12 @@ public class BattleController : StateMachine
     /// tiles cost 10001, which is more than any budget. Unlike the others, immobilising effects
     /// return the start tile rather than an empty map.
     /// </summary>
-    public Dictionary<Point, MoveCost> AIMapMoveArea(Troop troop)
+    public Dictionary<Point, MoveRange> AIMapMoveArea(Troop troop)
     {
         int cost = 10000;
-        Dictionary<Point, MoveCost> toBeCheck = new Dictionary<Point, MoveCost>();
-        Dictionary<Point, MoveCost> check = new Dictionary<Point, MoveCost>();
-        MoveCost start = new MoveCost(cost, new Point(-1, -1));
+        Dictionary<Point, MoveRange> toBeCheck = new Dictionary<Point, MoveRange>();
+        Dictionary<Point, MoveRange> check = new Dictionary<Point, MoveRange>();
+        MoveRange start = new MoveRange(new Point(-1, -1), cost);
         toBeCheck.Add(troop.point, start);
         if (troop.EffectListContain(4) || troop.EffectListContain(5) || troop.EffectListContain(12))
         {
@@ -1992,19 +1992,19 @@ public class BattleController : StateMachine
                 {
                     if (!check.ContainsKey(around[j]))
                     {
-                        int nextCost = toBeCheck[pointList[i]].movementLeft - AIPointMoveCost(troop, around[j]);
+                        int nextCost = toBeCheck[pointList[i]].moveLeft - AIPointMoveCost(troop, around[j]);
                         if (nextCost >= 0)
                         {
                             if (toBeCheck.ContainsKey(around[j]))
                             {
-                                if (nextCost > toBeCheck[around[j]].movementLeft)
+                                if (nextCost > toBeCheck[around[j]].moveLeft)
                                 {
-                                    toBeCheck[around[j]] = new MoveCost(nextCost, pointList[i]);
+                                    toBeCheck[around[j]] = new MoveRange(pointList[i], nextCost);
                                 }
                             }
                             else
                             {
-                                toBeCheck.Add(around[j], new MoveCost(nextCost, pointList[i]));
+                                toBeCheck.Add(around[j], new MoveRange(pointList[i], nextCost));
                             }
                         }
                     }
@@ -2052,7 +2052,7 @@ public class BattleController : StateMachine
     /// rangeType 0 is self, 1 is a diamond of weapon.range without the centre, 2 is the four
     /// neighbours, and 3/4 are straight lines (all four or only the facing one).
     /// </summary>
-    public List<Point> GetWeaponRange(Troop troop, UnitWeapon weapon, bool allDir)
+    public List<Point> GetWeaponRange(Troop troop, UnitWeapon weapon, bool allDir = false)
     {
         List<Point> result = new List<Point>();
         switch (weapon.rangeType)

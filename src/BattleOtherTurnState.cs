@@ -450,7 +450,7 @@ public class BattleOtherTurnState : BattleState
 
     List<Point> GetPathToward(Troop troop, Point point)
     {
-        Dictionary<Point, MoveCost> moveArea = owner.AIMapMoveArea(troop);
+        Dictionary<Point, MoveRange> moveArea = owner.AIMapMoveArea(troop);
         List<Point> path = new List<Point>();
         if (moveArea.Count > 1)
         {
@@ -465,13 +465,13 @@ public class BattleOtherTurnState : BattleState
                 targetPoint = CheckInList(moveArea, new List<Point>() { targetPoint }, new List<Point>());
             }
 
-            // Follows previousPoint links back from the target until the next link is the start
+            // Follows previous links back from the target until the next link is the start
             // tile. The start tile itself is never added, so the path holds only the steps to
             // walk.
-            while (targetPoint != beginPoint && moveArea[targetPoint].previousPoint != beginPoint)
+            while (targetPoint != beginPoint && moveArea[targetPoint].previous != beginPoint)
             {
                 intermediate.Add(targetPoint);
-                targetPoint = moveArea[targetPoint].previousPoint;
+                targetPoint = moveArea[targetPoint].previous;
             }
             intermediate.Add(targetPoint);
 
@@ -480,11 +480,11 @@ public class BattleOtherTurnState : BattleState
             //计算移动力
             for (int i = 0; i < intermediate.Count; i++)
             {
-                // movementLeft appears to be stored offset by 10000, so adding currentMove gives
+                // moveLeft appears to be stored offset by 10000, so adding currentMove gives
                 // what the troop would still have after reaching this step; the walk stops at the
-                // first step it cannot afford. Example: movementLeft 9997 and currentMove 2 gives
+                // first step it cannot afford. Example: moveLeft 9997 and currentMove 2 gives
                 // -1, so that step and every later one are dropped.
-                if (moveArea[intermediate[i]].movementLeft - 10000 + troop.currentMove < 0)
+                if (moveArea[intermediate[i]].moveLeft - 10000 + troop.currentMove < 0)
                 {
                     break;
                 }
@@ -514,7 +514,7 @@ public class BattleOtherTurnState : BattleState
     /// twice. If no tile in the ring is valid the next ring is empty, and an empty ring recurses
     /// with no end, so the caller has to make sure something is reachable.
     /// </summary>
-    Point CheckInList(Dictionary<Point, MoveCost> dic, List<Point> targets, List<Point> checks)
+    Point CheckInList(Dictionary<Point, MoveRange> dic, List<Point> targets, List<Point> checks)
     {
         for (int i = 0; i < targets.Count; i++)
         {
@@ -742,8 +742,8 @@ public class BattleOtherTurnState : BattleState
                 troop.point = point;
                 // Remaining move points are read back from the move area, which is computed after
                 // troop.point has already been moved to the new tile.
-                Dictionary<Point, MoveCost> m = owner.GetAIMoveArea(troop);
-                troop.currentMove = m[point].movementLeft;
+                Dictionary<Point, MoveRange> m = owner.GetAIMoveArea(troop);
+                troop.currentMove = m[point].moveLeft;
                 owner.SetTroopSprite(troop);
 
                 troop.CheckEnemyVisible();
@@ -753,12 +753,12 @@ public class BattleOtherTurnState : BattleState
     }
 
     /// <summary>
-    /// Builds the start-to-target path from previousPoint links. It expects the target to be a key
+    /// Builds the start-to-target path from previous links. It expects the target to be a key
     /// of the move area, which AIMovePathToward makes sure of by checking moveArea first.
     /// </summary>
     List<Point> GetPath(Troop troop, Point point)
     {
-        Dictionary<Point, MoveCost> moveArea = owner.GetAIMoveArea(troop);
+        Dictionary<Point, MoveRange> moveArea = owner.GetAIMoveArea(troop);
         List<Point> path = new List<Point>();
         if (point == troop.point)
         {
@@ -768,10 +768,10 @@ public class BattleOtherTurnState : BattleState
         {
             Point beginPoint = troop.point;
             Point targetPoint = point;
-            while (moveArea[targetPoint].previousPoint != beginPoint)
+            while (moveArea[targetPoint].previous != beginPoint)
             {
                 path.Add(targetPoint);
-                targetPoint = moveArea[targetPoint].previousPoint;
+                targetPoint = moveArea[targetPoint].previous;
             }
             path.Add(targetPoint);
 

@@ -11,8 +11,8 @@ using UnityEngine.UI;
 /// </summary>
 public class BattlePlayerTroopControlState : BattleState
 {
-	private Dictionary<Point, MoveCost> movePoints = new Dictionary<Point, MoveCost>();
-	private Dictionary<Point, MoveCost> moveTargetPoints = new Dictionary<Point, MoveCost>();
+	private Dictionary<Point, MoveRange> movePoints = new Dictionary<Point, MoveRange>();
+	private Dictionary<Point, MoveRange> moveTargetPoints = new Dictionary<Point, MoveRange>();
 	private bool inState;
 	private bool inMoving;
 	private bool isWaiting;
@@ -472,7 +472,7 @@ public class BattlePlayerTroopControlState : BattleState
 					// always hits and a negative one never does.
 					for (int j = 0; j < newTile.troop.Weapons[order].count; j++)
 					{
-						if (Random.Range(0, 101) <= newTile.troop.CheckHit(currentTroop, newTile.troop.Weapons[order], isStatic: false, counter: false))
+						if (Random.Range(0, 101) <= newTile.troop.CheckHit(currentTroop, newTile.troop.Weapons[order], dodge: false, auto: false))
 						{
 							num++;
 						}
@@ -536,7 +536,7 @@ public class BattlePlayerTroopControlState : BattleState
 		currentTroop.point = point;
 		// movePoints must hold every tile on the path, or this indexer throws. Remaining movement
 		// comes from the pathfinding result, not from counting steps.
-		currentTroop.currentMove = movePoints[point].movementLeft;
+		currentTroop.currentMove = movePoints[point].moveLeft;
 		currentTroop.SortingOrder();
 	}
 
@@ -545,14 +545,14 @@ public class BattlePlayerTroopControlState : BattleState
 		List<Point> list = new List<Point>();
 		Point point2 = currentTroop.point;
 		Point point3 = point;
-		// Walks back from the target through previousPoint links until reaching a tile whose
+		// Walks back from the target through previous links until reaching a tile whose
 		// predecessor is the troop's own tile (or an unlinked tile), so the troop's starting tile
 		// is never in the path. Example: start A, links A->B->C, target C gives [B, C] after the
 		// reverse.
-		while (movePoints[point3].previousPoint != new Point(-1, -1) && movePoints[point3].previousPoint != point2)
+		while (movePoints[point3].previous != new Point(-1, -1) && movePoints[point3].previous != point2)
 		{
 			list.Add(point3);
-			point3 = movePoints[point3].previousPoint;
+			point3 = movePoints[point3].previous;
 		}
 		// The last tile reached is the first step, so the path is built from the target backwards
 		// and reversed.

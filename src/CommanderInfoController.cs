@@ -42,10 +42,10 @@ public class CommanderInfoController : MonoBehaviour
         // The portrait prefab is found by the commander id in its name, so every id shown needs a
         // matching prefab; SetParent with false keeps the prefab's local layout instead of its
         // world position.
-        Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + co.ToString())).transform.SetParent(commanderHeadBack,false);
+        ((GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + co.ToString()))).transform.SetParent(commanderHeadBack,false);
         // Rank uses one prefab per star count here, unlike the level-up panel, which builds stars
         // one by one.
-        Instantiate(Resources.Load("Prefabs/UI/CommanderStar/commanderStar" + commander.star.ToString())).transform.SetParent(starBack, false);
+        ((GameObject)Instantiate(Resources.Load("Prefabs/UI/CommanderStar/commanderStar" + commander.star.ToString()))).transform.SetParent(starBack, false);
         coName.text = LanguageCollect.Instance.GetMenuName(commander.name);
         military.text = commander.military.ToString();
         administer.text = commander.administer.ToString();
@@ -70,7 +70,7 @@ public class CommanderInfoController : MonoBehaviour
             {
                 skillBacks[i].SetActive(false);
                 skillNames[i].text = "";
-                skillNames[i].GetComponent<HoverTipController>().SetData(TipType.None, 0);
+                skillNames[i].GetComponent<HoverTipController>().SetData(TipType.Null, 0);
             }
         }
 

@@ -39,7 +39,7 @@ public class CommanderLevelUpController : MonoBehaviour
             Destroy(starBack.GetChild(i).gameObject);
         }
         // The portrait prefab name is built from the commander id, as in the info panel.
-        Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + report.commanderId.ToString())).transform.SetParent(headBack,false);
+        ((GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + report.commanderId.ToString()))).transform.SetParent(headBack,false);
         string starGold = "Prefabs/UI/Strategy/Misc/starGold";
         string starSilver = "Prefabs/UI/Strategy/Misc/starSilver";
         // Stars one to five are silver; from six, each rank turns one more leading star gold,

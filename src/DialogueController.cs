@@ -411,12 +411,12 @@ public class DialogueController : MonoBehaviour
     }
 
     /// <summary>
-    /// The mask is hidden only when isMask is true, so callers can keep it up between panels that
+    /// The mask is hidden only when ifButton is true, so callers can keep it up between panels that
     /// follow each other.
     /// </summary>
-    public IEnumerator MoveOut(bool isMask)
+    public IEnumerator MoveOut(bool ifButton = true)
     {
-        if (isMask)
+        if (ifButton)
         {
             mask.gameObject.SetActive(false);
         }
@@ -648,7 +648,7 @@ public class DialogueController : MonoBehaviour
     }
 
     public IEnumerator SelectOptionOneButton(int commanderId, string speakText,
-        int checkButtonName, List<int> optionNames, bool isMask)
+        int checkButtonName, List<int> optionNames, bool isMask = false)
     {
         if (!talking)
         {
@@ -688,7 +688,7 @@ public class DialogueController : MonoBehaviour
     }
 
     public IEnumerator SelectOptionThreeButton(int commanderId, string speakText,
-        int okbuttonName, int checkbuttonName, int cancelbuttonName, List<int> optionNames, bool isMask)
+        int okbuttonName, int checkbuttonName, int cancelbuttonName, List<int> optionNames, bool isMask = false)
     {
         if (!talking)
         {
@@ -750,7 +750,7 @@ public class DialogueController : MonoBehaviour
     /// Narration-only one-off text. Unlike the chained dialogues, it is blocked while another
     /// talking sequence runs.
     /// </summary>
-    public IEnumerator EventShort(string speakText, TalkCallback call, bool isMask)
+    public IEnumerator EventShort(string speakText, TalkCallback call = null, bool blockColor = false)
     {
         if(!talking)
         {
@@ -758,13 +758,13 @@ public class DialogueController : MonoBehaviour
 
             yield return StartCoroutine(MoveIn(false));
             yield return StartCoroutine(TalkWriter(speakText));
-            yield return StartCoroutine(MoveOut(isMask));
+            yield return StartCoroutine(MoveOut(blockColor));
             talking = false;
             call?.Invoke();
         }
     }
 
-    public IEnumerator TalkShort(int speaker, string speakText, TalkCallback call, bool isMask)
+    public IEnumerator TalkShort(int speaker, string speakText, TalkCallback call = null, bool blockColor = false)
     {
         if (!talking)
         {
@@ -773,7 +773,7 @@ public class DialogueController : MonoBehaviour
             yield return StartCoroutine(MoveIn(true));
             yield return StartCoroutine(ShowSpeaker(speaker));
             yield return StartCoroutine(TalkWriter(speakText));
-            yield return StartCoroutine(MoveOut(isMask));
+            yield return StartCoroutine(MoveOut(blockColor));
             talking = false;
             call?.Invoke();
         }
@@ -783,7 +783,7 @@ public class DialogueController : MonoBehaviour
     /// The room speaker highlight is set even when the call is rejected because another dialogue is
     /// running.
     /// </summary>
-    public IEnumerator RoomTalkShort(int speaker, string speakText, TalkCallback call, bool isMask)
+    public IEnumerator RoomTalkShort(int speaker, string speakText, TalkCallback call = null, bool isMask = false)
     {
         eventShow.Speak(speaker);
         if (!talking)

@@ -1409,7 +1409,7 @@ public class Faction
     /// <summary>
     /// 声望判定
     /// </summary>
-    public void CheckPrestige(bool AI)
+    public void CheckPrestige(bool AI = false)
     {
         int value = 0;
         if (id == 5 && policyStatus[19].learned == 2)

@@ -180,7 +180,7 @@ public class FightCheckController : MonoBehaviour
         // ランクアイコンがある場合、初期化してランクアイコンを追加
         if (defenceTroop.unit.Level > 0)
         {
-            Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + defenceTroop.unit.Level.ToString())).transform.SetParent(leftLevel, false);
+            ((GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + defenceTroop.unit.Level.ToString()))).transform.SetParent(leftLevel, false);
         }
 
         rightAttackArrow.SetActive(true);
@@ -418,7 +418,7 @@ public class FightCheckController : MonoBehaviour
         // ランクアイコンがある場合、初期化してランクアイコンを追加
         if (attackTroop.unit.Level > 0)
         {
-            Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + attackTroop.unit.Level.ToString())).transform.SetParent(rightLevel, false);
+            ((GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + attackTroop.unit.Level.ToString()))).transform.SetParent(rightLevel, false);
         }
 
         // 交戦表示
@@ -563,7 +563,7 @@ public class FightCheckController : MonoBehaviour
         // ランクアイコンがある場合、初期化してランクアイコンを追加
         if (attackTroop.unit.Level > 0)
         {
-            Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + attackTroop.unit.Level.ToString())).transform.SetParent(leftLevel, false);
+            ((GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + attackTroop.unit.Level.ToString()))).transform.SetParent(leftLevel, false);
         }
 
 
@@ -700,7 +700,7 @@ public class FightCheckController : MonoBehaviour
         // ランクアイコンがある場合、初期化してランクアイコンを追加
         if (defenceTroop.unit.Level > 0)
         {
-            Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + defenceTroop.unit.Level.ToString())).transform.SetParent(rightLevel, false);
+            ((GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + defenceTroop.unit.Level.ToString()))).transform.SetParent(rightLevel, false);
         }
 
         // 交戦表示

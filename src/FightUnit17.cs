@@ -565,7 +565,7 @@ public class FightUnit17 : MonoBehaviour, IFightUnit
                 yield return new WaitForSeconds(0.8f);
                 // The ram effect is parented to the ship's weapon point so it moves away with the
                 // ship and is destroyed along with it.
-                Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect")).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
+                ((GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect"))).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.1f);
                 StartCoroutine(HitEffectBig(hitPoint));
@@ -600,7 +600,7 @@ public class FightUnit17 : MonoBehaviour, IFightUnit
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
                 drillShip.transform.MoveToLocal(new Vector3(tempX, tempY, -0.01f), 0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
-                Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect")).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
+                ((GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect"))).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
                 StartCoroutine(HitEffectBig(hitPoint));

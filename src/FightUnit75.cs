@@ -512,7 +512,7 @@ public class FightUnit75 : MonoBehaviour,IFightUnit
                 // The ram effect is attached under the rammer's weapon1 nozzle. It is never
                 // destroyed on its own, so it disappears only when the rammer is destroyed by
                 // SelfDestroy.
-                GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect")).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
+                ((GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect"))).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.1f);
                 StartCoroutine(HitEffectBig(hitPoint));
@@ -547,7 +547,7 @@ public class FightUnit75 : MonoBehaviour,IFightUnit
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
                 drillShip.transform.MoveToLocal(new Vector3(rax2,ray2,-0.01f),0.8f);
                 yield return new WaitForSeconds(0.8f);
-                GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect")).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
+                ((GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect"))).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
                 StartCoroutine(HitEffectBig(hitPoint));

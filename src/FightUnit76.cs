@@ -469,7 +469,7 @@ public class FightUnit76 : MonoBehaviour,IFightUnit
                 yield return new WaitForSeconds(0.8f);
                 // The ram effect is parented under the ship's weapon1 child, so it moves with the
                 // ship and is freed with it.
-                GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect")).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
+                ((GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect"))).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.1f);
                 // Rams use the large blast flash instead of the small hit flash.
@@ -505,7 +505,7 @@ public class FightUnit76 : MonoBehaviour,IFightUnit
                 yield return new WaitForSeconds(0.8f);
                 // This is the same sequence as the ram ship, with the drill effect, a farther stop
                 // of 1.8 to 2.2 and an extra 0.1 s before the flash.
-                GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect")).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
+                ((GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect"))).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0),false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
                 StartCoroutine(HitEffectBig(hitPoint));

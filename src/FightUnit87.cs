@@ -502,7 +502,7 @@ public class FightUnit87 : MonoBehaviour, IFightUnit
                 // The ram effect is parented under the attacker's weapon so it travels with the
                 // ship. It has no SelfDestroy of its own and goes away when the ram ship is
                 // destroyed.
-                Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect")).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
+                ((GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect"))).transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.1f);
                 StartCoroutine(HitEffectBig(hitPoint));
@@ -537,7 +537,7 @@ public class FightUnit87 : MonoBehaviour, IFightUnit
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
                 drillShip.transform.MoveToLocal(new Vector3(drillX, drillY, -0.01f), 0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
-                Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect")).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
+                ((GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect"))).transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
                 StartCoroutine(HitEffectBig(hitPoint));

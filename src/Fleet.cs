@@ -40,7 +40,7 @@ public class Fleet
     /// Builds a field fleet: always one flagship, then, when fullCost is set, extra units paid from
     /// the commander's military budget.
     /// </summary>
-    public Fleet(int fa, int co, Point po, bool fullCost)
+    public Fleet(int fa, int co, Point po, bool fullCost = false)
     {
         commander = co;
         faction = fa;

@@ -252,7 +252,7 @@ public class PersonnelUIController : MonoBehaviour
 			{
 				skillBacks[j].SetActive(false);
 				skillNames[j].text = "";
-				skillNames[j].GetComponent<HoverTipController>().SetData(TipType.None, 0);
+				skillNames[j].GetComponent<HoverTipController>().SetData(TipType.Null, 0);
 			}
 		}
 

@@ -45,7 +45,7 @@ public class PrisonerController : MonoBehaviour
     /// isPrisoner switches the title and button texts and hides the execute option for visiting
     /// commanders.
     /// </summary>
-    public void Show(int co, bool isPrisoner)
+    public void Show(int co, bool isPrisoner = false)
     {
         this.militaryTitle.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4447));
         this.administerTitle.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4448));
@@ -103,7 +103,7 @@ public class PrisonerController : MonoBehaviour
                 {
                     skillBacks[order].SetActive(false);
                     skillNames[order].text = "";
-                    skillNames[order].GetComponent<HoverTipController>().SetData(TipType.None, 0);
+                    skillNames[order].GetComponent<HoverTipController>().SetData(TipType.Null, 0);
                 }
             }
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class StrategyController : StateMachine
+public partial class StrategyController : StateMachine
 {
     /// <summary>
     /// Coroutine run once per turn to decide whether the campaign is over. Outcomes are checked in

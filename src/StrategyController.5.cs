@@ -953,7 +953,7 @@ public partial class StrategyController : StateMachine {
                             dialogueCtrl.eventShow.Speak(playerCounsellor);
                             // answer is reused for the second question. Its value from the first
                             // choice has already been used by the check above.
-                            yield return StartCoroutine(dialogueCtrl.SelectOptionTwoButton(playerCounsellor, LanguageCollect.Instance.GetMenuName(3399), 1829, 2215));
+                            yield return StartCoroutine(dialogueCtrl.TalkTwoButton(playerCounsellor, LanguageCollect.Instance.GetMenuName(3399), 1829, 2215));
 
                             dialogueCtrl.okButton.onClick.AddListener(delegate () { answer = 0; });
                             dialogueCtrl.cancelButton.onClick.AddListener(delegate () { answer = 1; });
@@ -1069,7 +1069,7 @@ public partial class StrategyController : StateMachine {
                             dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformCenter, 0.2f);
                             yield return new WaitForSeconds(0.5f);
                             dialogueCtrl.eventShow.Speak(playerCounsellor);
-                            yield return StartCoroutine(dialogueCtrl.SelectOptionTwoButton(playerCounsellor, LanguageCollect.Instance.GetMenuName(3413), 1829, 2215));
+                            yield return StartCoroutine(dialogueCtrl.TalkTwoButton(playerCounsellor, LanguageCollect.Instance.GetMenuName(3413), 1829, 2215));
 
                             dialogueCtrl.okButton.onClick.AddListener(delegate () { answer = 0; });
                             dialogueCtrl.cancelButton.onClick.AddListener(delegate () { answer = 1; });

@@ -41,10 +41,10 @@ public class TalkUIButton : BaseButton
 		}
 	}
 
-	public override void Enable(bool data)
+	public override void Enable(bool curbuttonauto)
 	{
-		base.Enable(data);
-		if (data)
+		base.Enable(curbuttonauto);
+		if (curbuttonauto)
 		{
 			image.sprite = normalImage;
 			buttonText.color = new Color32(0xF0, 0xF0, 0xF0, 0xFF);

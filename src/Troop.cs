@@ -443,7 +443,7 @@ public class Troop : MonoBehaviour
         get { return unit.DestoryExp; }
     }
 
-    public int GetDamage(Troop enemy, Weapon weapon, UnitWeapon enemyShield, bool countAttack, bool ambush, int autoFacing)//autoFacing是自动反击关联值
+    public int GetDamage(Troop enemy, Weapon weapon, UnitWeapon enemyShield = null, bool countAttack = false, bool ambush = false, int autoFacing = -1)//autoFacing是自动反击关联值
     {
         // Checks the enemy passed in, not this troop, so it zeroes damage whenever the other side
         // carries effect 63.
@@ -1059,7 +1059,7 @@ public class Troop : MonoBehaviour
     /// Only enemy-side troops are hidden. Player troops always stay visible. look moves the camera
     /// only when the troop is actually shown.
     /// </summary>
-    public void CheckEnemyVisible(bool look)
+    public void CheckEnemyVisible(bool look = false)
     {
         if (Side == Sides.Enemy || Side == Sides.EnemyAid)//敌方单位的可见性
         {
@@ -2175,7 +2175,7 @@ public class Troop : MonoBehaviour
     /// Returns a hit chance from 0 to 100. The early returns come in a fixed order: the always-hit
     /// damage types win over smoke, so a smoke screen only stops damage type 4.
     /// </summary>
-    public int CheckHit(Troop target, Weapon weapon, bool dodge, bool auto)  //返回命中率
+    public int CheckHit(Troop target, Weapon weapon, bool dodge = false, bool auto = false)  //返回命中率
     {
         if (weapon.ability.damageType == 1 || weapon.ability.damageType == 2 || weapon.ability.damageType == 6)//实弹、电磁、无攻击
         {

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// What each scene file holds: the root object and its name, the main camera and event system, array sizes,
+/// fields that share one object, objects saved inactive.
+/// </summary>
+public static class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("Leadin", () =>
+		{
+			Common();
+			Engine.Build<Leadin>("Leadin");
+		});
+		Engine.RegisterScene("StartGame", () =>
+		{
+			Common();
+			Engine.Size("StartUILanguage.factionNames", 14);
+			Engine.Size("SaveLoadUIController.slots", 7);
+			Engine.Size("LanguageSetting.languageButton", 3);
+			Engine.Size("SelectFactionController.factionButtons", 14);
+			Engine.Size("SelectFactionController.factionHeads", 14);
+			Engine.Size("SelectFactionController.exclusiveUnits", 4);
+			Engine.Share("StartSceneController.languageMenu", "StartSceneController.languageSetting");
+			Engine.Share("StartSceneController.videoMenu", "StartSceneController.videoSetting");
+			Engine.Share("StartSceneController.soundMenu", "StartSceneController.audioSetting");
+			Engine.Share("StartSceneController.battleOptionMenu", "StartSceneController.battleOption");
+			Engine.Share("StartSceneController.selectMenu", "StartSceneController.selectCtrl");
+			Engine.Inactive("StartSceneController.developerUI", "StartSceneController.demoUI", "StartSceneController.loadCtrl");
+			Engine.Build("StartSceneController", typeof(StartSceneController), typeof(StartUILanguage));
+		});
+		Engine.RegisterScene("Story", () =>
+		{
+			Common();
+			Engine.Build<StoryController>("StoryController");
+		});
+		Engine.RegisterScene("Strategy", () =>
+		{
+			Common();
+			Engine.Share("StrategyController.strategyUpUI", "StrategyController.upUICtrl");
+			Engine.Share("StrategyController.strategyDownUI", "StrategyController.downUICtrl");
+			Engine.Build<StrategyController>("StrategyController");
+		});
+		Engine.RegisterScene("Battle", () =>
+		{
+			Common();
+			Engine.Build<BattleController>("Board");
+		});
+		Engine.RegisterScene("Collection", () =>
+		{
+			Common();
+			Engine.Build<CollectionController>("CollectionController");
+		});
+	}
+
+	static void Common()
+	{
+		Engine.BuildMainCamera();
+		Engine.BuildEventSystem();
+	}
+}

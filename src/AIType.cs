@@ -1,0 +1,10 @@
+/// <summary>
+/// Behaviour of a computer-run side in battle.
+/// </summary>
+public enum AIType
+{
+    None,
+    NormalAttack,
+    NormalDefence,
+    ActiveDefence
+}

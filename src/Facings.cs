@@ -1,0 +1,9 @@
+/// <summary>
+/// Where an attacker stands relative to the target's facing (FacingsExtensions.GetFacing).
+/// </summary>
+public enum Facings
+{
+    Front,
+    Side,
+    Back
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of Fleet.status.
+/// </summary>
+public static class FleetStatement
+{
+    public const int NORMAL = 0;
+}
