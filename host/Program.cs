@@ -21,7 +21,7 @@ public static class Program
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
+				Engine.Log("bad command: " + line + " (" + e.Message + ")");
 			}
 		}
 		return 0;

@@ -13,6 +13,9 @@ public class Play
 
 	public Play(string scene)
 	{
+		// A fresh data folder: no config or save of an earlier run.
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		Engine.Reset();
 		Engine.Log = log.Add;
 		Scenes.Register();

@@ -10,16 +10,6 @@ namespace UnityEngine
 			Engine.Log(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
-		public static void LogError(object message)
-		{
-			Log(message);
-		}
-
 		// One line and the first stack frame, as for an exception in a message or coroutine.
 		public static void LogException(Exception exception)
 		{

@@ -104,9 +104,9 @@ namespace UnityEngine
 			if (IsStandIn(c.GetType())) return;
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
-				if (Marked(f, "HideInInspector") && !Named(shared, c, f, out int _))
+				if (Marked(f, "HideInInspector") && !Named(shared, c, f, out int _) && !Named(sizes, c, f, out _))
 				{
-					// Not set in a scene file unless the host names it in a shared group: only made non-null.
+					// Not set in a scene file unless the host names it (shared group or size): only made non-null.
 					if (f.GetValue(c) == null && f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 					else if (f.GetValue(c) == null && f.FieldType.IsGenericType) f.SetValue(c, Activator.CreateInstance(f.FieldType));
 					continue;
@@ -199,7 +199,7 @@ namespace UnityEngine
 			return child;
 		}
 
-		// A component asked of a placeholder: added and wired (for an interface, the class named like the prefab), then woken.
+		// A component asked of a placeholder: added and wired (for an interface or abstract class, the class named like the prefab), then woken.
 		internal static Component AddOnRequest(GameObject g, Type type)
 		{
 			if (type.IsInterface || type.IsAbstract)
@@ -237,7 +237,22 @@ namespace UnityEngine
 					}
 				}
 			}
-			return typesByName.TryGetValue(name, out Type found) && wanted.IsAssignableFrom(found) ? found : null;
+			if (typesByName.TryGetValue(name, out Type found) && wanted.IsAssignableFrom(found)) return found;
+			// Else the concrete class of that kind named most like the prefab (helpPanel gives HelpTip).
+			int best = 0;
+			found = null;
+			foreach (Type t in typesByName.Values)
+			{
+				if (t.IsAbstract || !wanted.IsAssignableFrom(t)) continue;
+				int n = 0;
+				while (n < name.Length && n < t.Name.Length && char.ToLowerInvariant(name[n]) == char.ToLowerInvariant(t.Name[n])) n++;
+				if (n > best)
+				{
+					best = n;
+					found = t;
+				}
+			}
+			return found;
 		}
 
 		// Instantiate: a copy of the object with its children and components; references into the copied tree point to the copies.
