@@ -43,7 +43,7 @@ public static class Commands
 				string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				Leave();
 				Engine.pointerOver = null;
-				Engine.mousePosition = new Vector3(Number(xy[0]), Number(xy[1]), 0);
+				Engine.mousePosition = ToScreen(Number(xy[0]), Number(xy[1]));
 				Press(0);
 				break;
 			case "show":
@@ -61,6 +61,15 @@ public static class Commands
 	static float Number(string text)
 	{
 		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	// The screen pixel under a world point, through the main camera (its centre and orthographic size).
+	static Vector3 ToScreen(float x, float y)
+	{
+		Camera camera = Camera.main;
+		float unit = 2 * camera.orthographicSize / Screen.height;
+		Vector3 centre = camera.transform.position;
+		return new Vector3(Screen.width / 2f + (x - centre.x) / unit, Screen.height / 2f + (y - centre.y) / unit, 0);
 	}
 
 	static void Press(int button)

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Camera (Unity engine): an orthographic 2-D camera. The host gives the mouse position
-// in world units, so ScreenToWorldPoint hands it back as a world point on the z = 0 plane.
+// Stand-in for UnityEngine.Camera (Unity engine): an orthographic 2-D camera whose position is the screen's centre
+// and whose orthographicSize is half the screen's height in world units.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -23,6 +23,11 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position) => new Vector3(position.x, position.y, 0);
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float unit = 2 * orthographicSize / Screen.height;
+			Vector3 centre = transform.position;
+			return new Vector3(centre.x + (position.x - Screen.width / 2f) * unit, centre.y + (position.y - Screen.height / 2f) * unit, 0);
+		}
 	}
 }

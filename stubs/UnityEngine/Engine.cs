@@ -196,7 +196,7 @@ namespace UnityEngine
 			frameCount = 0;
 			pointerOver = null;
 			Input.Clear();
-			Input.mousePosition = default;
+			Input.mousePosition = Input.Centre;
 			EventSystems.EventSystem.current = null;
 			Resources.Reset();
 		}

@@ -39,7 +39,9 @@ namespace UnityEngine
 		internal static bool keyDown, keyUp;
 		internal static KeyCode key;
 
-		public static Vector3 mousePosition { get; internal set; }
+		public static Vector3 mousePosition { get; internal set; } = Centre;
+
+		internal static Vector3 Centre => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 
 		public static bool anyKey => keyDown || buttonHeld[0] || buttonHeld[1] || buttonHeld[2];
 
