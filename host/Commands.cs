@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -35,6 +37,10 @@ public static class Commands
 				Engine.Frame();
 				Engine.KeyUp(key);
 				Engine.Frame();
+				break;
+			case "bar":
+				int space = arg.LastIndexOf(' ');
+				Bar(arg.Substring(0, space), Number(arg.Substring(space + 1)));
 				break;
 			case "rclick":
 				Press(1);
@@ -81,16 +87,43 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// Presses the active object named so (or its copy): pointer enter, down, a frame, up, the buttons' onClick, a frame.
+	/// The active object a name points to: NAME (or its copy), NAME#K (the K-th of that name, from 0), or a path of
+	/// such names from an object down through its children (saveLoadCtrl/slots[3]/selectButton).
+	/// </summary>
+	static GameObject Find(string path)
+	{
+		GameObject found = null;
+		foreach (string part in path.Split('/'))
+		{
+			string[] nameIndex = part.Split('#');
+			int index = nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0;
+			IEnumerable<GameObject> among = Engine.Objects;
+			if (found != null)
+			{
+				var children = new List<GameObject>();
+				for (int i = 0; i < found.transform.childCount; i++)
+				{
+					children.Add(found.transform.GetChild(i).gameObject);
+				}
+				among = children;
+			}
+			found = among.Where(g => g != null && g.activeInHierarchy && (g.name == nameIndex[0] || g.name == nameIndex[0] + "(Clone)")).ElementAtOrDefault(index);
+			if (found == null)
+			{
+				Engine.Log("no active object named " + path);
+				return null;
+			}
+		}
+		return found;
+	}
+
+	/// <summary>
+	/// Presses the active object that the name points to: pointer enter, down, a frame, up, the buttons' onClick, a frame.
 	/// </summary>
 	static void Click(string name)
 	{
-		GameObject target = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
-		if (target == null)
-		{
-			Engine.Log("no active object named " + name);
-			return;
-		}
+		GameObject target = Find(name);
+		if (target == null) return;
 		var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
 		if (hovered != target)
 		{
@@ -106,6 +139,21 @@ public static class Commands
 		{
 			if (button.enabled && button.interactable && target.activeInHierarchy) Handle(() => button.onClick.Invoke());
 		}
+		Engine.Frame();
+	}
+
+	/// <summary>
+	/// Drags the active bar that the name points to, to the value (0 to 1), then a frame.
+	/// </summary>
+	static void Bar(string name, float value)
+	{
+		Scrollbar bar = Find(name)?.GetComponent<Scrollbar>();
+		if (bar == null)
+		{
+			Engine.Log("no bar named " + name);
+			return;
+		}
+		if (bar.enabled && bar.interactable) Handle(() => bar.value = value);
 		Engine.Frame();
 	}
 
@@ -158,6 +206,10 @@ public static class Commands
 		foreach (Text text in g.GetComponents<Text>())
 		{
 			if (text.enabled && !string.IsNullOrEmpty(text.text)) Engine.Log(text.text);
+		}
+		foreach (Scrollbar bar in g.GetComponents<Scrollbar>())
+		{
+			if (bar.enabled) Engine.Log("[bar " + g.name + " " + bar.value.ToString(CultureInfo.InvariantCulture) + "]");
 		}
 		foreach (StateMachine machine in g.GetComponents<StateMachine>())
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// What each scene file holds: the root object and its name, the main camera and event system, array sizes,
-/// fields that share one object, objects saved inactive.
+/// fields that share one object, objects saved inactive, fields under their panels, buttons and bars joined to methods.
 /// </summary>
 public static class Scenes
 {
@@ -56,6 +56,11 @@ public static class Scenes
 
 	static void Common()
 	{
+		// The options' bars, wherever their panels stand.
+		Engine.Join("AudioSettingController.musicBar", "MusicCheck");
+		Engine.Join("AudioSettingController.soundBar", "SoundCheck");
+		Engine.Join("BattleOptionUI.fightViewBar", "FightViewCheck");
+		Engine.Join("BattleOptionUI.gridViewBar", "GridViewCheck");
 		Engine.BuildMainCamera();
 		Engine.BuildEventSystem();
 	}

@@ -60,12 +60,12 @@ public class FleetUnitTests
 	// A space battle of scenario 1, faction 2's leader fleet against faction 3's, at the player's first turn.
 	static Play Battle()
 	{
-		new Play("StartGame");
+		Play play = new Play("StartGame");
 		BattleController.attackFleet = Informations.Instance.GetFaction(2).fleets[0];
 		BattleController.defenceFleet = Informations.Instance.GetFaction(3).fleets[0];
 		BattleController.attackAidFleet = BattleController.defenceAidFleet = null;
 		BattleController.planetId = 0;
-		Play play = new Play("Battle");
+		play.Load("Battle");
 		BattleController board = GameObject.Find("Board").GetComponent<BattleController>();
 		// The fleet's entry line waits for a key; how long the units take to enter depends on the map.
 		for (int i = 0; i < 30 && !(board.CurrentState is BattlePlayerTurnState); i++)

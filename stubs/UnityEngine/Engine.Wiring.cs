@@ -16,6 +16,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> shared = new Dictionary<string, int>();
 		static readonly Dictionary<int, GameObject> sharedObjects = new Dictionary<int, GameObject>();
 		static readonly HashSet<string> inactive = new HashSet<string>();
+		// Fields whose object sits under another field's object (a panel) of the same component.
+		static readonly Dictionary<string, string> panels = new Dictionary<string, string>();
+		// Fields whose button or bar calls a method of the component, as a scene file joins them.
+		static readonly Dictionary<string, string> joins = new Dictionary<string, string>();
 		static Dictionary<string, Type> typesByName;
 
 		public static void Size(string field, int size)
@@ -35,6 +39,31 @@ namespace UnityEngine
 		public static void Inactive(params string[] fields)
 		{
 			inactive.UnionWith(fields);
+		}
+
+		// The panel: a field of the same component ("Type.field" or "field").
+		public static void Under(string panel, params string[] fields)
+		{
+			foreach (string field in fields)
+			{
+				panels[field] = panel;
+			}
+		}
+
+		// The field's button (its onClick) or bar (its onValueChanged) calls the component's method.
+		public static void Join(string field, string method)
+		{
+			joins[field] = method;
+		}
+
+		static void ClearScene()
+		{
+			sizes.Clear();
+			shared.Clear();
+			sharedObjects.Clear();
+			inactive.Clear();
+			panels.Clear();
+			joins.Clear();
 		}
 
 		// A root object carrying the components, each wired, then woken (after the whole scene when a scene is loading).
@@ -127,11 +156,21 @@ namespace UnityEngine
 				}
 				else if (type.IsGenericType)
 				{
-					if (value == null) f.SetValue(c, Activator.CreateInstance(type));
+					var list = (IList)(value ?? Activator.CreateInstance(type));
+					Type element = type.GetGenericArguments()[0];
+					if (list.Count == 0 && Named(sizes, c, f, out int size))
+					{
+						for (int i = 0; i < size; i++)
+						{
+							list.Add(Wireable(element) ? Make(element, f.Name + "[" + i + "]", c, f, chain, false) : Activator.CreateInstance(element));
+						}
+					}
+					f.SetValue(c, list);
 				}
 				else if (value == null && Wireable(type))
 				{
 					f.SetValue(c, Make(type, f.Name, c, f, chain, true));
+					if (Named(joins, c, f, out string method)) Join(f.GetValue(c), c, method);
 				}
 			}
 		}
@@ -158,11 +197,33 @@ namespace UnityEngine
 			}
 			if (type.IsAbstract) return null;
 			// Like a prefab placeholder, a wired object gets the components asked of it.
-			GameObject child = AddChild(chain[chain.Count - 1], name);
+			GameObject child = AddChild(Named(panels, c, f, out string panel) ? Panel(c, panel, chain) : chain[chain.Count - 1], name);
 			child.placeholder = true;
 			if (single && Named(shared, c, f, out group)) sharedObjects[group] = child;
 			if (Listed(inactive, c, f)) child.active = false;
 			return type == typeof(GameObject) ? child : Carry(child, type);
+		}
+
+		// The object of the component's panel field, wired first if it is not yet.
+		static GameObject Panel(Component c, string panel, List<GameObject> chain)
+		{
+			panel = panel.Substring(panel.LastIndexOf('.') + 1);
+			FieldInfo f = null;
+			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+			{
+				f = t.GetField(panel, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			}
+			if (f.GetValue(c) == null) f.SetValue(c, Make(f.FieldType, panel, c, f, chain, true));
+			object value = f.GetValue(c);
+			return value as GameObject ?? ((Component)value).owner;
+		}
+
+		static void Join(object field, Component c, string method)
+		{
+			GameObject g = field as GameObject ?? (field as Component)?.owner;
+			if (g == null) return;
+			var events = g.FindComponent(typeof(UI.Scrollbar)) is UI.Scrollbar bar ? (Events.UnityEventBase)bar.onValueChanged : ((UI.Button)Carry(g, typeof(UI.Button))).onClick;
+			events.persistent.Add(new KeyValuePair<Object, string>(c, method));
 		}
 
 		static bool Listed(HashSet<string> table, Component c, FieldInfo f)
@@ -308,6 +369,11 @@ namespace UnityEngine
 					if (IsStandIn(t))
 					{
 						Type type = f.FieldType;
+						if (f.GetValue(source) is Events.UnityEventBase events)
+						{
+							var copied = ((Events.UnityEventBase)f.GetValue(copy)).persistent;
+							copied.AddRange(events.persistent.Select(p => new KeyValuePair<Object, string>((Object)Remap(p.Key, map), p.Value)));
+						}
 						if (!(type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type))) continue;
 					}
 					else if (!(f.IsPublic || Marked(f, "SerializeField")) || !Serializable(f.FieldType))

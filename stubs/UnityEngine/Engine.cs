@@ -50,10 +50,7 @@ namespace UnityEngine
 				if (!g.destroyed && g.transform.parent == null && !g.keep) DestroyNow(g);
 			}
 			Compact();
-			sizes.Clear();
-			shared.Clear();
-			sharedObjects.Clear();
-			inactive.Clear();
+			ClearScene();
 			sceneName = name;
 			Log("== scene " + name + " ==");
 			if (!scenes.TryGetValue(name, out Action build))
@@ -184,10 +181,7 @@ namespace UnityEngine
 			running.Clear();
 			doomed.Clear();
 			scenes.Clear();
-			sizes.Clear();
-			shared.Clear();
-			sharedObjects.Clear();
-			inactive.Clear();
+			ClearScene();
 			built.Clear();
 			pendingScene = null;
 			sceneName = null;
