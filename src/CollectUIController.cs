@@ -461,6 +461,7 @@ public class CollectUIController : MonoBehaviour {
                 //页面滑动动画
                 int height = (currentPage - 1) * 234;
                 commanderButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+                pageCount.text = currentPage + "/" + maxHeroPage;
 
                 //更新当前页的指挥官
                 int order = (currentPage - 1) * 12;
@@ -476,6 +477,7 @@ public class CollectUIController : MonoBehaviour {
                 //页面滑动动画
                 int height = (currentPage - 1) * 236;
                 unitButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+                pageCount.text = currentPage + "/" + maxUnitPage;
 
                 //更新当前页的商品
                 int order = (currentPage - 1) * 20;
@@ -491,6 +493,7 @@ public class CollectUIController : MonoBehaviour {
                 //页面滑动动画
                 int height = (currentPage - 1) * 240;
                 eventButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+                pageCount.text = currentPage + "/" + maxEventPage;
 
                 //更新当前页的好感度请求
                 int order = (currentPage - 1) * 8;
@@ -523,6 +526,7 @@ public class CollectUIController : MonoBehaviour {
             //页面滑动动画
             int height = (currentPage - 1) * 234;
             commanderButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+            pageCount.text = currentPage + "/" + maxHeroPage;
             //更新当前页的指挥官
             int order = (currentPage - 1) * 12;
             yield return StartCoroutine(SelectHero(order));
@@ -539,6 +543,7 @@ public class CollectUIController : MonoBehaviour {
             //页面滑动动画
             int height = (currentPage - 1) * 236;
             unitButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+            pageCount.text = currentPage + "/" + maxUnitPage;
             //更新当前页的商品
             int order = (currentPage - 1) * 20;
             yield return StartCoroutine(SelectUnit(order));
@@ -555,6 +560,7 @@ public class CollectUIController : MonoBehaviour {
             //页面滑动动画
             int height = (currentPage - 1) * 240;
             eventButtonback.GetComponent<RectTransform>().AnchorTo(new Vector2(0, height), 0.1f);
+            pageCount.text = currentPage + "/" + maxEventPage;
             //更新当前页的好感度请求
             int order = (currentPage - 1) * 8;
             yield return StartCoroutine(SelectEvent(order));

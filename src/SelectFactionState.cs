@@ -61,7 +61,7 @@ public class SelectFactionState : StartState
 	{
 		base.Exit();
 		instate = false;
-		owner.audioSetting.gameObject.SetActive(false);
+		owner.selectCtrl.gameObject.SetActive(false);
 	}
 	//鼠标右键，返回主菜单
 	void Update()

@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET (SteamUserStats) and its SteamManager sample script: there is no Steam client, the
-// stand-in is always "up" and keeps the player's achievements in memory for the run. SteamManager.Initialized
-// only gates achievement storage here (AchievementController); it is no licence check.
+// stand-in is always "up", keeps the player's achievements in memory for the run and prints each one it is told to
+// set ("achievement: COLLECT3"). SteamManager.Initialized only gates achievement storage here (AchievementController);
+// it is no licence check.
 using System.Collections.Generic;
 
 namespace Steamworks
@@ -17,11 +18,15 @@ namespace Steamworks
 
 		public static bool SetAchievement(string pchName)
 		{
+			UnityEngine.Debug.Log("achievement: " + pchName);
 			achieved.Add(pchName);
 			return true;
 		}
 
 		public static bool StoreStats() => true;
+
+		// A new run of the program.
+		internal static void Reset() => achieved.Clear();
 	}
 }
 

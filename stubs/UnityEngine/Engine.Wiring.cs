@@ -204,10 +204,13 @@ namespace UnityEngine
 			return type == typeof(GameObject) ? child : Carry(child, type);
 		}
 
-		// The object of the component's panel field, wired first if it is not yet.
+		// The object of the panel field, wired first if it is not yet: the component's own, or that of the component of the
+		// named type on the same object (labels of one script under another script's panels).
 		static GameObject Panel(Component c, string panel, List<GameObject> chain)
 		{
-			panel = panel.Substring(panel.LastIndexOf('.') + 1);
+			int dot = panel.LastIndexOf('.');
+			c = c.owner.components.FirstOrDefault(o => dot > 0 && o.GetType().Name == panel.Substring(0, dot)) ?? c;
+			panel = panel.Substring(dot + 1);
 			FieldInfo f = null;
 			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
 			{

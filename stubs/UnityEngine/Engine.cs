@@ -193,6 +193,7 @@ namespace UnityEngine
 			Input.mousePosition = Input.Centre;
 			EventSystems.EventSystem.current = null;
 			Resources.Reset();
+			Steamworks.SteamUserStats.Reset();
 		}
 
 		// An exception in a message, coroutine or listener: one line and the first stack frame; the frame goes on.
