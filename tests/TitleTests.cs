@@ -93,7 +93,7 @@ public class TitleTests
 	[Fact]
 	public void VideoAudioAndBattleOptionsAreReadBackAtTheNextStart()
 	{
-		Play play = Title().Do("click settingButton", "wait 1", "click videoButton", "wait 1", "click leftButton", "click applyButton", "wait 1",
+		Play play = Title().Do("click settingButton", "wait 1", "click videoButton", "wait 1", "click leftButton", "bar fullScreenBar 0", "click applyButton", "wait 1",
 			"click talkOkButton", "wait 1", "rclick", "wait 1", "click audioButton", "wait 1", "bar musicBar 0.25", "rclick", "wait 1",
 			"click battleOptionButton", "wait 1", "bar fightViewBar 0", "bar gridViewBar 0");
 		AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
@@ -101,6 +101,7 @@ public class TitleTests
 		play = new Play("StartGame", play.data).Do("wait 6", "click settingButton", "wait 1", "click videoButton", "wait 1", "show", "rclick", "wait 1",
 			"click audioButton", "wait 1", "show", "rclick", "wait 1", "click battleOptionButton", "wait 1", "show");
 		Assert.Contains("1600x900", play.log);
+		Assert.Contains("[bar fullScreenBar 0]", play.log);
 		Assert.Contains("[bar musicBar 0.25]", play.log);
 		Assert.Contains("[bar fightViewBar 0]", play.log);
 		Assert.Contains("[bar gridViewBar 0]", play.log);
