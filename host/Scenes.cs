@@ -45,6 +45,15 @@ public static class Scenes
 		Engine.RegisterScene("Battle", () =>
 		{
 			Common();
+			// The fight view: its panel and the fight check saved hidden, its miss points, and each fight unit's points, soldiers and bodies by soldier.
+			Engine.Inactive("FightController.fightUI", "BattleController.fightCheckCtrl");
+			Engine.Share("FightController.fightUI", "FightController.uiCtrl");
+			Engine.Size("FightController.playerRandomPoints", 3);
+			Engine.Size("FightController.enemyRandomPoints", 3);
+			foreach (string points in new[] { "hitPoints", "fieldPoints", "weaponPoints", "shieldPoints", "soldiers", "commonAnims", "bodys" })
+			{
+				Engine.Size(points, 3);
+			}
 			Engine.Build<BattleController>("Board");
 		});
 		Engine.RegisterScene("Collection", () =>
