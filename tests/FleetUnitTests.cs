@@ -58,7 +58,7 @@ public class FleetUnitTests
 	}
 
 	// A space battle of scenario 1, faction 2's leader fleet against faction 3's, at the player's first turn.
-	static Play Battle()
+	internal static Play Battle()
 	{
 		Play play = new Play("StartGame");
 		BattleController.attackFleet = Informations.Instance.GetFaction(2).fleets[0];

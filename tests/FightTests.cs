@@ -1,0 +1,211 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+	[Fact]
+	public void PlayerAttackPlaysTheFightAndTheMapShowsItsResult()
+	{
+		Play play = Battle(out BattleController board);
+		// Mold 2's weapon always hits (damage type 2); mold 5 answers from range 2.
+		(Troop player, Troop enemy) = Pair(board, 2, 5, 6);
+		AttackFromTheMenu(play, board, player, enemy);
+		Assert.NotNull(GameObject.Find("fightUnit2(Clone)").GetComponent<FightUnit2>());
+		Assert.NotNull(GameObject.Find("fightUnit5(Clone)").GetComponent<FightUnit5>());
+		play.Do("wait 20");
+		Assert.Contains("music: 20PlayerFight", play.log);
+		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+		Assert.True(player.actionOver);
+		Assert.Equal(90, player.currentEnergy);
+		Assert.True(enemy.currentPower < 120);
+		Assert.Equal(enemy.currentPower + " / 120", board.fightCtrl.uiCtrl.enemyPowerCountText.text);
+		Assert.Equal(player.currentPower + " / 60", board.fightCtrl.uiCtrl.playerPowerCountText.text);
+		ShowsOnTheMap(player);
+		ShowsOnTheMap(enemy);
+	}
+
+	[Fact]
+	public void EnemyAttackWaitsForTheDefenceChoiceAndPlaysIt()
+	{
+		Play play = Battle(out BattleController board);
+		for (int turn = 0; turn < 10 && !board.fightCheckCtrl.gameObject.activeSelf; turn++)
+		{
+			play.Do("click turnEndButton", "wait 1", "click okButton");
+			for (int i = 0; i < 60 && !board.fightCheckCtrl.gameObject.activeSelf && !(board.CurrentState is BattlePlayerTurnState); i++)
+			{
+				play.Do("wait 1");
+			}
+		}
+		Assert.True(board.fightCheckCtrl.counterCommandBack.activeSelf);
+		play.Do("wait 1", "click selectOption(Clone)#0", "click counterFightButton", "wait 1");
+		Assert.False(board.fightCheckCtrl.gameObject.activeSelf);
+		Assert.True(board.fightCtrl.fightUI.activeSelf);
+		for (int i = 0; i < 30 && board.fightCtrl.fightUI.activeSelf; i++)
+		{
+			play.Do("wait 1");
+		}
+		play.Do("wait 2");
+		Assert.Contains("music: 21EnemyFight", play.log);
+		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+		Troop attacker = board.fightCtrl.enemyTroop;
+		Assert.True(attacker.currentEnergy < 100);
+		ShowsOnTheMap(attacker);
+		ShowsOnTheMap(board.fightCtrl.playerTroop);
+	}
+
+	[Fact]
+	public void ShieldsTwentyTwoAndThreeAbsorbTheirDamageTypeAndTwentyOneReducesAny()
+	{
+		Play play = Battle(out BattleController board);
+		// Shield 22 (mold 13) against mold 3's damage type 3, shield 23 (mold 5) against mold 4's damage type 4.
+		foreach ((int shielded, int attacking) in new[] { (13, 3), (5, 4) })
+		{
+			(Troop player, Troop enemy) = Pair(board, shielded, attacking, 6);
+			Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], -1, true, false));
+			Assert.Equal(120, player.currentPower);
+			Assert.Equal(90, player.currentEnergy);
+			Assert.Equal(90, enemy.currentEnergy);
+		}
+		// Shield 21 (mold 9) lets mold 4's two sure hits through at the shielded damage.
+		(Troop barrier, Troop shooter) = Pair(board, 9, 4, 8);
+		shooter.AddEffect(new TroopEffect(34, 1));
+		Weapon weapon = shooter.Weapons[0];
+		int shielded21 = shooter.GetDamage(barrier, weapon, barrier.Shield);
+		Assert.True(shielded21 < shooter.GetDamage(barrier, weapon));
+		Fight(play, board, board.fightCtrl.AIAttacPlayer(shooter, barrier, weapon, -1, true, false));
+		Assert.Equal(120 - 2 * shielded21, barrier.currentPower);
+		Assert.Equal(90, barrier.currentEnergy);
+		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+	}
+
+	[Fact]
+	public void TheDefenderCountersWithItsChosenWeaponOrDodges()
+	{
+		Play play = Battle(out BattleController board);
+		(Troop player, Troop enemy) = Pair(board, 2, 3, 6);
+		Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], 0, false, false));
+		// Mold 2's answer always hits; both paid their weapon's energy.
+		Assert.True(enemy.currentPower < 80);
+		Assert.Equal(90, player.currentEnergy);
+		Assert.Equal(90, enemy.currentEnergy);
+		Assert.True(enemy.actionOver);
+		(Troop dodger, Troop other) = Pair(board, 2, 3, 8);
+		Fight(play, board, board.fightCtrl.AIAttacPlayer(other, dodger, other.Weapons[0], -1, false, true));
+		Assert.Equal(80, other.currentPower);
+		Assert.Equal(100, dodger.currentEnergy);
+		Assert.Equal(90, other.currentEnergy);
+		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+	}
+
+	[Fact]
+	public void AnAmbushIsNeverAnsweredAndCostsTheBackHitMorale()
+	{
+		Play play = Battle(out BattleController board);
+		// The player's diving troop strikes from the menu with two sure shots; the target cannot answer.
+		(Troop diver, Troop target) = Pair(board, 3, 5, 6);
+		diver.AddEffect(new TroopEffect(15, 1));
+		diver.AddEffect(new TroopEffect(34, 1));
+		AttackFromTheMenu(play, board, diver, target);
+		play.Do("wait 20");
+		Assert.True(target.currentPower < 120);
+		Assert.Equal(100, target.currentEnergy);
+		Assert.Equal(80, target.currentMorale);
+		Assert.Equal(90, diver.currentEnergy);
+		// An enemy's diving troop revealed: the player's troop is struck the same way.
+		(Troop struck, Troop hidden) = Pair(board, 5, 3, 8);
+		hidden.AddEffect(new TroopEffect(15, 1));
+		hidden.AddEffect(new TroopEffect(34, 1));
+		Fight(play, board, board.fightCtrl.AIAmbushPlayer(hidden, struck, 0));
+		Assert.True(struck.currentPower < 120);
+		Assert.Equal(100, struck.currentEnergy);
+		Assert.Equal(80, struck.currentMorale);
+		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+	}
+
+	[Fact]
+	public void EveryMoldAttacksAndIsHitAliveAndDead()
+	{
+		Play play = Battle(out BattleController board);
+		foreach (int mold in Enumerable.Range(1, 99))
+		{
+			(Troop player, Troop enemy) = Pair(board, mold, mold, 6);
+			// Every shot lands, so the target's class plays its hit; then a second exchange finishes it.
+			player.AddEffect(new TroopEffect(34, 1));
+			Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
+			if (!enemy.isDestory)
+			{
+				player = player.isDestory ? Settle(board, mold, Sides.Player, new Point(6, 6)) : player;
+				player.AddEffect(new TroopEffect(34, 1));
+				enemy.currentPower = 1;
+				enemy.currentEnergy = 0;
+				Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
+			}
+			Assert.True(enemy.isDestory, "mold " + mold);
+			Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
+		}
+	}
+
+	// The map's power, energy and morale bars end on the troop's values.
+	static void ShowsOnTheMap(Troop troop)
+	{
+		Assert.Equal((float)troop.currentPower / troop.MaxPower, troop.pow.fillAmount, 3);
+		Assert.Equal((float)troop.currentEnergy / troop.MaxEnergy, troop.en.fillAmount, 3);
+		Assert.Equal((float)troop.currentMorale / troop.MaxMorale, troop.mo.fillAmount, 3);
+	}
+
+	// A player troop facing an enemy one, each a new troop of its mold placed by the board as the battle's own set-up places them.
+	static (Troop, Troop) Pair(BattleController board, int playerMold, int enemyMold, int x)
+	{
+		return (Settle(board, playerMold, Sides.Player, new Point(x, 6)), Settle(board, enemyMold, Sides.Enemy, new Point(x, 7)));
+	}
+
+	static Troop Settle(BattleController board, int mold, Sides side, Point point)
+	{
+		Fleet fleet = side == Sides.Player ? BattleController.attackFleet : BattleController.defenceFleet;
+		return board.SettleUnit(new Unit(mold, 0, fleet, false), point, side == Sides.Player ? Directions.East : Directions.West, side, false);
+	}
+
+	// One exchange as the battle states start it, run to its end.
+	static void Fight(Play play, BattleController board, IEnumerator exchange)
+	{
+		bool done = false;
+		board.StartCoroutine(Then(exchange, () => done = true));
+		for (int i = 0; i < 60 && !done; i++)
+		{
+			play.Do("wait 1");
+		}
+		Assert.True(done);
+	}
+
+	static IEnumerator Then(IEnumerator exchange, Action done)
+	{
+		yield return exchange;
+		done();
+	}
+
+	// The troop's menu: attack, its first weapon, the target on the map, then the fight button of the fight check.
+	static void AttackFromTheMenu(Play play, BattleController board, Troop attacker, Troop target)
+	{
+		board.CheckFog();
+		play.Do(At(attacker), "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", At(target),
+			"wait 1", "click attackFightButton", "wait 2");
+	}
+
+	static string At(Troop troop)
+	{
+		Vector3 p = troop.transform.position;
+		return "mouse " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
+	}
+
+	static Play Battle(out BattleController board)
+	{
+		Play play = FleetUnitTests.Battle();
+		board = GameObject.Find("Board").GetComponent<BattleController>();
+		return play;
+	}
+}
