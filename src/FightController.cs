@@ -339,8 +339,8 @@ public class FightController : MonoBehaviour
             // range.
             if (enemyTroop.Weapons[0] != null && enemyTroop.Weapons[0].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[0].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(6) && !enemyTroop.EffectListContain(12))
             {
-                // A hit from behind blocks the counter unless the defender has effect 25.
-                if (troopFace != Facings.Back || enemyTroop.EffectListContain(25))
+                // A hit from behind blocks the counter unless the defender has ability 18.
+                if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     if (bCtrl.GetWeaponRange(enemyTroop, enemyTroop.Weapons[0].ability, true).Contains(playerTroop.point))
                     {
@@ -354,7 +354,7 @@ public class FightController : MonoBehaviour
             }
             if (!countered && enemyTroop.Weapons[1] != null && enemyTroop.Weapons[1].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[1].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(7) && !enemyTroop.EffectListContain(12))
             {
-                if (troopFace != Facings.Back || enemyTroop.EffectListContain(25))
+                if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     if (bCtrl.GetWeaponRange(enemyTroop, enemyTroop.Weapons[1].ability, true).Contains(playerTroop.point))
                     {
@@ -2128,9 +2128,8 @@ public class FightController : MonoBehaviour
 
             if (!enemyDead)
             {
-                // The counter is skipped only when the defender is hit from behind and its unit
-                // has ability 18.
-                if (facing != Facings.Back || !enemyTroop.unit.AblityIds.Contains(18))
+                // A defender hit from behind answers only when its unit has ability 18.
+                if (facing != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     // The defender turns to face the attacker on the map before answering.
                     enemyTroop.dir = enemyTroop.point.GetDirection(playerTroop.point);

@@ -103,6 +103,24 @@ public class FightTests
 	}
 
 	[Fact]
+	public void StruckFromBehindOnlyAUnitWithAbilityEighteenAnswers()
+	{
+		Play play = Battle(out BattleController board);
+		// Molds 23 and 7 differ only in ability 18; their weapon reaches the next tile and always hits.
+		foreach ((int mold, int x) in new[] { (23, 6), (7, 8) })
+		{
+			(Troop player, Troop enemy) = Pair(board, 2, mold, x);
+			enemy.dir = player.point.GetDirection(enemy.point);
+			// A third of its power left: the team fires one shot, and the target lives to answer.
+			player.currentPower = 20;
+			Assert.Equal(Facings.Back, player.GetFacing(enemy));
+			Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
+			Assert.Equal(mold == 23, player.currentPower < 20);
+			Assert.Equal(mold == 23 ? 90 : 100, enemy.currentEnergy);
+		}
+	}
+
+	[Fact]
 	public void AnAmbushIsNeverAnsweredAndCostsTheBackHitMorale()
 	{
 		Play play = Battle(out BattleController board);
