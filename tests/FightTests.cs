@@ -63,16 +63,16 @@ public class FightTests
 	{
 		Play play = Battle(out BattleController board);
 		// Shield 22 (mold 13) against mold 3's damage type 3, shield 23 (mold 5) against mold 4's damage type 4.
-		foreach ((int shielded, int attacking) in new[] { (13, 3), (5, 4) })
+		foreach ((int shielded, int attacking, int x) in new[] { (13, 3, 6), (5, 4, 7) })
 		{
-			(Troop player, Troop enemy) = Pair(board, shielded, attacking, 6);
+			(Troop player, Troop enemy) = Pair(board, shielded, attacking, x);
 			Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], -1, true, false));
 			Assert.Equal(120, player.currentPower);
 			Assert.Equal(90, player.currentEnergy);
 			Assert.Equal(90, enemy.currentEnergy);
 		}
 		// Shield 21 (mold 9) lets mold 4's two sure hits through at the shielded damage.
-		(Troop barrier, Troop shooter) = Pair(board, 9, 4, 8);
+		(Troop barrier, Troop shooter) = Pair(board, 9, 4, 5);
 		shooter.AddEffect(new TroopEffect(34, 1));
 		Weapon weapon = shooter.Weapons[0];
 		int shielded21 = shooter.GetDamage(barrier, weapon, barrier.Shield);
@@ -94,7 +94,7 @@ public class FightTests
 		Assert.Equal(90, player.currentEnergy);
 		Assert.Equal(90, enemy.currentEnergy);
 		Assert.True(enemy.actionOver);
-		(Troop dodger, Troop other) = Pair(board, 2, 3, 8);
+		(Troop dodger, Troop other) = Pair(board, 2, 3, 7);
 		Fight(play, board, board.fightCtrl.AIAttacPlayer(other, dodger, other.Weapons[0], -1, false, true));
 		Assert.Equal(80, other.currentPower);
 		Assert.Equal(100, dodger.currentEnergy);
@@ -107,7 +107,7 @@ public class FightTests
 	{
 		Play play = Battle(out BattleController board);
 		// Molds 23 and 7 differ only in ability 18; their weapon reaches the next tile and always hits.
-		foreach ((int mold, int x) in new[] { (23, 6), (7, 8) })
+		foreach ((int mold, int x) in new[] { (23, 6), (7, 7) })
 		{
 			(Troop player, Troop enemy) = Pair(board, 2, mold, x);
 			enemy.dir = player.point.GetDirection(enemy.point);
@@ -135,7 +135,7 @@ public class FightTests
 		Assert.Equal(80, target.currentMorale);
 		Assert.Equal(90, diver.currentEnergy);
 		// An enemy's diving troop revealed: the player's troop is struck the same way.
-		(Troop struck, Troop hidden) = Pair(board, 5, 3, 8);
+		(Troop struck, Troop hidden) = Pair(board, 5, 3, 7);
 		hidden.AddEffect(new TroopEffect(15, 1));
 		hidden.AddEffect(new TroopEffect(34, 1));
 		Fight(play, board, board.fightCtrl.AIAmbushPlayer(hidden, struck, 0));
@@ -152,16 +152,14 @@ public class FightTests
 		foreach (int mold in Enumerable.Range(1, 99))
 		{
 			(Troop player, Troop enemy) = Pair(board, mold, mold, 6);
-			// Every shot lands, so the target's class plays its hit; then a second exchange finishes it.
-			player.AddEffect(new TroopEffect(34, 1));
-			Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
-			if (!enemy.isDestory)
+			// Every shot lands but for a ghost's dodge, so the target's class plays its hit; then it is finished at 1 power.
+			for (int i = 0; i < 6 && !enemy.isDestory; i++)
 			{
 				player = player.isDestory ? Settle(board, mold, Sides.Player, new Point(6, 6)) : player;
 				player.AddEffect(new TroopEffect(34, 1));
+				Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
 				enemy.currentPower = 1;
 				enemy.currentEnergy = 0;
-				Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
 			}
 			Assert.True(enemy.isDestory, "mold " + mold);
 			Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
@@ -176,7 +174,8 @@ public class FightTests
 		Assert.Equal((float)troop.currentMorale / troop.MaxMorale, troop.mo.fillAmount, 3);
 	}
 
-	// A player troop facing an enemy one, each a new troop of its mold placed by the board as the battle's own set-up places them.
+	// A player troop facing an enemy one, each a new troop of its mold placed by the board as the battle's own set-up places them
+	// (columns 4 to 7, rows 3 to 13 hold no start tile and no reef on any space map).
 	static (Troop, Troop) Pair(BattleController board, int playerMold, int enemyMold, int x)
 	{
 		return (Settle(board, playerMold, Sides.Player, new Point(x, 6)), Settle(board, enemyMold, Sides.Enemy, new Point(x, 7)));
