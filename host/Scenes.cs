@@ -45,8 +45,10 @@ public static class Scenes
 		Engine.RegisterScene("Battle", () =>
 		{
 			Common();
-			// The fight view: its panel and the fight check saved hidden, its miss points, and each fight unit's points, soldiers and bodies by soldier.
+			// The fight view: its panel and the fight check saved hidden, the check's view switch, the miss points,
+			// and each fight unit's points, soldiers and bodies by soldier.
 			Engine.Inactive("FightController.fightUI", "BattleController.fightCheckCtrl");
+			Engine.Join("FightCheckController.fightViewBar", "ViewFightCheck");
 			Engine.Share("FightController.fightUI", "FightController.uiCtrl");
 			Engine.Size("FightController.playerRandomPoints", 3);
 			Engine.Size("FightController.enemyRandomPoints", 3);

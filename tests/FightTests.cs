@@ -30,6 +30,19 @@ public class FightTests
 	}
 
 	[Fact]
+	public void TheFightChecksSwitchTurnsTheFightViewOffForThisAndLaterAttacks()
+	{
+		Play play = Battle(out BattleController board);
+		(Troop player, Troop enemy) = Pair(board, 2, 5, 6);
+		AttackFromTheMenu(play, board, player, enemy, "bar fightCheckCtrl/fightViewBar 0");
+		play.Do("wait 20");
+		Assert.False(Informations.Instance.isfightView);
+		Assert.DoesNotContain("music: 20PlayerFight", play.log);
+		Assert.True(player.actionOver);
+		Assert.True(enemy.currentPower < 120);
+	}
+
+	[Fact]
 	public void EnemyAttackWaitsForTheDefenceChoiceAndPlaysIt()
 	{
 		Play play = Battle(out BattleController board);
@@ -205,12 +218,12 @@ public class FightTests
 		done();
 	}
 
-	// The troop's menu: attack, its first weapon, the target on the map, then the fight button of the fight check.
-	static void AttackFromTheMenu(Play play, BattleController board, Troop attacker, Troop target)
+	// The troop's menu: attack, its first weapon, the target on the map, then (after any commands on the fight check) its fight button.
+	static void AttackFromTheMenu(Play play, BattleController board, Troop attacker, Troop target, params string[] onTheCheck)
 	{
 		board.CheckFog();
-		play.Do(At(attacker), "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", At(target),
-			"wait 1", "click attackFightButton", "wait 2");
+		play.Do(At(attacker), "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", "click TroopActButton(Clone)#0/button", "wait 1", At(target), "wait 1");
+		play.Do(onTheCheck).Do("click attackFightButton", "wait 2");
 	}
 
 	static string At(Troop troop)
