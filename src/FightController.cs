@@ -2849,39 +2849,38 @@ public class FightController : MonoBehaviour
                 // Effect 17 marks a reef tile under the defender.
                 list.Add(new TroopEffect(17));
                 Weapon longWeapon = playerTroop.Weapons[playerWeaponOrder];
-                // Effect 15 on the attacker shows effect 30 and replaces the facing entries.
-                if (enemyTroop.EffectListContain(15))
+            }
+            // Effect 15 on the attacker shows effect 30 and replaces the facing entries.
+            if (enemyTroop.EffectListContain(15))
+            {
+                list.Add(new TroopEffect(30));
+            }
+            else
+            {
+                if (enemyTroop.GetFacing(playerTroop) == Facings.Back)
                 {
-                    list.Add(new TroopEffect(30));
-                }
-                else
-                {
-                    if (enemyTroop.GetFacing(playerTroop) == Facings.Back)
+                    // Ability 18 shows effect 25 instead of the back (29) or side (28) flank
+                    // entry.
+                    if (playerTroop.unit.AblityIds.Contains(18))
                     {
-                        // Ability 18 shows effect 25 instead of the back (29) or side (28) flank
-                        // entry.
-                        if (playerTroop.unit.AblityIds.Contains(18))
-                        {
-                            list.Add(new TroopEffect(25));
-                        }
-                        else
-                        {
-                            list.Add(new TroopEffect(29));
-                        }
+                        list.Add(new TroopEffect(25));
                     }
-                    else if (enemyTroop.GetFacing(playerTroop) == Facings.Side)
+                    else
                     {
-                        if (playerTroop.unit.AblityIds.Contains(18))
-                        {
-                            list.Add(new TroopEffect(25));
-                        }
-                        else
-                        {
-                            list.Add(new TroopEffect(28));
-                        }
+                        list.Add(new TroopEffect(29));
                     }
                 }
-
+                else if (enemyTroop.GetFacing(playerTroop) == Facings.Side)
+                {
+                    if (playerTroop.unit.AblityIds.Contains(18))
+                    {
+                        list.Add(new TroopEffect(25));
+                    }
+                    else
+                    {
+                        list.Add(new TroopEffect(28));
+                    }
+                }
             }
         }
         // Every active effect flagged showInFight is listed after the situational ones.
@@ -2897,8 +2896,7 @@ public class FightController : MonoBehaviour
     List<TroopEffect> GetEnemyBuff(bool counter)
     {
         List<TroopEffect> list = new List<TroopEffect>();
-        // This mirrors GetPlayerBuff for the enemy. The reef entry here does not suppress the
-        // facing entries.
+        // This mirrors GetPlayerBuff for the enemy.
         if (playerAttack && !counter || !playerAttack && counter)
         {
             Weapon longWeapon = playerTroop.Weapons[playerWeaponOrder];

@@ -134,6 +134,18 @@ public class FightTests
 	}
 
 	[Fact]
+	public void ThePlayersFlankShowsAmongItsBuffsOffTheReefsAsTheEnemys()
+	{
+		Play play = Battle(out BattleController board);
+		(Troop player, Troop enemy) = Pair(board, 5, 3, 6);
+		player.dir = enemy.point.GetDirection(player.point);
+		Assert.Equal(Facings.Back, enemy.GetFacing(player));
+		Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], -1, false, true));
+		string back = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitEffect(29).name);
+		Assert.Contains(back, board.fightCtrl.uiCtrl.playerBuffList.GetComponentsInChildren<BuffShow>().Select(b => b.buffNameText.text));
+	}
+
+	[Fact]
 	public void AnAmbushIsNeverAnsweredAndCostsTheBackHitMorale()
 	{
 		Play play = Battle(out BattleController board);
