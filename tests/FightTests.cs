@@ -30,7 +30,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void TheFightChecksSwitchTurnsTheFightViewOffForThisAndLaterAttacks()
+	public void TheFightChecksSwitchTurnsTheFightViewOff()
 	{
 		Play play = Battle(out BattleController board);
 		(Troop player, Troop enemy) = Pair(board, 2, 5, 6);
