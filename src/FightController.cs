@@ -339,8 +339,8 @@ public class FightController : MonoBehaviour
             // range.
             if (enemyTroop.Weapons[0] != null && enemyTroop.Weapons[0].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[0].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(6) && !enemyTroop.EffectListContain(12))
             {
-                // A hit from behind blocks the counter unless the defender has effect 25.
-                if (troopFace != Facings.Back || enemyTroop.EffectListContain(25))
+                // A hit from behind blocks the counter unless the defender has ability 18.
+                if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     if (bCtrl.GetWeaponRange(enemyTroop, enemyTroop.Weapons[0].ability, true).Contains(playerTroop.point))
                     {
@@ -354,7 +354,7 @@ public class FightController : MonoBehaviour
             }
             if (!countered && enemyTroop.Weapons[1] != null && enemyTroop.Weapons[1].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[1].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(7) && !enemyTroop.EffectListContain(12))
             {
-                if (troopFace != Facings.Back || enemyTroop.EffectListContain(25))
+                if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     if (bCtrl.GetWeaponRange(enemyTroop, enemyTroop.Weapons[1].ability, true).Contains(playerTroop.point))
                     {
@@ -2128,9 +2128,8 @@ public class FightController : MonoBehaviour
 
             if (!enemyDead)
             {
-                // The counter is skipped only when the defender is hit from behind and its unit
-                // has ability 18.
-                if (facing != Facings.Back || !enemyTroop.unit.AblityIds.Contains(18))
+                // A defender hit from behind answers only when its unit has ability 18.
+                if (facing != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
                     // The defender turns to face the attacker on the map before answering.
                     enemyTroop.dir = enemyTroop.point.GetDirection(playerTroop.point);
@@ -2850,39 +2849,38 @@ public class FightController : MonoBehaviour
                 // Effect 17 marks a reef tile under the defender.
                 list.Add(new TroopEffect(17));
                 Weapon longWeapon = playerTroop.Weapons[playerWeaponOrder];
-                // Effect 15 on the attacker shows effect 30 and replaces the facing entries.
-                if (enemyTroop.EffectListContain(15))
+            }
+            // Effect 15 on the attacker shows effect 30 and replaces the facing entries.
+            if (enemyTroop.EffectListContain(15))
+            {
+                list.Add(new TroopEffect(30));
+            }
+            else
+            {
+                if (enemyTroop.GetFacing(playerTroop) == Facings.Back)
                 {
-                    list.Add(new TroopEffect(30));
-                }
-                else
-                {
-                    if (enemyTroop.GetFacing(playerTroop) == Facings.Back)
+                    // Ability 18 shows effect 25 instead of the back (29) or side (28) flank
+                    // entry.
+                    if (playerTroop.unit.AblityIds.Contains(18))
                     {
-                        // Ability 18 shows effect 25 instead of the back (29) or side (28) flank
-                        // entry.
-                        if (playerTroop.unit.AblityIds.Contains(18))
-                        {
-                            list.Add(new TroopEffect(25));
-                        }
-                        else
-                        {
-                            list.Add(new TroopEffect(29));
-                        }
+                        list.Add(new TroopEffect(25));
                     }
-                    else if (enemyTroop.GetFacing(playerTroop) == Facings.Side)
+                    else
                     {
-                        if (playerTroop.unit.AblityIds.Contains(18))
-                        {
-                            list.Add(new TroopEffect(25));
-                        }
-                        else
-                        {
-                            list.Add(new TroopEffect(28));
-                        }
+                        list.Add(new TroopEffect(29));
                     }
                 }
-
+                else if (enemyTroop.GetFacing(playerTroop) == Facings.Side)
+                {
+                    if (playerTroop.unit.AblityIds.Contains(18))
+                    {
+                        list.Add(new TroopEffect(25));
+                    }
+                    else
+                    {
+                        list.Add(new TroopEffect(28));
+                    }
+                }
             }
         }
         // Every active effect flagged showInFight is listed after the situational ones.
@@ -2898,8 +2896,7 @@ public class FightController : MonoBehaviour
     List<TroopEffect> GetEnemyBuff(bool counter)
     {
         List<TroopEffect> list = new List<TroopEffect>();
-        // This mirrors GetPlayerBuff for the enemy. The reef entry here does not suppress the
-        // facing entries.
+        // This mirrors GetPlayerBuff for the enemy.
         if (playerAttack && !counter || !playerAttack && counter)
         {
             Weapon longWeapon = playerTroop.Weapons[playerWeaponOrder];
