@@ -40,6 +40,78 @@ public static class Scenes
 			Common();
 			Engine.Share("StrategyController.strategyUpUI", "StrategyController.upUICtrl");
 			Engine.Share("StrategyController.strategyDownUI", "StrategyController.downUICtrl");
+			Engine.Size("EventShow.npcPlaces", 28);
+			Engine.Size("EventShow.shadows", 4);
+			Engine.Size("EventShow.npcs", 4);
+			Engine.Size("EventShow.npcBeginPlaces", 4);
+			Engine.Size("EventNPC.normalSprites", 4);
+			Engine.Size("EventNPC.speakSprites", 4);
+			Engine.Size("EventShadow.shadowSprites", 4);
+			Engine.Size("PlanetManageController.fortButtons", 5);
+			Engine.Size("PlanetManageController.fortSelects", 5);
+			Engine.Size("PlanetManageController.fortBacks", 5);
+			Engine.Size("PlanetManageController.fortMenuBacks", 5);
+			Engine.Size("FortBuildUI.fortBack", 5);
+			Engine.Size("FortBuildUI.fortCost", 5);
+			Engine.Size("FortBuildUI.buildButton", 5);
+			Engine.Size("FortBuildUI.buildText", 5);
+			Engine.Size("skillBacks", 9);
+			Engine.Size("skillNames", 9);
+			Engine.Size("CommanderLevelUpController.skillButtons", 3);
+			Engine.Size("CommanderLevelUpController.skillsOptions", 3);
+			Engine.Size("SaveLoadUIController.slots", 7);
+			// Panels the scene saves closed: each state opens its own.
+			Engine.Inactive("StrategyController.fadeIn", "StrategyController.strategyUpUI", "StrategyController.strategyDownUI",
+				"fleetInfoCtrl", "fleetRecruitCtrl", "planetMCtrl", "policyCtrl", "diplomacyCtrl", "enemyMonthUI", "prisonerCtrl",
+				"coLvUpCtrl", "disbandCtrl", "saveLoadCtrl", "selectGovCtrl", "personnelCtrl", "transferCtrl",
+				"fleetActBack", "otherFleetBack", "tileSelectBack", "fleetCaptureBack", "fleetAttackCancelBack", "fleetTransferCancelBack",
+				"DialogueController.talkUI", "DialogueController.mask", "DialogueController.eventShowUI",
+				"StrategyUpController.systemListBack", "StrategyDownController.selectFleetDataBack",
+				"historyMenu", "strategyMenu", "historyUI", "strategyUI", "StrategyMissionController.mask",
+				"leftUI", "rightUI", "StrategyAdviseUIController.mask", "storyUI", "choosePlanetBack", "executeBack");
+			Engine.Under("tileSelectBack", "tileSelectPlanetButton", "tileSelectFleetButton", "tileSelectCancelButton");
+			Engine.Under("fleetActBack", "attackButton", "transferButton", "captureButton", "trainButton", "StrategyController.recruitButton",
+				"playerInfoButton", "restButton", "moveBackBack", "actCancelBack");
+			Engine.Under("moveBackBack", "moveBackButton");
+			Engine.Under("actCancelBack", "actCancelButton");
+			Engine.Under("otherFleetBack", "otherInfoButton", "otherCancelButton");
+			Engine.Under("fleetAttackCancelBack", "attackCancelButton");
+			Engine.Under("fleetTransferCancelBack", "transferCancelButton");
+			Engine.Under("fleetCaptureBack", "captureAssaultBack", "captureBombingBack", "captureNuclearBack", "capturePlagueBack",
+				"captureCancelButton");
+			Engine.Under("captureAssaultBack", "captureAssaultButton");
+			Engine.Under("captureBombingBack", "captureBombingButton");
+			Engine.Under("captureNuclearBack", "captureNuclearButton");
+			Engine.Under("capturePlagueBack", "capturePlagueButton");
+			Engine.Under("DialogueController.talkUI", "DialogueController.eventBack", "DialogueController.talkBack", "DialogueController.headBack",
+				"DialogueController.NameLightBack", "DialogueController.talkText", "DialogueController.selectOptionBack",
+				"DialogueController.arrow", "DialogueController.checkBack", "DialogueController.okBack", "DialogueController.cancelBack",
+				"DialogueController.reportUI");
+			Engine.Under("DialogueController.NameLightBack", "DialogueController.speakerName");
+			Engine.Under("DialogueController.checkBack", "DialogueController.checkButton", "DialogueController.checkButtonText");
+			Engine.Under("DialogueController.okBack", "DialogueController.okButton", "DialogueController.okButtonText");
+			Engine.Under("DialogueController.cancelBack", "DialogueController.cancelButton", "DialogueController.cancelButtonText");
+			Engine.Under("DialogueController.reportUI", "goldReporttList", "supplyReporttList", "goldLeftCount", "supplyLeftCount",
+				"reportGoldTotal", "reportSupplyTotal");
+			Engine.Under("DialogueController.eventShowUI", "DialogueController.eventShow");
+			Engine.Under("StrategyUpController.systemListBack", "saveButton", "loadButton", "exitButton");
+			Engine.Under("StrategyDownController.selectFleetDataBack", "link", "selectFleetBoxBack", "selectFleetHeadBack",
+				"selectFleetStatus", "StrategyDownController.power", "StrategyDownController.energy", "StrategyDownController.assault",
+				"StrategyDownController.bombing", "StrategyDownController.powerTitle", "StrategyDownController.energyTitle", "assaultTitle", "bombingTitle");
+			Engine.Under("historyMenu", "historyMissionName", "historyButton");
+			Engine.Under("strategyMenu", "strategyMissionName", "strategyButton");
+			Engine.Under("historyUI", "historyFlag", "historyUIName", "historyTimeLimit", "historyMissionDetail", "historySuccessText",
+				"historyFailText", "historyLeftMonth", "historyOKButton", "historyProgress");
+			Engine.Under("strategyUI", "strategyFlag", "strategyUIName", "strategyTimeLimit", "strategyMissionDetail", "strategySuccessText",
+				"strategyFailText", "strategyLeftMonth", "strategyOKButton", "strategyProgress");
+			Engine.Under("leftUI", "leftFlag", "leftMissionName", "leftProgress", "leftTimeLimit", "leftDetail", "leftSuccessResult",
+				"leftFailResult", "leftButton");
+			Engine.Under("rightUI", "rightFlag", "rightMissionName", "rightProgress", "rightTimeLimit", "rightDetail", "rightSuccessResult",
+				"rightFailResult", "rightButton");
+			Engine.Under("skillUI", "skillBacks", "skillNames");
+			Engine.Under("storyUI", "storyText");
+			Engine.Under("executeBack", "executeButton");
+			Engine.Under("choosePlanetBack", "choosePlanetPanel", "choosePlanetUpButton", "choosePlanetDownButton", "choosePlanetCancelButton");
 			Engine.Build<StrategyController>("StrategyController");
 		});
 		Engine.RegisterScene("Battle", () =>
