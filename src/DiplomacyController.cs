@@ -145,7 +145,8 @@ public class DiplomacyController : MonoBehaviour {
         //添加势力图标
         for (int i = 1; i < Informations.factionNum; i++) {
             Faction faction = Informations.Instance.GetFaction(i);
-            if (i != Controller.playFaction && faction.active == 1) {
+            // A faction without a planet has no place on the map for its flag.
+            if (i != Controller.playFaction && faction.active == 1 && faction.GetGreatestPlanet() > 0) {
                 // The flag sits on the faction's greatest planet. That method must return a
                 // 1-based id of a planet that was placed above.
                 int greatestPlanet = faction.GetGreatestPlanet();

@@ -62,8 +62,14 @@ public class SelectGovernorController : MonoBehaviour
         if(planet.governor>0)
             candidates.Remove(planet.governor);
         List<int> candidatesSort = new List<int>();
-        // Seeds the sorted list with the first candidate. This throws if the faction has no fleet
-        // commanders, or if the only one was the current governor.
+        // No candidate (the only commander is the sitting governor): nobody to appoint.
+        if (candidates.Count == 0)
+        {
+            govButtons = new List<Button>();
+            appointButton.GetComponent<RightUIButton>().Enable(false);
+            return;
+        }
+        // Seeds the sorted list with the first candidate.
         candidatesSort.Add(candidates[0]);
         // Insertion sort, highest administer first. Candidates are taken from the end backwards
         // down to index 1, because index 0 was already placed. The >= puts a later candidate ahead

@@ -214,8 +214,8 @@ public class StrategyDownController : MonoBehaviour {
         }
         bool canLearnPolicy = false;
         if (!hasPolicy && faction.GetAblePolicy().Count > 0) {
-            for (int i = faction.GetAblePolicy().Count - 1; i > 0; i--) {
-                int lv = i + 1;
+            for (int i = faction.GetAblePolicy().Count - 1; i >= 0; i--) {
+                int lv = faction.GetAblePolicy()[i];
                 if (faction.gold >= faction.GetPolicyNeedGold(lv)) {
                     canLearnPolicy = true;
                     break;

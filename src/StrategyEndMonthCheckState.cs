@@ -51,7 +51,7 @@ public class StrategyEndMonthCheckState : StrategyState
 			System.Collections.Generic.List<int> ablePolicy = faction.GetAblePolicy();
 			if (!hasLearnedPolicy && ablePolicy.Count > 0)
 			{
-				for (int index = ablePolicy.Count - 1; index > 0; index--)
+				for (int index = ablePolicy.Count - 1; index >= 0; index--)
 				{
 					int policy = ablePolicy[index];
 					if (faction.gold >= faction.GetPolicyNeedGold(policy))
@@ -93,7 +93,7 @@ public class StrategyEndMonthCheckState : StrategyState
 		System.Collections.Generic.List<int> ablePolicy = faction.GetAblePolicy();
 		if (!hasLearnedPolicy && ablePolicy.Count > 0)
 		{
-			for (int index = ablePolicy.Count - 1; index > 0; index--)
+			for (int index = ablePolicy.Count - 1; index >= 0; index--)
 			{
 				int policy = ablePolicy[index];
 				if (faction.gold >= faction.GetPolicyNeedGold(policy))

@@ -598,6 +598,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				break;
 			}
 			Planet target = candidates[Random.Range(0, candidates.Count)];
+			bool built = false;
 			for (int slot = 0; slot < 5; slot++)
 			{
 				if (target.forts[slot] != 0)
@@ -613,11 +614,17 @@ public partial class StrategyEnemyMonthState : StrategyState
 					{
 						faction.gold -= faction.GetFortCost(fortId);
 						target.forts[slot] = fortId;
+						built = true;
 						break;
 					}
 				}
 			}
 			target.controller.Show();
+			// No fort the faction can afford: the gold stays for next month.
+			if (!built)
+			{
+				break;
+			}
 		}
 		yield return 0;
 	}

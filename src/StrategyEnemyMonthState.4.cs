@@ -254,6 +254,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
         if (BattleController.defenceFleet != null)
         {
+            BattleController.systemId = owner.GetSystem(BattleController.defenceFleet.point);
             BattleController.noPlanetFleetType = 0;
             defenceFaction = BattleController.defenceFleet.faction;
             defenceCommander = BattleController.defenceFleet.commander;
@@ -262,6 +263,7 @@ public partial class StrategyEnemyMonthState : StrategyState
         {
             // When there is no defence fleet, this needs planet to have been loaded above, so
             // planetId must be greater than 0 here.
+            BattleController.systemId = BattleController.planetId;
             defenceFaction = planet.faction;
             defenceCommander = Informations.Instance.GetFaction(defenceFaction).GetCounsellor();
 

@@ -58,6 +58,9 @@ public class StrategyFleetMainState : StrategyState
     }
     protected override void AddListeners()
     {
+        // Enter runs again on a reselect or an undone move: the arrows keep one listener each.
+        this.owner.downUICtrl.leftArrow.onClick.RemoveAllListeners();
+        this.owner.downUICtrl.rightArrow.onClick.RemoveAllListeners();
         this.owner.downUICtrl.leftArrow.onClick.AddListener(() => { StartCoroutine(ILeftArrow()); });
         this.owner.downUICtrl.rightArrow.onClick.AddListener(() => { StartCoroutine(IRightArrow()); });
     }
@@ -840,7 +843,7 @@ public class StrategyFleetMainState : StrategyState
     /// </summary>
     private IEnumerator GoBattle()
     {
-        this.diplomacyCheck = false;
+        this.battleCheck = false;
         this.inState = false;
         this.RemoveTalkListeners();
         SoundController.Instance.PlaySound("Effect/UI/buttonH");
@@ -900,7 +903,7 @@ public class StrategyFleetMainState : StrategyState
     /// </summary>
     private IEnumerator GoBattleWithAid()
     {
-        this.diplomacyCheck = false;
+        this.battleCheck = false;
         this.inState = false;
         this.RemoveTalkListeners();
         SoundController.Instance.PlaySound("Effect/UI/buttonH");
@@ -1130,10 +1133,12 @@ public class StrategyFleetMainState : StrategyState
 
         if (BattleController.defenceFleet != null)
         {
+            BattleController.systemId = owner.GetSystem(BattleController.defenceFleet.point);
             BattleController.noPlanetFleetType = 0;
         }
         else
         {
+            BattleController.systemId = BattleController.planetId;
             BattleController.noPlanetFleetType = 1;
         }
         if (BattleController.planetId > 0)
