@@ -33,7 +33,7 @@ public class StrategyTests
 			else if (Active(map.adviseCtrl.leftButton)) play.Do("click leftButton");
 			else if (Active(map.missionCtrl.strategyOKButton)) play.Do("click strategyOKButton");
 			else if (Active(map.dialogueCtrl.checkButton)) play.Do("click checkButton");
-			else if (map.CurrentState is StrategyMainState && Active(map.strategyDownUI) && !Active(map.dialogueCtrl.talkUI))
+			else if (map.CurrentState is StrategyMainState && map.isCamControll && Active(map.strategyDownUI) && !Active(map.dialogueCtrl.talkUI))
 			{
 				// The bottom bar slides in and its fleet heads take their listeners.
 				play.Do("wait 0.5");
@@ -224,5 +224,111 @@ public class StrategyTests
 		play.Do("click transferCtrl/actButton", "wait 1");
 		KeyUntil(play, () => map.CurrentState is StrategyFleetMainState);
 		Assert.True(left.actOver);
+	}
+	// Fleet k of the player selected, attacking the target cell; the counsellor's three choices then stand open.
+	static void Attack(Play play, int k, Point target)
+	{
+		StrategyController map = Map();
+		play.Do("click fleetHeadButton#" + k, "wait 1", "click attackButton", "wait 1", Click(target));
+		KeyUntil(play, () => Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.okButton));
+	}
+
+	[Fact]
+	public void AutoBattlesAgainstAFleetAndAPlanetComeBackToTheMap()
+	{
+		Play play = new Play("StartGame");
+		Fleet enemy = null;
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// An enemy fleet worn down beside the first fleet; the second fleet, reinforced, beside the enemy's planet of one fort.
+			enemy = Informations.Instance.GetFaction(3).fleets[1];
+			enemy.point = new Point(player.fleets[0].point.x + 1, player.fleets[0].point.y);
+			enemy.units.ForEach(u => u.power = 1);
+			Informations.Instance.GetFaction(3).fleets[0].point = new Point(planet.point.x, planet.point.y + 6);
+			player.fleets[1].point = new Point(planet.point.x - 1, planet.point.y);
+			planet.forts = new int[] { planet.forts.First(f => f > 0), 0, 0, 0, 0 };
+			for (int k = 0; k < 5; k++) player.fleets[1].units.Add(new Unit(5, 0, player.fleets[1], false));
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet first = player.fleets[0];
+		Fleet second = player.fleets[1];
+		Assert.Contains(3, player.Enemies);
+		int prestige = player.prestige;
+		int enemyPrestige = Informations.Instance.GetFaction(3).prestige;
+		Point enemyPoint = enemy.point;
+		// The auto battle, confirmed: the enemy fleet is destroyed and the attacker takes its cell.
+		Attack(play, 0, enemyPoint);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Null(Informations.Instance.battleReport);
+		Assert.Equal(3, enemy.lost);
+		Assert.Equal(new Point(-1, -1), enemy.point);
+		Assert.Equal(enemyPoint, first.point);
+		Assert.True(first.actOver);
+		Assert.Equal(prestige + player.GetBattlePrestige(true), player.prestige);
+		Assert.True(Informations.Instance.GetFaction(3).prestige < enemyPrestige);
+		// Against the planet: its forts fall, the planet stays the enemy's until it is besieged.
+		Attack(play, 1, planet.point);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Equal(0, planet.FortCount());
+		Assert.Equal(planet.point, second.point);
+		Assert.Equal(3, planet.faction);
+		Assert.Equal(1, Informations.Instance.planetWarCount[planet.id - 1]);
+	}
+
+	[Fact]
+	public void AFoughtBattleLoadsTheBattleSceneWithBothFleets()
+	{
+		Play play = new Play("StartGame");
+		Fleet enemy = null;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			enemy = Informations.Instance.GetFaction(3).fleets[1];
+			enemy.point = new Point(player.fleets[0].point.x + 1, player.fleets[0].point.y);
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Attack(play, 0, enemy.point);
+		// A right click while the scene fades no longer calls the battle off.
+		play.Do("click okButton");
+		KeyUntil(play, () => map.fadeOut.enabled);
+		play.Do("rclick", "wait 0.3");
+		Assert.False(Active(map.fleetAttackCancelBack));
+		play.Do("wait 3");
+		Assert.Contains("== scene Battle ==", play.log);
+		Assert.Equal(player.fleets[0], BattleController.attackFleet);
+		Assert.Equal(enemy, BattleController.defenceFleet);
+		Assert.Equal(0, BattleController.noPlanetFleetType);
+	}
+
+	[Fact]
+	public void AFleetBesiegingAPlanetCapturesItWhenItsDefenceFalls()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// The enemy's fleet gone from its planet, the forts already beaten down, the first fleet standing on it.
+			Informations.Instance.GetFaction(3).fleets[0].point = new Point(planet.point.x, planet.point.y + 6);
+			planet.forts = new int[5];
+			planet.defence = 1;
+			player.fleets[0].point = planet.point;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet fleet = player.fleets[0];
+		Assert.Equal(fleet.faction, map.CheckSeige(planet));
+		play.Do("click fleetHeadButton#0", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 1");
+		Settle(play);
+		Assert.Equal(Controller.playFaction, planet.faction);
+		Assert.Contains(planet.id, player.planets);
+		Assert.DoesNotContain(planet.id, Informations.Instance.GetFaction(3).planets);
+		Assert.Equal(0, planet.governor);
+		Assert.True(fleet.actOver);
+		Assert.Equal(1, Informations.Instance.GetFaction(3).active);
 	}
 }
