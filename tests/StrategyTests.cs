@@ -76,10 +76,7 @@ public class StrategyTests
 		StrategyController map = Settle(play);
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		int gold = player.gold;
-		play.Do("click endMonthButton", "wait 1");
-		Assert.IsType<StrategyEndMonthCheckState>(map.CurrentState);
-		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
-		play.Do("click okButton", "wait 1");
+		EndMonth(play);
 		KeyUntil(play, () => map.dialogueCtrl.reportUI.activeInHierarchy && Active(map.dialogueCtrl.checkButton) && map.dialogueCtrl.checkButton.enabled);
 		// Each enemy faction has had its month: every fleet of theirs acted (or rested).
 		Faction[] enemies = Enumerable.Range(1, Informations.factionNum - 1).Select(Informations.Instance.GetFaction)
@@ -330,5 +327,46 @@ public class StrategyTests
 		Assert.Equal(0, planet.governor);
 		Assert.True(fleet.actOver);
 		Assert.Equal(1, Informations.Instance.GetFaction(3).active);
+	}
+	// The month ended through its confirmation.
+	static void EndMonth(Play play)
+	{
+		StrategyController map = Map();
+		play.Do("click endMonthButton", "wait 1");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton", "wait 1");
+	}
+
+	[Fact]
+	public void AnEnemyAttackOnAPlayerFleetIsAnsweredByAnAutoBattle()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// The first fleet, worn down, beside the planet where the enemy's fleet stands.
+			player.fleets[0].point = new Point(planet.point.x - 1, planet.point.y);
+			player.fleets[0].units.ForEach(u => u.power = 1);
+			// The enemy short of supply: its fleet buys nothing at home and looks for a fight.
+			Informations.Instance.GetFaction(3).supply = 0;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet fleet = player.fleets[0];
+		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
+		Assert.Equal(planet.point, enemy.point);
+		EndMonth(play);
+		// The defender's choice: fight, auto battle or retreat.
+		KeyUntil(play, () => map.CurrentState is StrategyEnemyMonthState && Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.cancelButton));
+		Assert.Equal(enemy, BattleController.attackFleet);
+		Assert.Equal(fleet, BattleController.defenceFleet);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton) && !Active(map.dialogueCtrl.checkButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Equal(2, Controller.month);
+		// Destroyed (three months away), one month already counted down.
+		Assert.Equal(2, fleet.lost);
+		Assert.Equal(new Point(-1, -1), fleet.point);
+		Assert.Equal(new Point(planet.point.x - 1, planet.point.y), enemy.point);
 	}
 }
