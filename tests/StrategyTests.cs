@@ -33,6 +33,7 @@ public class StrategyTests
 			else if (Active(map.adviseCtrl.leftButton)) play.Do("click leftButton");
 			else if (Active(map.missionCtrl.strategyOKButton)) play.Do("click strategyOKButton");
 			else if (Active(map.dialogueCtrl.checkButton)) play.Do("click checkButton");
+			else if (Active(map.prisonerCtrl.releaseButton)) play.Do("click prisonerCtrl/releaseButton");
 			else if (map.CurrentState is StrategyMainState && map.isCamControll && Active(map.strategyDownUI) && !Active(map.dialogueCtrl.talkUI))
 			{
 				// The bottom bar slides in and its fleet heads take their listeners.
@@ -42,7 +43,7 @@ public class StrategyTests
 			else play.Do("key");
 			play.Do("wait 0.5");
 		}
-		throw new Exception("the map did not settle: " + map.CurrentState);
+		throw new Exception("the map did not settle: " + map.CurrentState.GetType().Name);
 	}
 
 	[Fact]
@@ -66,7 +67,7 @@ public class StrategyTests
 		{
 			play.Do("key", "wait 0.5");
 		}
-		Assert.True(done(), "still waiting in " + Map().CurrentState.GetType().Name);
+		if (!done()) Assert.Fail("still waiting in " + Map().CurrentState.GetType().Name);
 	}
 
 	[Fact]
@@ -368,5 +369,66 @@ public class StrategyTests
 		Assert.Equal(2, fleet.lost);
 		Assert.Equal(new Point(-1, -1), fleet.point);
 		Assert.Equal(new Point(planet.point.x - 1, planet.point.y), enemy.point);
+	}
+	// Every faction but the player's and faction 3 already fallen, as a late campaign would hold them.
+	static void LastRival(Faction player)
+	{
+		for (int i = 1; i < Informations.factionNum; i++)
+		{
+			Faction f = Informations.Instance.GetFaction(i);
+			if (f.active == 1 && i != player.id && i != 3) f.active = 2;
+		}
+	}
+
+	[Fact]
+	public void TheCampaignIsWonWhenTheLastRivalFalls()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		Faction rival = Informations.Instance.GetFaction(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			LastRival(player);
+			// The rival keeps one planet, defenceless, without fleets; the first fleet stands on it.
+			Informations.Instance.GetPlanet(4).faction = 0;
+			rival.planets.Remove(4);
+			rival.fleets.ForEach(f => f.lost = 3);
+			planet.forts = new int[5];
+			planet.defence = 1;
+			player.fleets[0].point = planet.point;
+		});
+		play.Do("click fleetHeadButton#0", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 1");
+		Settle(play);
+		Assert.Equal(2, rival.active);
+		EndMonth(play);
+		KeyUntil(play, () => play.log.LastIndexOf("== scene StartGame ==") > play.log.IndexOf("== scene Strategy =="));
+		Assert.True(map == null);
+		Assert.Contains("music: 18Win", play.log);
+	}
+
+	[Fact]
+	public void ThePlayerFallsWithTheLastPlanetAndGoesBackToTheTitle()
+	{
+		Play play = new Play("StartGame");
+		Planet home = Informations.Instance.GetPlanet(1);
+		Faction rival = Informations.Instance.GetFaction(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			LastRival(player);
+			// One planet left, defenceless, with the rival's fleet on it; the player's first fleet away.
+			Informations.Instance.GetPlanet(2).faction = 0;
+			player.planets.Remove(2);
+			player.fleets[0].lost = 3;
+			home.forts = new int[5];
+			home.defence = 1;
+			rival.fleets[0].point = home.point;
+			rival.supply = 0;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		EndMonth(play);
+		KeyUntil(play, () => play.log.LastIndexOf("== scene StartGame ==") > play.log.IndexOf("== scene Strategy =="));
+		Assert.Equal(2, player.active);
+		Assert.Equal(3, home.faction);
+		Assert.Contains("music: 19Fail", play.log);
 	}
 }
