@@ -71,7 +71,7 @@ public class StrategyTests
 	}
 
 	[Fact]
-	public void EndingTheMonthRunsTheEnemyMonthsThenIncomeUpkeepReportAndAutosave()
+	public void EndingTheMonthRunsTheEnemyMonthsThenIncomeUpkeepReportAndAnAutosaveToContinue()
 	{
 		Play play = new Play("StartGame").Do(newGame);
 		StrategyController map = Settle(play);
@@ -96,6 +96,14 @@ public class StrategyTests
 		Assert.Equal(2, Controller.month);
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata0.cg")));
 		Assert.All(player.fleets, f => Assert.False(f.actOver));
+		// Continue from the title, in a new start of the program: the autosave brings the campaign back.
+		int savedGold = player.gold;
+		play = new Play("StartGame", play.data).Do("wait 6", "click continueButton", "wait 1", "click loadCtrl/slots[0]/selectButton",
+			"click saveLoadButton", "wait 3");
+		map = Settle(play);
+		Assert.Equal(2, Controller.month);
+		Assert.Equal(savedGold, Informations.Instance.GetFaction(Controller.playFaction).gold);
+		Assert.Equal(Informations.planetNum, map.planetList.childCount);
 	}
 	// A new game whose fleets stand where a saved campaign would hold them (placed before the map loads).
 	internal static StrategyController NewGameWith(Play play, Action<Faction> place)
