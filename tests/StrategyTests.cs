@@ -439,4 +439,28 @@ public class StrategyTests
 		Assert.Equal(3, home.faction);
 		Assert.Contains("music: 19Fail", play.log);
 	}
+	[Fact]
+	public void AResearchedDesignJoinsTheBuildListAndUnlocksItsGalleryEntry()
+	{
+		Play play = new Play("StartGame");
+		int paper = 0;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// A policy with a unit design in its last month of study, as a saved campaign would hold it.
+			int k = Enumerable.Range(0, 30).First(j => Informations.Instance.GetPolicy(player.policyId, j + 1).unitPaper > 0
+				&& !Controller.unitCollections[Informations.Instance.GetPolicy(player.policyId, j + 1).unitPaper - 1]);
+			paper = Informations.Instance.GetPolicy(player.policyId, k + 1).unitPaper;
+			player.policyStatus[k].learned = 1;
+			player.policyStatus[k].learningTime = 1;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Assert.False(Controller.unitCollections[paper - 1]);
+		EndMonth(play);
+		Settle(play);
+		Assert.Contains(paper, player.buildableUnits);
+		Assert.True(Controller.unitCollections[paper - 1]);
+		// The gallery's record is the config file: a new start of the program reads it back.
+		new Play("StartGame", play.data).Do("wait 6");
+		Assert.True(Controller.unitCollections[paper - 1]);
+	}
 }
