@@ -196,6 +196,12 @@ public class StrategyTests
 		play.Do("click playerInfoButton", "wait 1", "show");
 		Assert.IsType<StrategyFleetInfoState>(map.CurrentState);
 		Assert.Contains(fleet.TotalCost + " / " + Informations.Instance.GetCommander(fleet.commander).military, play.log.Skip(from));
+		// The commander's page: his story, then his skills again.
+		play.Do("click fleetInfoCtrl/coCtrl/storyButton");
+		Assert.True(map.fleetInfoCtrl.coCtrl.storyUI.activeSelf);
+		Assert.False(map.fleetInfoCtrl.coCtrl.skillUI.activeSelf);
+		play.Do("click fleetInfoCtrl/coCtrl/skillButton");
+		Assert.True(map.fleetInfoCtrl.coCtrl.skillUI.activeSelf);
 		play.Do("click backButton", "wait 1");
 		Assert.IsType<StrategyFleetMainState>(map.CurrentState);
 	}
@@ -247,24 +253,24 @@ public class StrategyTests
 		Planet planet = Informations.Instance.GetPlanet(3);
 		StrategyController map = NewGameWith(play, player =>
 		{
-			// An enemy fleet worn down beside the first fleet; the second fleet, reinforced, beside the enemy's planet of one fort.
+			// An enemy fleet worn down beside the second fleet; the first fleet, reinforced, beside the enemy's planet of one fort.
 			enemy = Informations.Instance.GetFaction(3).fleets[1];
-			enemy.point = new Point(player.fleets[0].point.x + 1, player.fleets[0].point.y);
+			enemy.point = new Point(player.fleets[1].point.x + 1, player.fleets[1].point.y);
 			enemy.units.ForEach(u => u.power = 1);
 			Informations.Instance.GetFaction(3).fleets[0].point = new Point(planet.point.x, planet.point.y + 6);
-			player.fleets[1].point = new Point(planet.point.x - 1, planet.point.y);
+			player.fleets[0].point = new Point(planet.point.x - 1, planet.point.y);
 			planet.forts = new int[] { planet.forts.First(f => f > 0), 0, 0, 0, 0 };
-			for (int k = 0; k < 5; k++) player.fleets[1].units.Add(new Unit(5, 0, player.fleets[1], false));
+			for (int k = 0; k < 5; k++) player.fleets[0].units.Add(new Unit(5, 0, player.fleets[0], false));
 		});
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
-		Fleet first = player.fleets[0];
-		Fleet second = player.fleets[1];
+		Fleet first = player.fleets[1];
+		Fleet second = player.fleets[0];
 		Assert.Contains(3, player.Enemies);
 		int prestige = player.prestige;
 		int enemyPrestige = Informations.Instance.GetFaction(3).prestige;
 		Point enemyPoint = enemy.point;
 		// The auto battle, confirmed: the enemy fleet is destroyed and the attacker takes its cell.
-		Attack(play, 0, enemyPoint);
+		Attack(play, 1, enemyPoint);
 		play.Do("click checkButton");
 		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
 		play.Do("click okButton");
@@ -274,10 +280,14 @@ public class StrategyTests
 		Assert.Equal(new Point(-1, -1), enemy.point);
 		Assert.Equal(enemyPoint, first.point);
 		Assert.True(first.actOver);
+		// The battle is counted in the star system where it was fought (not the last battle's).
+		Assert.NotEqual(1, map.GetSystem(enemyPoint));
+		Assert.Equal(map.GetSystem(enemyPoint), BattleController.systemId);
+		Assert.Equal(1, Informations.Instance.spaceWarCount[map.GetSystem(enemyPoint) - 1]);
 		Assert.Equal(prestige + player.GetBattlePrestige(true), player.prestige);
 		Assert.True(Informations.Instance.GetFaction(3).prestige < enemyPrestige);
 		// Against the planet: its forts fall, the planet stays the enemy's until it is besieged.
-		Attack(play, 1, planet.point);
+		Attack(play, 0, planet.point);
 		play.Do("click checkButton");
 		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
 		play.Do("click okButton");
