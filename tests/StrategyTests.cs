@@ -473,4 +473,18 @@ public class StrategyTests
 		new Play("StartGame", play.data).Do("wait 6");
 		Assert.True(Controller.unitCollections[paper - 1]);
 	}
+	[Fact]
+	public void TheFirstMonthOfAYearOpensTheStrategyMeeting()
+	{
+		Play play = new Play("StartGame").Do(newGame);
+		StrategyController map = Settle(play);
+		// The campaign in the year's last month, its mission settled.
+		Controller.month = 12;
+		Informations.Instance.strategyMission = null;
+		EndMonth(play);
+		Settle(play);
+		Assert.Equal(13, Controller.month);
+		Assert.NotNull(Informations.Instance.strategyMission);
+		Assert.Equal(25, Informations.Instance.strategyMission.monthLimit);
+	}
 }
