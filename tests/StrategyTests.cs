@@ -53,8 +53,13 @@ public class StrategyTests
 		StrategyController map = Settle(play);
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		Assert.Equal(1, Controller.month);
+		// The tutorial declined, the yearly meeting held: its mission chosen.
+		Assert.True(Controller.teaching);
+		Assert.Equal(0, Controller.teachStep);
 		Assert.NotNull(Informations.Instance.strategyMission);
 		Assert.Equal(Informations.planetNum, map.planetList.childCount);
+		Assert.Equal(Enumerable.Range(0, Informations.factionNum).Select(Informations.Instance.GetFaction).Where(f => f.active == 1)
+			.Sum(f => f.fleets.Count(x => x.lost == 0)), map.fleetList.childCount);
 		Assert.Equal(player.fleets.Count, map.downUICtrl.fleetButtons.Length);
 		Assert.Equal(player.gold.ToString(), map.upUICtrl.goldCount.text);
 		Assert.False(string.IsNullOrEmpty(map.upUICtrl.histroyTime.text));
