@@ -304,7 +304,7 @@ public class StrategyTests
 	}
 
 	[Fact]
-	public void AFoughtBattleLoadsTheBattleSceneWithBothFleets()
+	public void AFoughtBattleLoadsTheBattleSceneAndItsResultComesBackToTheMap()
 	{
 		Play play = new Play("StartGame");
 		Fleet enemy = null;
@@ -325,6 +325,13 @@ public class StrategyTests
 		Assert.Equal(player.fleets[0], BattleController.attackFleet);
 		Assert.Equal(enemy, BattleController.defenceFleet);
 		Assert.Equal(0, BattleController.noPlanetFleetType);
+		// The battle won, its report as the battle leaves it: back on the map the enemy fleet is gone.
+		Informations.Instance.battleReport = new BattleReport { attackFleet = player.fleets[0], defenceFleet = enemy, result = 0 };
+		play.Load("Strategy");
+		Settle(play);
+		Assert.Null(Informations.Instance.battleReport);
+		Assert.Equal(3, enemy.lost);
+		Assert.True(player.fleets[0].actOver);
 	}
 
 	[Fact]
