@@ -499,4 +499,28 @@ public class StrategyTests
 		Assert.NotNull(Informations.Instance.strategyMission);
 		Assert.Equal(25, Informations.Instance.strategyMission.monthLimit);
 	}
+	[Fact]
+	public void TheMonthsEndAsksAboutTheOnlyPolicyLeftWhenItIsAffordable()
+	{
+		Play play = new Play("StartGame");
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// Every policy learned but the last.
+			for (int j = 0; j < 29; j++) player.policyStatus[j].learned = 2;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		// Every fleet done for the month.
+		play.Do("click fleetHeadButton#0", "wait 1", "click restButton", "wait 1", "click fleetHeadButton#1", "wait 1", "click restButton", "wait 1",
+			"rclick", "wait 1");
+		Assert.All(player.fleets, f => Assert.True(f.actOver));
+		Assert.IsType<StrategyMainState>(map.CurrentState);
+		Assert.Equal(new[] { 30 }, player.GetAblePolicy());
+		Assert.True(player.gold >= player.GetPolicyNeedGold(30));
+		play.Do("click endMonthButton", "wait 1");
+		Assert.IsType<StrategyEndMonthCheckState>(map.CurrentState);
+		// The counsellor's question: end the month, or go to the policies.
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton) && Active(map.dialogueCtrl.cancelButton));
+		play.Do("click cancelButton", "wait 1");
+		Assert.IsType<StrategyPolicyState>(map.CurrentState);
+	}
 }
