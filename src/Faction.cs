@@ -1660,6 +1660,7 @@ public class Faction
         {
             planetList[planetList.Count - 1].governor = govList[govList.Count - 1];
             govList.RemoveAt(govList.Count - 1);
+            planetList.RemoveAt(planetList.Count - 1);
         }
     }
     /// <summary>

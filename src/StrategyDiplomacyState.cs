@@ -666,9 +666,9 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2011, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        // For the CN and TN language codes, no space is added between the sentence and the
+        // For the CN and TC language codes, no space is added between the sentence and the
         // appended outcome text. All other languages get one.
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -774,7 +774,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2012, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -875,7 +875,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2013, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1026,7 +1026,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2014, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1207,7 +1207,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2016, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1316,7 +1316,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2016, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1426,7 +1426,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2017, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1511,7 +1511,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2017, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1648,7 +1648,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2019, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -1891,7 +1891,7 @@ public class StrategyDiplomacyState : StrategyState
 
         string detailText = LanguageCollect.Instance.GetMenuName(2020, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name));
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }
@@ -2167,7 +2167,7 @@ public class StrategyDiplomacyState : StrategyState
         string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(faction.planets[order]).name);
         string detailText = LanguageCollect.Instance.GetMenuName(2907, LanguageCollect.Instance.GetMenuName(player.leaderTitle), LanguageCollect.Instance.GetMenuName(faction.name), planetName);
 
-        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TN"))
+        if ((Controller.languageSelect != "CN") && (Controller.languageSelect != "TC"))
         {
             detailText += " ";
         }

@@ -318,7 +318,7 @@ public partial class StrategyEnemyMonthState : StrategyState
             {
                 // Chinese texts are joined without a space; other languages get one before the aid
                 // sentence.
-                if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN")
+                if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC")
                 {
                     text += " ";
                 }

@@ -157,7 +157,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					//攻方任務檢查
 					if (report.attackAidFleet != null && report.attackAidFleet.faction == Controller.playFaction && Informations.Instance.strategyMission != null)
 					{
-						if (Informations.Instance.strategyMission.type == 2)
+						if (Informations.Instance.strategyMission.target == 2)
 						{
 						    if (report.defenceFleet != null)
 						    {
@@ -168,7 +168,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						        Informations.Instance.strategyMissionCurrentCount++;
 						    }
 						}
-						if (Informations.Instance.strategyMission.type == 3)
+						if (Informations.Instance.strategyMission.target == 3)
 						{
 							if (report.defenceFleet != null && report.defenceFleet.faction == Informations.Instance.strategyMission.targetCount)
 						    {

@@ -193,10 +193,10 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         // Mission progress in this case counts only when the player's fleet aided
                         // the attack. Each destroyed defender adds one.
                         if (report.attackAidFleet != null && report.attackAidFleet.faction == Controller.playFaction && Informations.Instance.strategyMission != null) {
-                            if (Informations.Instance.strategyMission.type == 2) {
+                            if (Informations.Instance.strategyMission.target == 2) {
                                 if (report.defenceFleet != null) Informations.Instance.strategyMissionCurrentCount++;
                                 if (report.defenceAidFleet != null) Informations.Instance.strategyMissionCurrentCount++;
-                            } if (Informations.Instance.strategyMission.type == 3) {
+                            } if (Informations.Instance.strategyMission.target == 3) {
                                 if (report.defenceFleet != null && report.defenceFleet.faction == Informations.Instance.strategyMission.targetCount) Informations.Instance.strategyMissionCurrentCount++;
                                 if (report.defenceAidFleet != null && report.defenceAidFleet.faction == Informations.Instance.strategyMission.targetCount) Informations.Instance.strategyMissionCurrentCount++;
                             }

@@ -774,7 +774,7 @@ public class StrategyFleetMainState : StrategyState
             {
                 // A space is added before the appended sentence in every language except CN and
                 // TN.
-                if(Controller.languageSelect != "CN" && Controller.languageSelect != "TN")
+                if(Controller.languageSelect != "CN" && Controller.languageSelect != "TC")
                 {
                     talkText += " ";
                 }

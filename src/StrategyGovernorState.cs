@@ -195,6 +195,7 @@ public class StrategyGovernorState : StrategyState
 			yield return new WaitForSeconds(0.1f);
 
 			yield return StartCoroutine(UIOut());
+			owner.planetMCtrl.recordPlanetId = 1 + owner.selectGovCtrl.planet.id;
 			owner.ChangeState<StrategyPlanetManageState>();
 		}
 	}

@@ -170,9 +170,9 @@ public class StrategyMissionController : MonoBehaviour
 			strategyMissionName.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.strategyMission.missionName);
 
 			bool isLoseRed = false;
-			// Mission types 18..22 read targetCount as a planet id. Once that planet is no longer
+			// Mission targets 18..22 read targetCount as a planet id. Once that planet is no longer
 			// the player's, the name turns red even though the mission has not failed yet.
-			if (Informations.Instance.strategyMission.type >= 18 && Informations.Instance.strategyMission.type <= 22 && Informations.Instance.GetPlanet(Informations.Instance.strategyMission.targetCount).faction != Controller.playFaction)
+			if (Informations.Instance.strategyMission.target >= 18 && Informations.Instance.strategyMission.target <= 22 && Informations.Instance.GetPlanet(Informations.Instance.strategyMission.targetCount).faction != Controller.playFaction)
 			{
 				isLoseRed = true;
 			}

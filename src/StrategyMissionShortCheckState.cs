@@ -493,25 +493,25 @@ public class StrategyMissionShortCheckState : StrategyState
 
         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.leader, LanguageCollect.Instance.GetMenuName(2101, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(counsellor).name), LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(chiefStaff).name))));  //提问
 
-        // The diplomatic report is assembled from fragments. Languages other than CN and TN get a
+        // The diplomatic report is assembled from fragments. Languages other than CN and TC get a
         // space between fragments, because those two scripts are written without word spaces.
         string speak1 = "";
         if (player.suzerain > 0)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2102, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(player.suzerain).name));  //宗主国对话
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         // Exactly one ally is named on its own. With several, the first ally is named along with
         // the total count.
         if (player.allies.Count == 1)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2103, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(player.allies[0]).name));  //联盟国对话
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         else if (player.allies.Count > 0)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2104, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(player.allies[0]).name), player.allies.Count.ToString());  //联盟国对话（多国）
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
 
         // The wording for several vassals differs from the wording for one, and the count goes
@@ -519,28 +519,28 @@ public class StrategyMissionShortCheckState : StrategyState
         if (player.vassals.Count > 1)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(4605, player.vassals.Count.ToString());  //属国对话
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         else if (player.vassals.Count > 0)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2105, player.vassals.Count.ToString());  //属国对话
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         if (player.Enemies.Count == 0)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2108);  //仇敌对话
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         else if (player.Enemies.Count == 1)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2106, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(player.Enemies[0]).name));  //仇敌对话
-             if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+             if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
        }
         else if (player.Enemies.Count > 1)
         {
             speak1 += LanguageCollect.Instance.GetMenuName(2107,
                 LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(player.Enemies[0]).name), player.Enemies.Count.ToString());  //仇敌对话（多国）
-            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak1 += " ";
+            if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak1 += " ";
         }
         // The fleet report compares the total cost of surviving fleets with their commanders'
         // summed military score. A lower ratio means more spare capacity.
@@ -576,7 +576,7 @@ public class StrategyMissionShortCheckState : StrategyState
         // The counsellor's report always opens with the planet count, the total trade and the
         // total industry.
         speak2 = LanguageCollect.Instance.GetMenuName(2112, player.planets.Count.ToString(), player.TotalTrade().ToString(), player.TotalIndustry().ToString());  //回答   
-        if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak2 += " ";
+        if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak2 += " ";
         bool needDefenceMission = false;
         // A single planet with no forts is enough to pick the defence-warning line.
         foreach (int i in player.planets)
@@ -595,7 +595,7 @@ public class StrategyMissionShortCheckState : StrategyState
         {
             speak2 += LanguageCollect.Instance.GetMenuName(2114);  //内政回答
         }
-        if (Controller.languageSelect != "CN" && Controller.languageSelect != "TN") speak2 += " ";
+        if (Controller.languageSelect != "CN" && Controller.languageSelect != "TC") speak2 += " ";
         // The hint header appears only if at least one target planet exists. Each existing target
         // then adds its own line.
         if (player.GetTradeTargetPlanet() != null || player.GetIndustryTargetPlanet() != null || player.GetDefenceTargetPlanet() != null || player.GetLoyalTargetPlanet() != null)

@@ -66,6 +66,7 @@ public class StrategyPersonnelState : StrategyState
 	public override void Exit()
 	{
 		base.Exit();
+		owner.dialogueCtrl.mask.SetActive(false);
 	}
 
 	private void Update()
@@ -274,6 +275,7 @@ public class StrategyPersonnelState : StrategyState
 					// The dismissed commander goes onto RougeList before the fleet is dropped from
 					// the faction.
 					Informations.Instance.RougeList.Add(fleet.commander);
+					player.RemoveGovernor(fleet.commander);
 					player.fleets.Remove(fleet);
 					break;
 				}
