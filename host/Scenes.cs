@@ -112,6 +112,8 @@ public static class Scenes
 			Engine.Under("storyUI", "storyText");
 			Engine.Under("executeBack", "executeButton");
 			Engine.Under("choosePlanetBack", "choosePlanetPanel", "choosePlanetUpButton", "choosePlanetDownButton", "choosePlanetCancelButton");
+			// Part 2's screens: the planet screen's fort menu is made from its prefab when a slot is chosen.
+			Engine.Inactive("PlanetManageController.fortBuildCtrl");
 			Engine.Build<StrategyController>("StrategyController");
 		});
 		Engine.RegisterScene("Battle", () =>

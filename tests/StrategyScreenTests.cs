@@ -1,0 +1,152 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The Strategy scene's screens, part 2: planets, governors, personnel, policy, diplomacy, missions, dialogues,
+/// level-ups, prisoners, save and load, story events; each from a new game through the host's commands.
+/// </summary>
+public class StrategyScreenTests
+{
+	static Faction Player()
+	{
+		return Informations.Instance.GetFaction(Controller.playFaction);
+	}
+
+	// The planet that the planet screen shows.
+	static Planet Shown()
+	{
+		return Informations.Instance.GetPlanet(Player().planets.First(id => Strategy().planetMCtrl.planetName.text == "T" + Informations.Instance.GetPlanet(id).name));
+	}
+
+	[Fact]
+	public void APlanetTradesAndBuildsAFortForItsGold()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		play.Do("click tradeButton", "wait 3", "click okButton", "wait 2");
+		Assert.True(planet.tradeActOver);
+		Assert.Equal(5000 - planet.GetTradeCost(), Player().gold);
+		Assert.False(Strategy().planetMCtrl.tradeButton.enabled);
+		int fortCost = Player().GetFortCost(Player().buildableForts[0]);
+		play.Do("click fortButtons[4]", "wait 1", "click buildButton[0]", "wait 1");
+		Assert.Equal(Player().buildableForts[0], planet.forts[4]);
+		Assert.Equal(5000 - planet.GetTradeCost() - fortCost, Player().gold);
+	}
+
+	[Fact]
+	public void APlanetWithoutTheGoldRefusesAndAnActionRaisesNextMonthsGrowth()
+	{
+		Ready();
+		Planet planet = Informations.Instance.GetPlanet(Player().planets[0]);
+		int growth = planet.GetTradeChange();
+		Player().gold = planet.GetTradeCost() - 1;
+		planet.TradeAct();
+		planet.IndustryAct();
+		planet.LoyaltyAct();
+		planet.DefenceAct();
+		Assert.Equal(planet.GetTradeCost() - 1, Player().gold);
+		Assert.False(planet.tradeActOver || planet.industryActOver || planet.discontentActOver || planet.defenceActOver);
+		Assert.Equal(growth, planet.GetTradeChange());
+		Player().gold = planet.GetTradeCost();
+		planet.TradeAct();
+		Assert.Equal(0, Player().gold);
+		Assert.True(planet.GetTradeChange() > growth);
+	}
+
+	[Fact]
+	public void AnAppointedGovernorServesTheSamePlanetUntilDismissed()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		play.Do("click planetMCtrl/appointButton", "wait 1", "click selectGovCtrl/backButton", "wait 1");
+		Assert.Same(planet, Shown());
+		play.Do("click planetMCtrl/appointButton", "wait 1", "click governorButton#0", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		int governor = planet.governor;
+		Assert.Contains(Player().fleets, f => f.commander == governor);
+		Assert.Same(planet, Shown());
+		play.Do("click planetMCtrl/replaceButton", "wait 1", "click governorButton#1", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		Assert.NotEqual(governor, planet.governor);
+		Assert.NotEqual(0, planet.governor);
+		play.Do("click planetMCtrl/displaceButton", "wait 3", "click okButton", "wait 2");
+		Assert.Equal(0, planet.governor);
+	}
+
+	[Fact]
+	public void PersonnelNamesAMarshalAndBanishesACommanderFromHisPlanet()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		int banished = Player().GetChiefStaff();
+		play.Do("click planetMCtrl/appointButton", "wait 1");
+		play.Do("click governorButton#" + Strategy().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished), "wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2",
+			"rclick", "wait 1", "click personnelButton", "wait 1");
+		PersonnelUIController personnel = Strategy().personnelCtrl;
+		int marshal = Player().fleets.Select(f => f.commander).First(c => c != Player().leader && c != Player().GetChiefStaff() && c != Player().GetCounsellor());
+		play.Do("click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == marshal), "wait 1", "click marshalButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		Assert.Equal(marshal, Player().GetChiefStaff());
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.False(Strategy().dialogueCtrl.mask.activeSelf);
+		play.Do("click personnelButton", "wait 1", "click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == banished),
+			"wait 1", "click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
+		Assert.DoesNotContain(Player().fleets, f => f.commander == banished);
+		Assert.Contains(banished, Informations.Instance.RougeList);
+		Assert.Equal(0, planet.governor);
+	}
+
+	[Fact]
+	public void ASaveInSlotThreeIsLoadedBackAndSlotZeroIsRefused()
+	{
+		Play play = Ready().Do("click systemButton", "wait 1", "click saveButton", "wait 1",
+			"click saveLoadCtrl/slots[0]/selectButton", "click saveLoadButton", "wait 1",
+			"click saveLoadCtrl/slots[3]/selectButton", "click saveLoadButton", "wait 1", "rclick", "wait 1");
+		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata0.cg")));
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata3.cg")));
+		int fleets = Player().fleets.Count;
+		play.Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1",
+			"click personnelButton", "wait 1", "click commanderList/personnelButton#1", "wait 1", "click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
+		Assert.NotEqual(5000, Player().gold);
+		Assert.Equal(fleets - 1, Player().fleets.Count);
+		play.Do("click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[3]/selectButton", "click saveLoadButton", "wait 4");
+		Assert.Contains("== scene Strategy ==", play.log.Skip(play.log.IndexOf("== scene Strategy ==") + 1));
+		Assert.Equal(5000, Player().gold);
+		Assert.Equal(fleets, Player().fleets.Count);
+		Assert.All(Player().planets, id => Assert.False(Informations.Instance.GetPlanet(id).tradeActOver));
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
+	// counsellor's question about the tutorial.
+	public static Play NewGame(string data = null)
+	{
+		Play play = new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2",
+			"click startButton", "wait 2", "click factionButtons[0]", "click startButton", "wait 66");
+		DialogueController talk = Strategy().dialogueCtrl;
+		for (int i = 0; i < 40 && !talk.talkText.text.StartsWith("T2444"); i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	// The new game past the tutorial question (declined) and the first yearly meeting (the chief of staff's
+	// mission chosen), on the map.
+	public static Play Ready(string data = null)
+	{
+		Play play = NewGame(data).Do("click cancelButton", "wait 3");
+		StrategyAdviseUIController advise = Strategy().adviseCtrl;
+		for (int i = 0; i < 40 && !advise.leftUI.gameObject.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play.Do("wait 1", "click leftButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
+	}
+
+	public static StrategyController Strategy()
+	{
+		return GameObject.Find("StrategyController").GetComponent<StrategyController>();
+	}
+}
