@@ -118,6 +118,58 @@ public class StrategyScreenTests
 		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
 	}
 
+	[Fact]
+	public void APolicyIsResearchedForItsGoldAndALockedOrDearOneIsRefused()
+	{
+		Play play = Ready().Do("click policyButton", "wait 1", "click PolicyButton#4", "wait 1");
+		PolicyUIController policy = Strategy().policyCtrl;
+		Assert.False(policy.actButton.enabled);
+		int gold = Player().gold;
+		Player().gold = Player().GetPolicyNeedGold(1) - 1;
+		play.Do("click PolicyButton#0", "wait 1");
+		Assert.False(policy.actButton.enabled);
+		Player().gold = gold;
+		play.Do("click PolicyButton#1", "wait 1", "click PolicyButton#0", "wait 1", "click policyCtrl/actButton", "wait 1");
+		Assert.Equal(1, Player().policyStatus[0].learned);
+		Assert.Equal(Player().GetPolicyNeedMonth(1), Player().policyStatus[0].learningTime);
+		Assert.Equal(gold - Player().GetPolicyNeedGold(1), Player().gold);
+		play.Do("click PolicyButton#1", "wait 1");
+		Assert.False(policy.actButton.enabled);
+		play.Do("rclick", "wait 1");
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	[Fact]
+	public void ALearnedPolicyLowersTheFortCostThatReadsIt()
+	{
+		Ready();
+		int cost = Player().GetFortCost(1);
+		Player().policyStatus[4].learned = 2;
+		Assert.Equal((int)(cost * 0.8), Player().GetFortCost(1));
+	}
+
+	[Fact]
+	public void DiplomacyOffersGoldToANeutralMakesPeaceWithAnEnemyAndDeclaresWar()
+	{
+		Play play = Ready().Do("click diplomacyButton", "wait 1");
+		DiplomacyController diplomacy = Strategy().diplomacyCtrl;
+		int relation = Player().relationTable[4];
+		int offer = Player().GetOfferGold();
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 4), "wait 1",
+			"click selectOption#0", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.Equal(5000 - offer, Player().gold);
+		Assert.True(Player().relationTable[4] > relation);
+		Assert.True(Player().diplomacyOver[4]);
+		Assert.False(diplomacy.actButton.enabled);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 3), "wait 1",
+			"click selectOption#0", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "click okButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.DoesNotContain(3, Player().enemies);
+		Assert.True(Player().peaceTime[3] > 0);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 5), "wait 1",
+			"click selectOption#5", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "click okButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.Contains(5, Player().enemies);
+	}
+
 	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
 	// counsellor's question about the tutorial.
 	public static Play NewGame(string data = null)
