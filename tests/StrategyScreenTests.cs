@@ -170,6 +170,65 @@ public class StrategyScreenTests
 		Assert.Contains(5, Player().enemies);
 	}
 
+	// The main map entered again (through the policy screen and back), as each month's start enters it.
+	static Play ReenterMap(Play play)
+	{
+		return play.Do("click policyButton", "wait 1", "rclick", "wait 2");
+	}
+
+	// The talk of a meeting or an outcome, a key a line, until the two advisers' missions are offered.
+	static Play TalkUntilAdvice(Play play)
+	{
+		for (int i = 0; i < 40 && !Strategy().adviseCtrl.leftUI.gameObject.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	[Fact]
+	public void TheYearlyMeetingRewardsAMetMissionPunishesAFailedOneAndOffersTheNext()
+	{
+		Play play = Ready();
+		Mission chosen = Informations.Instance.strategyMission;
+		Assert.NotNull(chosen);
+		Assert.Equal(13, chosen.monthLimit);
+		Assert.Equal("T" + chosen.missionName, Strategy().missionCtrl.strategyMissionName.text);
+		// A year on (as the month's start leaves it): a gold goal that is met.
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = chosen.missionName, target = 12, targetCount = 1000, monthLimit = 13,
+			successType = 1, successCount = 700, failType = 1, failCount = -300 };
+		Controller.month = 13;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.IsType<StrategyMissionShortCheckState>(Strategy().CurrentState);
+		Assert.Equal(5700, Player().gold);
+		play.Do("wait 1", "click rightButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
+		Assert.Equal(25, Informations.Instance.strategyMission.monthLimit);
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = chosen.missionName, target = 12, targetCount = 100000, monthLimit = 25,
+			successType = 1, successCount = 700, failType = 1, failCount = -300 };
+		Controller.month = 25;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.Equal(5400, Player().gold);
+	}
+
+	[Fact]
+	public void AMissionOnAPlanetNoLongerOwnedShowsRedAndGoalsAreCheckedByTarget()
+	{
+		Play play = Ready();
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = 2099, target = 18, targetCount = 3, targetCount2 = 100, monthLimit = 13 };
+		ReenterMap(play);
+		Assert.Equal((Color)new Color32(242, 51, 34, 255), Strategy().missionCtrl.strategyMissionName.color);
+		Assert.False(Informations.Instance.strategyMission.CheckSuccess());
+		Informations.Instance.strategyMission.targetCount = Player().planets[0];
+		Assert.True(Informations.Instance.strategyMission.CheckSuccess());
+		Assert.False(new Mission { target = 12, targetCount = Player().gold + 1 }.CheckSuccess());
+		Assert.True(new Mission { target = 12, targetCount = Player().gold }.CheckSuccess());
+		Assert.False(new Mission { target = 2, targetCount = 1 }.CheckSuccess());
+		Informations.Instance.strategyMissionCurrentCount = 1;
+		Assert.True(new Mission { target = 2, targetCount = 1 }.CheckSuccess());
+	}
+
 	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
 	// counsellor's question about the tutorial.
 	public static Play NewGame(string data = null)

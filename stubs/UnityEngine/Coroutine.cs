@@ -29,7 +29,8 @@ namespace UnityEngine
 				case null: return true;
 				case WaitForSeconds _: return Engine.frameCount > yieldFrame && Engine.time >= resumeTime - 1e-6;
 				case CustomYieldInstruction c: return !c.keepWaiting;
-				case Coroutine c: return c.done;
+				// One that had already ended when it was yielded still costs a frame.
+				case Coroutine c: return c.done && Engine.frameCount > yieldFrame;
 				default: return Engine.frameCount > yieldFrame;
 			}
 		}
@@ -60,6 +61,7 @@ namespace UnityEngine
 							break;
 						case Coroutine c:
 							waitingFor = c;
+							yieldFrame = c.done ? Engine.frameCount : -1;
 							break;
 						case WaitForSeconds w:
 							waitingFor = w;
