@@ -229,12 +229,91 @@ public class StrategyScreenTests
 		Assert.True(new Mission { target = 2, targetCount = 1 }.CheckSuccess());
 	}
 
+	// A key a line until the state is reached.
+	static Play TalkUntil<T>(Play play)
+	{
+		for (int i = 0; i < 40 && !(Strategy().CurrentState is T); i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	// The month's start (as it leaves the flags) and the map entered again: the tutorial step is judged.
+	static Play JudgeStep(Play play)
+	{
+		Informations.Instance.skipTeaching = false;
+		ReenterMap(play);
+		return TalkUntil<StrategyMissionHistoryUIState>(play).Do("wait 1", "click historyOKButton", "wait 2");
+	}
+
+	[Fact]
+	public void TheTutorialsFourStepsAreRewardedOrPunishedInTurn()
+	{
+		Play play = NewGame().Do("click okButton", "wait 2");
+		TalkUntil<StrategyMissionHistoryUIState>(play).Do("wait 1", "click historyOKButton", "wait 2");
+		Assert.Equal(1, Controller.teachStep);
+		Assert.Equal(2, Informations.Instance.teachStepTime);
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		// Step 1 met (a recruit sets it): 1000 gold, then step 2.
+		Informations.Instance.teachStepSuccess = true;
+		JudgeStep(play);
+		Assert.Equal(6000, Player().gold);
+		Assert.Equal(2, Controller.teachStep);
+		// Step 2: a trade action on a planet meets it.
+		play.Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1");
+		Assert.True(Informations.Instance.teachStepSuccess);
+		int supply = Player().supply;
+		JudgeStep(play);
+		Assert.Equal(supply + 1000, Player().supply);
+		Assert.Equal(3, Controller.teachStep);
+		Assert.Equal(Controller.month + 5, Informations.Instance.teachStepTime);
+		// Step 3 runs out of time: 5 prestige lost, then step 4 until month 12.
+		int prestige = Player().prestige;
+		Controller.month = Informations.Instance.teachStepTime;
+		JudgeStep(play);
+		Assert.Equal(prestige - 5, Player().prestige);
+		Assert.Equal(4, Controller.teachStep);
+		Assert.Equal(12, Informations.Instance.teachStepTime);
+		// Step 4 met (a capture sets it): 20 prestige, and the tutorial ends.
+		Informations.Instance.teachStepSuccess = true;
+		Informations.Instance.skipTeaching = false;
+		ReenterMap(play);
+		for (int i = 0; i < 10; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		Assert.Equal(prestige + 15, Player().prestige);
+		Assert.Equal(0, Controller.teachStep);
+	}
+
+	// A new game of the first faction, through the title and the story, to the map.
+	static Play ToTheMap(string data = null)
+	{
+		return new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2",
+			"click startButton", "wait 2", "click factionButtons[0]", "click startButton", "wait 66");
+	}
+
+	[Fact]
+	public void TheFactionsStartDialogueWaitsForAKeyThenTheTutorialIsOffered()
+	{
+		Play play = ToTheMap();
+		DialogueController talk = Strategy().dialogueCtrl;
+		Assert.Equal("T" + Informations.Instance.GetDialogue(Player().startDialogue).dialogue, talk.talkText.text);
+		Assert.Equal("T" + Informations.Instance.GetCommander(Player().leader).name, talk.speakerName.text);
+		play.Do("wait 5");
+		Assert.Equal("T" + Informations.Instance.GetDialogue(Player().startDialogue).dialogue, talk.talkText.text);
+		play.Do("key", "wait 3");
+		Assert.StartsWith("T2444", talk.talkText.text);
+		Assert.True(talk.okBack.activeInHierarchy && talk.cancelBack.activeInHierarchy);
+		Assert.False(Controller.teaching);
+	}
+
 	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
 	// counsellor's question about the tutorial.
 	public static Play NewGame(string data = null)
 	{
-		Play play = new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2",
-			"click startButton", "wait 2", "click factionButtons[0]", "click startButton", "wait 66");
+		Play play = ToTheMap(data);
 		DialogueController talk = Strategy().dialogueCtrl;
 		for (int i = 0; i < 40 && !talk.talkText.text.StartsWith("T2444"); i++)
 		{
