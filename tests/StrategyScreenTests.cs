@@ -287,6 +287,43 @@ public class StrategyScreenTests
 		Assert.Equal(0, Controller.teachStep);
 	}
 
+	[Fact]
+	public void ACommanderWithTheExpForAStarChoosesOneOfThreeNewSkills()
+	{
+		Play play = Ready();
+		Commander commander = Informations.Instance.GetCommander(Player().fleets[1].commander);
+		commander.exp = commander.StarExpTable[commander.star];
+		int star = commander.star;
+		ReenterMap(play).Do("wait 2", "key", "wait 2");
+		CommanderLevelUpController levelUp = Strategy().coLvUpCtrl;
+		Assert.True(levelUp.gameObject.activeInHierarchy);
+		string chosen = levelUp.skillsOptions[2].buttonText.text;
+		play.Do("click skillButtons[2]", "wait 1", "click coLvUpCtrl/okButton", "wait 1");
+		Assert.Equal(star + 1, commander.star);
+		Assert.Contains(commander.skills, k => k != 0 && "T" + Informations.Instance.GetCommanderSkill(k).name == chosen);
+		Assert.False(levelUp.gameObject.activeSelf);
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	[Fact]
+	public void ExitLeavesForTheTitleAndAContinueResumesTheSavedCampaign()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1",
+			"click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[2]/selectButton", "click saveLoadButton", "wait 1",
+			"rclick", "wait 1");
+		int gold = Player().gold;
+		int traded = Player().planets.Single(id => Informations.Instance.GetPlanet(id).tradeActOver);
+		play.Do("click systemButton", "wait 1", "click exitButton", "wait 3", "click okButton", "wait 3");
+		Assert.Equal("== scene StartGame ==", play.log.Last(l => l.StartsWith("== scene")));
+		play = new Play("StartGame", play.data).Do("wait 6", "click continueButton", "wait 1", "click loadCtrl/slots[2]/selectButton",
+			"click saveLoadButton", "wait 4");
+		Assert.Equal("== scene Strategy ==", play.log.Last(l => l.StartsWith("== scene")));
+		Assert.Equal(gold, Player().gold);
+		Assert.True(Informations.Instance.GetPlanet(traded).tradeActOver);
+		Assert.Equal(1, Controller.month);
+		Assert.Equal(4, Player().fleets.Count);
+	}
+
 	// A new game of the first faction, through the title and the story, to the map.
 	static Play ToTheMap(string data = null)
 	{
