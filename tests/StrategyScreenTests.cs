@@ -324,6 +324,60 @@ public class StrategyScreenTests
 		Assert.Equal(4, Player().fleets.Count);
 	}
 
+	// The campaign as a save would hold it (faction 3 left with planet 3 alone, the planets to take at defence 1, the
+	// player's fleets 32 on planet 3 and 53 on planet 40), saved and loaded back, so the map is built with them.
+	static Play Placed()
+	{
+		Play play = Ready();
+		Faction enemy = Informations.Instance.GetFaction(3);
+		Planet capital = Informations.Instance.GetPlanet(40);
+		Planet last = Informations.Instance.GetPlanet(3);
+		capital.defence = 1;
+		last.defence = 1;
+		enemy.planets.Remove(4);
+		Informations.Instance.GetPlanet(4).faction = 0;
+		enemy.fleets[0].point = new Point(31, 5);
+		Player().fleets.Single(f => f.commander == 32).point = last.point;
+		Player().fleets.Single(f => f.commander == 53).point = capital.point;
+		Player().prestige = 500;
+		return play.Do("click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton", "click saveLoadButton",
+			"wait 1", "rclick", "wait 1", "click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton",
+			"click saveLoadButton", "wait 4");
+	}
+
+	[Fact]
+	public void AFactionsLastPlanetTakenItFallsAndItsCommanderIsRecruitedFromPrison()
+	{
+		Play play = Placed().Do("key Alpha2", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
+		for (int i = 0; i < 20 && !Strategy().prisonerCtrl.gameObject.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		Assert.Contains(3, Player().planets);
+		Assert.Equal(2, Informations.Instance.GetFaction(3).active);
+		Assert.Equal(new[] { 33 }, Player().prisoners);
+		Assert.True(Strategy().prisonerCtrl.recruitButton.enabled);
+		play.Do("click recruitButton", "wait 2", "key", "wait 2");
+		Assert.Empty(Player().prisoners);
+		Assert.Equal(1, Player().fleets.Single(f => f.commander == 33).lost);
+		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TakingTheCapitalPlaysItsStoryAndTheChosenAnswerRenamesTheFaction()
+	{
+		Play play = Placed().Do("key Alpha3", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
+		for (int i = 0; i < 20 && !Strategy().dialogueCtrl.checkBack.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		Assert.Contains(40, Player().planets);
+		Assert.Equal(2, Strategy().dialogueCtrl.selectOptionButtons.Count);
+		play.Do("click selectOption#0", "wait 1", "click checkButton", "wait 2", "key", "wait 2", "key", "wait 2");
+		Assert.Equal(3185, Player().name);
+		Assert.Equal(550, Player().prestige);
+	}
+
 	// A new game of the first faction, through the title and the story, to the map.
 	static Play ToTheMap(string data = null)
 	{
