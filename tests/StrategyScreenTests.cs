@@ -345,14 +345,21 @@ public class StrategyScreenTests
 			"click saveLoadButton", "wait 4");
 	}
 
-	[Fact]
-	public void AFactionsLastPlanetTakenItFallsAndItsCommanderIsRecruitedFromPrison()
+	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
+	static Play Capture(string key, System.Func<bool> asked)
 	{
-		Play play = Placed().Do("key Alpha2", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
-		for (int i = 0; i < 20 && !Strategy().prisonerCtrl.gameObject.activeInHierarchy; i++)
+		Play play = Placed().Do(key, "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
+		for (int i = 0; i < 20 && !asked(); i++)
 		{
 			play.Do("key", "wait 1");
 		}
+		return play;
+	}
+
+	[Fact]
+	public void AFactionsLastPlanetTakenItFallsAndItsCommanderIsRecruitedFromPrison()
+	{
+		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy);
 		Assert.Contains(3, Player().planets);
 		Assert.Equal(2, Informations.Instance.GetFaction(3).active);
 		Assert.Equal(new[] { 33 }, Player().prisoners);
@@ -366,11 +373,7 @@ public class StrategyScreenTests
 	[Fact]
 	public void TakingTheCapitalPlaysItsStoryAndTheChosenAnswerRenamesTheFaction()
 	{
-		Play play = Placed().Do("key Alpha3", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
-		for (int i = 0; i < 20 && !Strategy().dialogueCtrl.checkBack.activeInHierarchy; i++)
-		{
-			play.Do("key", "wait 1");
-		}
+		Play play = Capture("key Alpha3", () => Strategy().dialogueCtrl.checkBack.activeInHierarchy);
 		Assert.Contains(40, Player().planets);
 		Assert.Equal(2, Strategy().dialogueCtrl.selectOptionButtons.Count);
 		play.Do("click selectOption#0", "wait 1", "click checkButton", "wait 2", "key", "wait 2", "key", "wait 2");
