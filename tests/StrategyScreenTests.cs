@@ -170,6 +170,36 @@ public class StrategyScreenTests
 		Assert.Contains(5, Player().enemies);
 	}
 
+	[Fact]
+	public void DiplomacyOutcomesFollowPrestigeRelationAndStrength()
+	{
+		Ready();
+		Faction player = Player();
+		Faction neutral = Informations.Instance.GetFaction(4);
+		player.prestige = 100;
+		// Asking gold: a neutral gives at prestige/10 + relation 150, an ally at 120, none without 1000 gold.
+		player.relationTable[4] = 139;
+		Assert.Equal(2, player.CheckAskGold(4));
+		player.relationTable[4] = 140;
+		Assert.Equal(0, player.CheckAskGold(4));
+		player.relationTable[15] = 110;
+		Assert.Equal(0, player.CheckAskGold(15));
+		neutral.gold = 999;
+		Assert.Equal(1, player.CheckAskGold(4));
+		// An alliance: refused below 120, accepted at it; both sides then count each other as allies.
+		player.relationTable[4] = 109;
+		Assert.Equal(2, player.CheckAlliance(4));
+		player.relationTable[4] = 110;
+		Assert.Equal(0, player.CheckAlliance(4));
+		player.Alliance(4);
+		Assert.Contains(2, neutral.allies);
+		// War on an ally ends the alliance on both sides.
+		player.DeclareWar(15);
+		Assert.DoesNotContain(15, player.allies);
+		Assert.DoesNotContain(2, Informations.Instance.GetFaction(15).allies);
+		Assert.Contains(15, player.enemies);
+	}
+
 	// The main map entered again (through the policy screen and back), as each month's start enters it.
 	static Play ReenterMap(Play play)
 	{
@@ -339,16 +369,28 @@ public class StrategyScreenTests
 		enemy.fleets[0].point = new Point(31, 5);
 		Player().fleets.Single(f => f.commander == 32).point = last.point;
 		Player().fleets.Single(f => f.commander == 53).point = capital.point;
-		Player().prestige = 500;
 		return play.Do("click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton", "click saveLoadButton",
 			"wait 1", "rclick", "wait 1", "click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton",
 			"click saveLoadButton", "wait 4");
 	}
 
-	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
-	static Play Capture(string key, System.Func<bool> asked)
+	[Fact]
+	public void APrisonerTooProudForTheFactionCannotBeRecruitedAndIsReleasedToWander()
 	{
-		Play play = Placed().Do(key, "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
+		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 0);
+		Assert.False(Strategy().prisonerCtrl.recruitButton.enabled);
+		play.Do("click recruitButton", "wait 1", "click releaseButton", "wait 2", "key", "wait 2");
+		Assert.Empty(Player().prisoners);
+		Assert.Contains(33, Informations.Instance.RougeList);
+		Assert.DoesNotContain(Player().fleets, f => f.commander == 33);
+	}
+
+	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
+	static Play Capture(string key, System.Func<bool> asked, int prestige = 500)
+	{
+		Play play = Placed();
+		Player().prestige = prestige;
+		play.Do(key, "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
 		for (int i = 0; i < 20 && !asked(); i++)
 		{
 			play.Do("key", "wait 1");
