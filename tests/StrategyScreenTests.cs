@@ -355,7 +355,7 @@ public class StrategyScreenTests
 	}
 
 	// The campaign as a save would hold it (faction 3 left with planet 3 alone, the planets to take at defence 1, the
-	// player's fleets 32 on planet 3 and 53 on planet 40), saved and loaded back, so the map is built with them.
+	// player's fleets 32 on planet 3 and 56 on planet 40), saved and loaded back, so the map is built with them.
 	static Play Placed()
 	{
 		Play play = Ready();
@@ -368,7 +368,7 @@ public class StrategyScreenTests
 		Informations.Instance.GetPlanet(4).faction = 0;
 		enemy.fleets[0].point = new Point(31, 5);
 		Player().fleets.Single(f => f.commander == 32).point = last.point;
-		Player().fleets.Single(f => f.commander == 53).point = capital.point;
+		Player().fleets.Single(f => f.commander == 56).point = capital.point;
 		return play.Do("click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton", "click saveLoadButton",
 			"wait 1", "rclick", "wait 1", "click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton",
 			"click saveLoadButton", "wait 4");
