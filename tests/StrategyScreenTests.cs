@@ -354,19 +354,25 @@ public class StrategyScreenTests
 		Assert.Equal(4, Player().fleets.Count);
 	}
 
-	// The campaign as a save would hold it (faction 3 left with planet 3 alone, the planets to take at defence 1, the
-	// player's fleets 32 on planet 3 and 56 on planet 40), saved and loaded back, so the map is built with them.
-	static Play Placed()
+	// The campaign as a save would hold it (the enemy faction left with its first planet alone and at war with the player,
+	// the planets to take at defence 1, the player's fleets 32 on that planet and 56 on planet 40), saved and loaded back,
+	// so the map is built with them.
+	static Play Placed(int id)
 	{
 		Play play = Ready();
-		Faction enemy = Informations.Instance.GetFaction(3);
+		Faction enemy = Informations.Instance.GetFaction(id);
 		Planet capital = Informations.Instance.GetPlanet(40);
-		Planet last = Informations.Instance.GetPlanet(3);
+		Planet last = Informations.Instance.GetPlanet(enemy.planets[0]);
+		Planet other = Informations.Instance.GetPlanet(enemy.planets[1]);
 		capital.defence = 1;
 		last.defence = 1;
-		enemy.planets.Remove(4);
-		Informations.Instance.GetPlanet(4).faction = 0;
-		enemy.fleets[0].point = new Point(31, 5);
+		enemy.planets.Remove(other.id);
+		other.faction = 0;
+		enemy.fleets.Single(f => f.point.Equals(last.point)).point = new Point(last.point.x + 1, last.point.y + 1);
+		if (!Player().enemies.Contains(id))
+		{
+			Player().DeclareWar(id);
+		}
 		Player().fleets.Single(f => f.commander == 32).point = last.point;
 		Player().fleets.Single(f => f.commander == 56).point = capital.point;
 		return play.Do("click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton", "click saveLoadButton",
@@ -386,12 +392,12 @@ public class StrategyScreenTests
 	}
 
 	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
-	static Play Capture(string key, System.Func<bool> asked, int prestige = 500)
+	static Play Capture(string key, System.Func<bool> asked, int prestige = 500, int enemy = 3)
 	{
-		Play play = Placed();
+		Play play = Placed(enemy);
 		Player().prestige = prestige;
 		play.Do(key, "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
-		for (int i = 0; i < 20 && !asked(); i++)
+		for (int i = 0; i < 40 && !asked(); i++)
 		{
 			play.Do("key", "wait 1");
 		}
@@ -410,6 +416,17 @@ public class StrategyScreenTests
 		Assert.Empty(Player().prisoners);
 		Assert.Equal(1, Player().fleets.Single(f => f.commander == 33).lost);
 		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheWesternKingdomsFallTurnsFaction15AgainstEveryFreeFaction()
+	{
+		Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 500, 14);
+		Assert.Equal(2, Informations.Instance.GetFaction(14).active);
+		Assert.True(Controller.historyEvents[0]);
+		Assert.Contains(15, Player().enemies);
+		Assert.DoesNotContain(15, Player().allies);
+		Assert.Contains(3, Informations.Instance.GetFaction(15).enemies);
 	}
 
 	[Fact]
