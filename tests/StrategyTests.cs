@@ -33,7 +33,8 @@ public class StrategyTests
 			else if (Active(map.adviseCtrl.leftButton)) play.Do("click leftButton");
 			else if (Active(map.missionCtrl.strategyOKButton)) play.Do("click strategyOKButton");
 			else if (Active(map.dialogueCtrl.checkButton)) play.Do("click checkButton");
-			else if (map.CurrentState is StrategyMainState && Active(map.strategyDownUI) && !Active(map.dialogueCtrl.talkUI))
+			else if (Active(map.prisonerCtrl.releaseButton)) play.Do("click prisonerCtrl/releaseButton");
+			else if (map.CurrentState is StrategyMainState && map.isCamControll && Active(map.strategyDownUI) && !Active(map.dialogueCtrl.talkUI))
 			{
 				// The bottom bar slides in and its fleet heads take their listeners.
 				play.Do("wait 0.5");
@@ -42,7 +43,7 @@ public class StrategyTests
 			else play.Do("key");
 			play.Do("wait 0.5");
 		}
-		throw new Exception("the map did not settle: " + map.CurrentState);
+		throw new Exception("the map did not settle: " + map.CurrentState.GetType().Name);
 	}
 
 	[Fact]
@@ -66,20 +67,17 @@ public class StrategyTests
 		{
 			play.Do("key", "wait 0.5");
 		}
-		Assert.True(done(), "still waiting in " + Map().CurrentState.GetType().Name);
+		if (!done()) Assert.Fail("still waiting in " + Map().CurrentState.GetType().Name);
 	}
 
 	[Fact]
-	public void EndingTheMonthRunsTheEnemyMonthsThenIncomeUpkeepReportAndAutosave()
+	public void EndingTheMonthRunsTheEnemyMonthsThenIncomeUpkeepReportAndAnAutosaveToContinue()
 	{
 		Play play = new Play("StartGame").Do(newGame);
 		StrategyController map = Settle(play);
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		int gold = player.gold;
-		play.Do("click endMonthButton", "wait 1");
-		Assert.IsType<StrategyEndMonthCheckState>(map.CurrentState);
-		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
-		play.Do("click okButton", "wait 1");
+		EndMonth(play);
 		KeyUntil(play, () => map.dialogueCtrl.reportUI.activeInHierarchy && Active(map.dialogueCtrl.checkButton) && map.dialogueCtrl.checkButton.enabled);
 		// Each enemy faction has had its month: every fleet of theirs acted (or rested).
 		Faction[] enemies = Enumerable.Range(1, Informations.factionNum - 1).Select(Informations.Instance.GetFaction)
@@ -98,6 +96,14 @@ public class StrategyTests
 		Assert.Equal(2, Controller.month);
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata0.cg")));
 		Assert.All(player.fleets, f => Assert.False(f.actOver));
+		// Continue from the title, in a new start of the program: the autosave brings the campaign back.
+		int savedGold = player.gold;
+		play = new Play("StartGame", play.data).Do("wait 6", "click continueButton", "wait 1", "click loadCtrl/slots[0]/selectButton",
+			"click saveLoadButton", "wait 3");
+		map = Settle(play);
+		Assert.Equal(2, Controller.month);
+		Assert.Equal(savedGold, Informations.Instance.GetFaction(Controller.playFaction).gold);
+		Assert.Equal(Informations.planetNum, map.planetList.childCount);
 	}
 	// A new game whose fleets stand where a saved campaign would hold them (placed before the map loads).
 	internal static StrategyController NewGameWith(Play play, Action<Faction> place)
@@ -190,6 +196,12 @@ public class StrategyTests
 		play.Do("click playerInfoButton", "wait 1", "show");
 		Assert.IsType<StrategyFleetInfoState>(map.CurrentState);
 		Assert.Contains(fleet.TotalCost + " / " + Informations.Instance.GetCommander(fleet.commander).military, play.log.Skip(from));
+		// The commander's page: his story, then his skills again.
+		play.Do("click fleetInfoCtrl/coCtrl/storyButton");
+		Assert.True(map.fleetInfoCtrl.coCtrl.storyUI.activeSelf);
+		Assert.False(map.fleetInfoCtrl.coCtrl.skillUI.activeSelf);
+		play.Do("click fleetInfoCtrl/coCtrl/skillButton");
+		Assert.True(map.fleetInfoCtrl.coCtrl.skillUI.activeSelf);
 		play.Do("click backButton", "wait 1");
 		Assert.IsType<StrategyFleetMainState>(map.CurrentState);
 	}
@@ -224,5 +236,241 @@ public class StrategyTests
 		play.Do("click transferCtrl/actButton", "wait 1");
 		KeyUntil(play, () => map.CurrentState is StrategyFleetMainState);
 		Assert.True(left.actOver);
+	}
+	// Fleet k of the player selected, attacking the target cell; the counsellor's three choices then stand open.
+	static void Attack(Play play, int k, Point target)
+	{
+		StrategyController map = Map();
+		play.Do("click fleetHeadButton#" + k, "wait 1", "click attackButton", "wait 1", Click(target));
+		KeyUntil(play, () => Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.okButton));
+	}
+
+	[Fact]
+	public void AutoBattlesAgainstAFleetAndAPlanetComeBackToTheMap()
+	{
+		Play play = new Play("StartGame");
+		Fleet enemy = null;
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// An enemy fleet worn down beside the second fleet; the first fleet, reinforced, beside the enemy's planet of one fort.
+			enemy = Informations.Instance.GetFaction(3).fleets[1];
+			enemy.point = new Point(player.fleets[1].point.x + 1, player.fleets[1].point.y);
+			enemy.units.ForEach(u => u.power = 1);
+			Informations.Instance.GetFaction(3).fleets[0].point = new Point(planet.point.x, planet.point.y + 6);
+			player.fleets[0].point = new Point(planet.point.x - 1, planet.point.y);
+			planet.forts = new int[] { planet.forts.First(f => f > 0), 0, 0, 0, 0 };
+			for (int k = 0; k < 5; k++) player.fleets[0].units.Add(new Unit(5, 0, player.fleets[0], false));
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet first = player.fleets[1];
+		Fleet second = player.fleets[0];
+		Assert.Contains(3, player.Enemies);
+		int prestige = player.prestige;
+		int enemyPrestige = Informations.Instance.GetFaction(3).prestige;
+		Point enemyPoint = enemy.point;
+		// The auto battle, confirmed: the enemy fleet is destroyed and the attacker takes its cell.
+		Attack(play, 1, enemyPoint);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Null(Informations.Instance.battleReport);
+		Assert.Equal(3, enemy.lost);
+		Assert.Equal(new Point(-1, -1), enemy.point);
+		Assert.Equal(enemyPoint, first.point);
+		Assert.True(first.actOver);
+		// The battle is counted in the star system where it was fought (not the last battle's).
+		Assert.NotEqual(1, map.GetSystem(enemyPoint));
+		Assert.Equal(map.GetSystem(enemyPoint), BattleController.systemId);
+		Assert.Equal(1, Informations.Instance.spaceWarCount[map.GetSystem(enemyPoint) - 1]);
+		Assert.Equal(prestige + player.GetBattlePrestige(true), player.prestige);
+		Assert.True(Informations.Instance.GetFaction(3).prestige < enemyPrestige);
+		// Against the planet: its forts fall, the planet stays the enemy's until it is besieged.
+		Attack(play, 0, planet.point);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Equal(0, planet.FortCount());
+		Assert.Equal(planet.point, second.point);
+		Assert.Equal(3, planet.faction);
+		Assert.Equal(1, Informations.Instance.planetWarCount[planet.id - 1]);
+	}
+
+	[Fact]
+	public void AFoughtBattleLoadsTheBattleSceneWithBothFleets()
+	{
+		Play play = new Play("StartGame");
+		Fleet enemy = null;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			enemy = Informations.Instance.GetFaction(3).fleets[1];
+			enemy.point = new Point(player.fleets[0].point.x + 1, player.fleets[0].point.y);
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Attack(play, 0, enemy.point);
+		// A right click while the scene fades no longer calls the battle off.
+		play.Do("click okButton");
+		KeyUntil(play, () => map.fadeOut.enabled);
+		play.Do("rclick", "wait 0.3");
+		Assert.False(Active(map.fleetAttackCancelBack));
+		play.Do("wait 3");
+		Assert.Contains("== scene Battle ==", play.log);
+		Assert.Equal(player.fleets[0], BattleController.attackFleet);
+		Assert.Equal(enemy, BattleController.defenceFleet);
+		Assert.Equal(0, BattleController.noPlanetFleetType);
+	}
+
+	[Fact]
+	public void AFleetBesiegingAPlanetCapturesItWhenItsDefenceFalls()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// The enemy's fleet gone from its planet, the forts already beaten down, the first fleet standing on it.
+			Informations.Instance.GetFaction(3).fleets[0].point = new Point(planet.point.x, planet.point.y + 6);
+			planet.forts = new int[5];
+			planet.defence = 1;
+			player.fleets[0].point = planet.point;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet fleet = player.fleets[0];
+		Assert.Equal(fleet.faction, map.CheckSeige(planet));
+		play.Do("click fleetHeadButton#0", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 1");
+		Settle(play);
+		Assert.Equal(Controller.playFaction, planet.faction);
+		Assert.Contains(planet.id, player.planets);
+		Assert.DoesNotContain(planet.id, Informations.Instance.GetFaction(3).planets);
+		Assert.Equal(0, planet.governor);
+		Assert.True(fleet.actOver);
+		Assert.Equal(1, Informations.Instance.GetFaction(3).active);
+	}
+	// The month ended through its confirmation.
+	static void EndMonth(Play play)
+	{
+		StrategyController map = Map();
+		play.Do("click endMonthButton", "wait 1");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton));
+		play.Do("click okButton", "wait 1");
+	}
+
+	[Fact]
+	public void AnEnemyAttackOnAPlayerFleetIsAnsweredByAnAutoBattle()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// The first fleet, worn down, beside the planet where the enemy's fleet stands.
+			player.fleets[0].point = new Point(planet.point.x - 1, planet.point.y);
+			player.fleets[0].units.ForEach(u => u.power = 1);
+			// The enemy short of supply: its fleet buys nothing at home and looks for a fight.
+			Informations.Instance.GetFaction(3).supply = 0;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet fleet = player.fleets[0];
+		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
+		Assert.Equal(planet.point, enemy.point);
+		EndMonth(play);
+		// The defender's choice: fight, auto battle or retreat.
+		KeyUntil(play, () => map.CurrentState is StrategyEnemyMonthState && Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.cancelButton));
+		Assert.Equal(enemy, BattleController.attackFleet);
+		Assert.Equal(fleet, BattleController.defenceFleet);
+		play.Do("click checkButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton) && !Active(map.dialogueCtrl.checkButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Equal(2, Controller.month);
+		// Destroyed (three months away), one month already counted down.
+		Assert.Equal(2, fleet.lost);
+		Assert.Equal(new Point(-1, -1), fleet.point);
+		Assert.Equal(new Point(planet.point.x - 1, planet.point.y), enemy.point);
+	}
+	// Every faction but the player's and faction 3 already fallen, as a late campaign would hold them.
+	static void LastRival(Faction player)
+	{
+		for (int i = 1; i < Informations.factionNum; i++)
+		{
+			Faction f = Informations.Instance.GetFaction(i);
+			if (f.active == 1 && i != player.id && i != 3) f.active = 2;
+		}
+	}
+
+	[Fact]
+	public void TheCampaignIsWonWhenTheLastRivalFalls()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		Faction rival = Informations.Instance.GetFaction(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			LastRival(player);
+			// The rival keeps one planet, defenceless, without fleets; the first fleet stands on it.
+			Informations.Instance.GetPlanet(4).faction = 0;
+			rival.planets.Remove(4);
+			rival.fleets.ForEach(f => f.lost = 3);
+			planet.forts = new int[5];
+			planet.defence = 1;
+			player.fleets[0].point = planet.point;
+		});
+		play.Do("click fleetHeadButton#0", "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 1");
+		Settle(play);
+		Assert.Equal(2, rival.active);
+		EndMonth(play);
+		KeyUntil(play, () => play.log.LastIndexOf("== scene StartGame ==") > play.log.IndexOf("== scene Strategy =="));
+		Assert.True(map == null);
+		Assert.Contains("music: 18Win", play.log);
+	}
+
+	[Fact]
+	public void ThePlayerFallsWithTheLastPlanetAndGoesBackToTheTitle()
+	{
+		Play play = new Play("StartGame");
+		Planet home = Informations.Instance.GetPlanet(1);
+		Faction rival = Informations.Instance.GetFaction(3);
+		StrategyController map = NewGameWith(play, player =>
+		{
+			LastRival(player);
+			// One planet left, defenceless, with the rival's fleet on it; the player's first fleet away.
+			Informations.Instance.GetPlanet(2).faction = 0;
+			player.planets.Remove(2);
+			player.fleets[0].lost = 3;
+			home.forts = new int[5];
+			home.defence = 1;
+			rival.fleets[0].point = home.point;
+			rival.supply = 0;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		EndMonth(play);
+		KeyUntil(play, () => play.log.LastIndexOf("== scene StartGame ==") > play.log.IndexOf("== scene Strategy =="));
+		Assert.Equal(2, player.active);
+		Assert.Equal(3, home.faction);
+		Assert.Contains("music: 19Fail", play.log);
+	}
+	[Fact]
+	public void AResearchedDesignJoinsTheBuildListAndUnlocksItsGalleryEntry()
+	{
+		Play play = new Play("StartGame");
+		int paper = 0;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// A policy with a unit design in its last month of study, as a saved campaign would hold it.
+			int k = Enumerable.Range(0, 30).First(j => Informations.Instance.GetPolicy(player.policyId, j + 1).unitPaper > 0
+				&& !Controller.unitCollections[Informations.Instance.GetPolicy(player.policyId, j + 1).unitPaper - 1]);
+			paper = Informations.Instance.GetPolicy(player.policyId, k + 1).unitPaper;
+			player.policyStatus[k].learned = 1;
+			player.policyStatus[k].learningTime = 1;
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Assert.False(Controller.unitCollections[paper - 1]);
+		EndMonth(play);
+		Settle(play);
+		Assert.Contains(paper, player.buildableUnits);
+		Assert.True(Controller.unitCollections[paper - 1]);
+		// The gallery's record is the config file: a new start of the program reads it back.
+		new Play("StartGame", play.data).Do("wait 6");
+		Assert.True(Controller.unitCollections[paper - 1]);
 	}
 }
