@@ -74,6 +74,12 @@ public class StrategyScreenTests
 		Assert.Equal(0, planet.governor);
 	}
 
+	// A commander neither the leader, the chief of staff nor the counsellor: the one personnel may appoint or banish.
+	static int Free()
+	{
+		return Player().fleets.Select(f => f.commander).First(c => c != Player().leader && c != Player().GetChiefStaff() && c != Player().GetCounsellor());
+	}
+
 	[Fact]
 	public void PersonnelNamesAMarshalAndBanishesACommanderFromHisPlanet()
 	{
@@ -81,10 +87,10 @@ public class StrategyScreenTests
 		Planet planet = Shown();
 		int banished = Player().GetChiefStaff();
 		play.Do("click planetMCtrl/appointButton", "wait 1");
-		play.Do("click governorButton#" + Strategy().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished), "wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2",
-			"rclick", "wait 1", "click personnelButton", "wait 1");
-		PersonnelUIController personnel = Strategy().personnelCtrl;
-		int marshal = Player().fleets.Select(f => f.commander).First(c => c != Player().leader && c != Player().GetChiefStaff() && c != Player().GetCounsellor());
+		play.Do("click governorButton#" + Strategy().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished),
+			"wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2", "rclick", "wait 1",
+			"click personnelButton", "wait 1");
+		int marshal = Free();
 		play.Do("click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == marshal), "wait 1", "click marshalButton", "wait 3",
 			"click okButton", "wait 3", "key", "wait 2");
 		Assert.Equal(marshal, Player().GetChiefStaff());
@@ -107,7 +113,8 @@ public class StrategyScreenTests
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata3.cg")));
 		int fleets = Player().fleets.Count;
 		play.Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1",
-			"click personnelButton", "wait 1", "click commanderList/personnelButton#1", "wait 1", "click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
+			"click personnelButton", "wait 1", "click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == Free()), "wait 1",
+			"click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
 		Assert.NotEqual(5000, Player().gold);
 		Assert.Equal(fleets - 1, Player().fleets.Count);
 		play.Do("click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[3]/selectButton", "click saveLoadButton", "wait 4");
