@@ -177,6 +177,33 @@ public class StrategyScreenTests
 		Assert.Contains(5, Player().enemies);
 	}
 
+	// A faction's flag on the diplomacy map, its option, the action, and the talk that follows.
+	static Play Act(Play play, int faction, int option)
+	{
+		int flag = Strategy().diplomacyCtrl.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == faction);
+		return play.Do("click factionIcon#" + flag, "wait 1", "click selectOption#" + option, "wait 1", "click diplomacyCtrl/actButton", "wait 3",
+			"key", "wait 3", "key", "wait 3");
+	}
+
+	[Fact]
+	public void DiplomacyMakesAnAllianceBreaksOneAndReleasesAVassal()
+	{
+		Play play = Ready();
+		Player().relationTable[6] = 120;
+		Player().vassals.Add(7);
+		Informations.Instance.GetFaction(7).suzerain = Controller.playFaction;
+		play.Do("click diplomacyButton", "wait 1");
+		Act(play, 6, 2);
+		Assert.Contains(6, Player().allies);
+		Assert.Contains(Controller.playFaction, Informations.Instance.GetFaction(6).allies);
+		Act(play, 15, 6);
+		Assert.DoesNotContain(15, Player().allies);
+		Assert.DoesNotContain(Controller.playFaction, Informations.Instance.GetFaction(15).allies);
+		Act(play, 7, 6);
+		Assert.DoesNotContain(7, Player().vassals);
+		Assert.NotEqual(Controller.playFaction, Informations.Instance.GetFaction(7).suzerain);
+	}
+
 	[Fact]
 	public void DiplomacyOutcomesFollowPrestigeRelationAndStrength()
 	{
