@@ -29,7 +29,7 @@ namespace UnityEngine
 				case null: return true;
 				case WaitForSeconds _: return Engine.frameCount > yieldFrame && Engine.time >= resumeTime - 1e-6;
 				case CustomYieldInstruction c: return !c.keepWaiting;
-				// One that had already ended when it was yielded still costs a frame.
+				// As in the engine, a yielded coroutine resumes the one waiting on it on a later frame, even if it ran to its end at once.
 				case Coroutine c: return c.done && Engine.frameCount > yieldFrame;
 				default: return Engine.frameCount > yieldFrame;
 			}
@@ -61,7 +61,7 @@ namespace UnityEngine
 							break;
 						case Coroutine c:
 							waitingFor = c;
-							yieldFrame = c.done ? Engine.frameCount : -1;
+							yieldFrame = Engine.frameCount;
 							break;
 						case WaitForSeconds w:
 							waitingFor = w;
