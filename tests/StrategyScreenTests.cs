@@ -81,6 +81,17 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void AnEnemyFillsEachVacantPlanetWithItsOwnIdleCommander()
+	{
+		Ready();
+		Faction enemy = Informations.Instance.GetFaction(4);
+		Assert.All(enemy.planets, id => Assert.Equal(0, Informations.Instance.GetPlanet(id).governor));
+		enemy.FillGovernor();
+		int[] governors = enemy.planets.Select(id => Informations.Instance.GetPlanet(id).governor).ToArray();
+		Assert.Equal(enemy.fleets.Select(f => f.commander).OrderBy(c => c), governors.OrderBy(c => c));
+	}
+
+	[Fact]
 	public void PersonnelNamesAMarshalAndBanishesACommanderFromHisPlanet()
 	{
 		Play play = Ready().Do("click manageButton", "wait 1");
