@@ -1,0 +1,540 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The Strategy scene's screens, part 2: planets, governors, personnel, policy, diplomacy, missions, dialogues,
+/// level-ups, prisoners, save and load, story events; each from a new game through the host's commands.
+/// </summary>
+public class StrategyScreenTests
+{
+	static Faction Player()
+	{
+		return Informations.Instance.GetFaction(Controller.playFaction);
+	}
+
+	// The planet that the planet screen shows.
+	static Planet Shown()
+	{
+		return Informations.Instance.GetPlanet(Player().planets.First(id => Strategy().planetMCtrl.planetName.text == "T" + Informations.Instance.GetPlanet(id).name));
+	}
+
+	[Fact]
+	public void APlanetTradesAndBuildsAFortForItsGold()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		play.Do("click tradeButton", "wait 3", "click okButton", "wait 2");
+		Assert.True(planet.tradeActOver);
+		Assert.Equal(5000 - planet.GetTradeCost(), Player().gold);
+		Assert.False(Strategy().planetMCtrl.tradeButton.enabled);
+		int fortCost = Player().GetFortCost(Player().buildableForts[0]);
+		play.Do("click fortButtons[4]", "wait 1", "click buildButton[0]", "wait 1");
+		Assert.Equal(Player().buildableForts[0], planet.forts[4]);
+		Assert.Equal(5000 - planet.GetTradeCost() - fortCost, Player().gold);
+	}
+
+	[Fact]
+	public void APlanetWithoutTheGoldRefusesAndAnActionRaisesNextMonthsGrowth()
+	{
+		Ready();
+		Planet planet = Informations.Instance.GetPlanet(Player().planets[0]);
+		int growth = planet.GetTradeChange();
+		Player().gold = planet.GetTradeCost() - 1;
+		planet.TradeAct();
+		planet.IndustryAct();
+		planet.LoyaltyAct();
+		planet.DefenceAct();
+		Assert.Equal(planet.GetTradeCost() - 1, Player().gold);
+		Assert.False(planet.tradeActOver || planet.industryActOver || planet.discontentActOver || planet.defenceActOver);
+		Assert.Equal(growth, planet.GetTradeChange());
+		Player().gold = planet.GetTradeCost();
+		planet.TradeAct();
+		Assert.Equal(0, Player().gold);
+		Assert.True(planet.GetTradeChange() > growth);
+	}
+
+	[Fact]
+	public void AnAppointedGovernorServesTheSamePlanetUntilDismissed()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		play.Do("click planetMCtrl/appointButton", "wait 1", "click selectGovCtrl/backButton", "wait 1");
+		Assert.Same(planet, Shown());
+		play.Do("click planetMCtrl/appointButton", "wait 1", "click governorButton#0", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		int governor = planet.governor;
+		Assert.Contains(Player().fleets, f => f.commander == governor);
+		Assert.Same(planet, Shown());
+		play.Do("click planetMCtrl/replaceButton", "wait 1", "click governorButton#1", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		Assert.NotEqual(governor, planet.governor);
+		Assert.NotEqual(0, planet.governor);
+		play.Do("click planetMCtrl/displaceButton", "wait 3", "click okButton", "wait 2");
+		Assert.Equal(0, planet.governor);
+	}
+
+	// A commander neither the leader, the chief of staff nor the counsellor: the one personnel may appoint or banish.
+	static int Free()
+	{
+		return Player().fleets.Select(f => f.commander).First(c => c != Player().leader && c != Player().GetChiefStaff() && c != Player().GetCounsellor());
+	}
+
+	[Fact]
+	public void AnEnemyFillsEachVacantPlanetWithItsOwnIdleCommander()
+	{
+		Ready();
+		Faction enemy = Informations.Instance.GetFaction(4);
+		Assert.All(enemy.planets, id => Assert.Equal(0, Informations.Instance.GetPlanet(id).governor));
+		enemy.FillGovernor();
+		int[] governors = enemy.planets.Select(id => Informations.Instance.GetPlanet(id).governor).ToArray();
+		Assert.Equal(enemy.fleets.Select(f => f.commander).OrderBy(c => c), governors.OrderBy(c => c));
+	}
+
+	[Fact]
+	public void PersonnelNamesAMarshalAndBanishesACommanderFromHisPlanet()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1");
+		Planet planet = Shown();
+		int banished = Player().GetChiefStaff();
+		play.Do("click planetMCtrl/appointButton", "wait 1");
+		play.Do("click governorButton#" + Strategy().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished),
+			"wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2", "rclick", "wait 1",
+			"click personnelButton", "wait 1");
+		int marshal = Free();
+		play.Do("click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == marshal), "wait 1", "click marshalButton", "wait 3",
+			"click okButton", "wait 3", "key", "wait 2");
+		Assert.Equal(marshal, Player().GetChiefStaff());
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.False(Strategy().dialogueCtrl.mask.activeSelf);
+		play.Do("click personnelButton", "wait 1", "click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == banished),
+			"wait 1", "click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
+		Assert.DoesNotContain(Player().fleets, f => f.commander == banished);
+		Assert.Contains(banished, Informations.Instance.RougeList);
+		Assert.Equal(0, planet.governor);
+	}
+
+	[Fact]
+	public void ASaveInSlotThreeIsLoadedBackAndSlotZeroIsRefused()
+	{
+		Play play = Ready().Do("click systemButton", "wait 1", "click saveButton", "wait 1",
+			"click saveLoadCtrl/slots[0]/selectButton", "click saveLoadButton", "wait 1",
+			"click saveLoadCtrl/slots[3]/selectButton", "click saveLoadButton", "wait 1", "rclick", "wait 1");
+		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata0.cg")));
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.data, "savedata3.cg")));
+		int fleets = Player().fleets.Count;
+		play.Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1",
+			"click personnelButton", "wait 1", "click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == Free()), "wait 1",
+			"click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
+		Assert.NotEqual(5000, Player().gold);
+		Assert.Equal(fleets - 1, Player().fleets.Count);
+		play.Do("click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[3]/selectButton", "click saveLoadButton", "wait 4");
+		Assert.Contains("== scene Strategy ==", play.log.Skip(play.log.IndexOf("== scene Strategy ==") + 1));
+		Assert.Equal(5000, Player().gold);
+		Assert.Equal(fleets, Player().fleets.Count);
+		Assert.All(Player().planets, id => Assert.False(Informations.Instance.GetPlanet(id).tradeActOver));
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	[Fact]
+	public void APolicyIsResearchedForItsGoldAndALockedOrDearOneIsRefused()
+	{
+		Play play = Ready().Do("click policyButton", "wait 1", "click PolicyButton#4", "wait 1");
+		PolicyUIController policy = Strategy().policyCtrl;
+		Assert.False(policy.actButton.enabled);
+		int gold = Player().gold;
+		Player().gold = Player().GetPolicyNeedGold(1) - 1;
+		play.Do("click PolicyButton#0", "wait 1");
+		Assert.False(policy.actButton.enabled);
+		Player().gold = gold;
+		play.Do("click PolicyButton#1", "wait 1", "click PolicyButton#0", "wait 1", "click policyCtrl/actButton", "wait 1");
+		Assert.Equal(1, Player().policyStatus[0].learned);
+		Assert.Equal(Player().GetPolicyNeedMonth(1), Player().policyStatus[0].learningTime);
+		Assert.Equal(gold - Player().GetPolicyNeedGold(1), Player().gold);
+		play.Do("click PolicyButton#1", "wait 1");
+		Assert.False(policy.actButton.enabled);
+		play.Do("rclick", "wait 1");
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	[Fact]
+	public void ALearnedPolicyLowersTheFortCostThatReadsIt()
+	{
+		Ready();
+		int cost = Player().GetFortCost(1);
+		Player().policyStatus[4].learned = 2;
+		Assert.Equal((int)(cost * 0.8), Player().GetFortCost(1));
+	}
+
+	[Fact]
+	public void DiplomacyOffersGoldToANeutralMakesPeaceWithAnEnemyAndDeclaresWar()
+	{
+		Play play = Ready().Do("click diplomacyButton", "wait 1");
+		DiplomacyController diplomacy = Strategy().diplomacyCtrl;
+		int relation = Player().relationTable[4];
+		int offer = Player().GetOfferGold();
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 4), "wait 1",
+			"click selectOption#0", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.Equal(5000 - offer, Player().gold);
+		Assert.True(Player().relationTable[4] > relation);
+		Assert.True(Player().diplomacyOver[4]);
+		Assert.False(diplomacy.actButton.enabled);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 3), "wait 1",
+			"click selectOption#0", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "click okButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.DoesNotContain(3, Player().enemies);
+		Assert.True(Player().peaceTime[3] > 0);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 5), "wait 1",
+			"click selectOption#5", "wait 1", "click diplomacyCtrl/actButton", "wait 3", "click okButton", "wait 3", "key", "wait 3", "key", "wait 3");
+		Assert.Contains(5, Player().enemies);
+	}
+
+	// A faction's flag on the diplomacy map, its option, the action, and the talk that follows.
+	static Play Act(Play play, int faction, int option)
+	{
+		int flag = Strategy().diplomacyCtrl.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == faction);
+		return play.Do("click factionIcon#" + flag, "wait 1", "click selectOption#" + option, "wait 1", "click diplomacyCtrl/actButton", "wait 3",
+			"key", "wait 3", "key", "wait 3");
+	}
+
+	[Fact]
+	public void DiplomacyMakesAnAllianceBreaksOneAndReleasesAVassal()
+	{
+		Play play = Ready();
+		Player().relationTable[6] = 120;
+		Player().vassals.Add(7);
+		Informations.Instance.GetFaction(7).suzerain = Controller.playFaction;
+		play.Do("click diplomacyButton", "wait 1");
+		Act(play, 6, 2);
+		Assert.Contains(6, Player().allies);
+		Assert.Contains(Controller.playFaction, Informations.Instance.GetFaction(6).allies);
+		Act(play, 15, 6);
+		Assert.DoesNotContain(15, Player().allies);
+		Assert.DoesNotContain(Controller.playFaction, Informations.Instance.GetFaction(15).allies);
+		Act(play, 7, 6);
+		Assert.DoesNotContain(7, Player().vassals);
+		Assert.NotEqual(Controller.playFaction, Informations.Instance.GetFaction(7).suzerain);
+	}
+
+	[Fact]
+	public void DiplomacyOutcomesFollowPrestigeRelationAndStrength()
+	{
+		Ready();
+		Faction player = Player();
+		Faction neutral = Informations.Instance.GetFaction(4);
+		player.prestige = 100;
+		// Asking gold: a neutral gives at prestige/10 + relation 150, an ally at 120, none without 1000 gold.
+		player.relationTable[4] = 139;
+		Assert.Equal(2, player.CheckAskGold(4));
+		player.relationTable[4] = 140;
+		Assert.Equal(0, player.CheckAskGold(4));
+		player.relationTable[15] = 110;
+		Assert.Equal(0, player.CheckAskGold(15));
+		neutral.gold = 999;
+		Assert.Equal(1, player.CheckAskGold(4));
+		// An alliance: refused below 120, accepted at it; both sides then count each other as allies.
+		player.relationTable[4] = 109;
+		Assert.Equal(2, player.CheckAlliance(4));
+		player.relationTable[4] = 110;
+		Assert.Equal(0, player.CheckAlliance(4));
+		player.Alliance(4);
+		Assert.Contains(2, neutral.allies);
+		// War on an ally ends the alliance on both sides.
+		player.DeclareWar(15);
+		Assert.DoesNotContain(15, player.allies);
+		Assert.DoesNotContain(2, Informations.Instance.GetFaction(15).allies);
+		Assert.Contains(15, player.enemies);
+	}
+
+	// The main map entered again (through the policy screen and back), as each month's start enters it.
+	static Play ReenterMap(Play play)
+	{
+		return play.Do("click policyButton", "wait 1", "rclick", "wait 2");
+	}
+
+	// The talk of a meeting or an outcome, a key a line, until the two advisers' missions are offered.
+	static Play TalkUntilAdvice(Play play)
+	{
+		for (int i = 0; i < 40 && !Strategy().adviseCtrl.leftUI.gameObject.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	[Fact]
+	public void TheYearlyMeetingRewardsAMetMissionPunishesAFailedOneAndOffersTheNext()
+	{
+		Play play = Ready();
+		Mission chosen = Informations.Instance.strategyMission;
+		Assert.NotNull(chosen);
+		Assert.Equal(13, chosen.monthLimit);
+		Assert.Equal("T" + chosen.missionName, Strategy().missionCtrl.strategyMissionName.text);
+		// A year on (as the month's start leaves it): a gold goal that is met.
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = chosen.missionName, target = 12, targetCount = 1000, monthLimit = 13,
+			successType = 1, successCount = 700, failType = 1, failCount = -300 };
+		Controller.month = 13;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.IsType<StrategyMissionShortCheckState>(Strategy().CurrentState);
+		Assert.Equal(5700, Player().gold);
+		play.Do("wait 1", "click rightButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
+		Assert.Equal(25, Informations.Instance.strategyMission.monthLimit);
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = chosen.missionName, target = 12, targetCount = 100000, monthLimit = 25,
+			successType = 1, successCount = 700, failType = 1, failCount = -300 };
+		Controller.month = 25;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.Equal(5400, Player().gold);
+	}
+
+	[Fact]
+	public void AMissionOnAPlanetNoLongerOwnedShowsRedAndGoalsAreCheckedByTarget()
+	{
+		Play play = Ready();
+		Informations.Instance.strategyMission = new Mission { type = 1, missionName = 2099, target = 18, targetCount = 3, targetCount2 = 100, monthLimit = 13 };
+		ReenterMap(play);
+		Assert.Equal((Color)new Color32(242, 51, 34, 255), Strategy().missionCtrl.strategyMissionName.color);
+		Assert.False(Informations.Instance.strategyMission.CheckSuccess());
+		Informations.Instance.strategyMission.targetCount = Player().planets[0];
+		Assert.True(Informations.Instance.strategyMission.CheckSuccess());
+		Assert.False(new Mission { target = 12, targetCount = Player().gold + 1 }.CheckSuccess());
+		Assert.True(new Mission { target = 12, targetCount = Player().gold }.CheckSuccess());
+		Assert.False(new Mission { target = 2, targetCount = 1 }.CheckSuccess());
+		Informations.Instance.strategyMissionCurrentCount = 1;
+		Assert.True(new Mission { target = 2, targetCount = 1 }.CheckSuccess());
+	}
+
+	// A key a line until the state is reached.
+	static Play TalkUntil<T>(Play play)
+	{
+		for (int i = 0; i < 40 && !(Strategy().CurrentState is T); i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	// The month's start (as it leaves the flags) and the map entered again: the tutorial step is judged.
+	static Play JudgeStep(Play play)
+	{
+		Informations.Instance.skipTeaching = false;
+		ReenterMap(play);
+		return TalkUntil<StrategyMissionHistoryUIState>(play).Do("wait 1", "click historyOKButton", "wait 2");
+	}
+
+	[Fact]
+	public void TheTutorialsFourStepsAreRewardedOrPunishedInTurn()
+	{
+		Play play = NewGame().Do("click okButton", "wait 2");
+		TalkUntil<StrategyMissionHistoryUIState>(play).Do("wait 1", "click historyOKButton", "wait 2");
+		Assert.Equal(1, Controller.teachStep);
+		Assert.Equal(2, Informations.Instance.teachStepTime);
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		// Step 1 met (a recruit sets it): 1000 gold, then step 2.
+		Informations.Instance.teachStepSuccess = true;
+		JudgeStep(play);
+		Assert.Equal(6000, Player().gold);
+		Assert.Equal(2, Controller.teachStep);
+		// Step 2: a trade action on a planet meets it.
+		play.Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1");
+		Assert.True(Informations.Instance.teachStepSuccess);
+		int supply = Player().supply;
+		JudgeStep(play);
+		Assert.Equal(supply + 1000, Player().supply);
+		Assert.Equal(3, Controller.teachStep);
+		Assert.Equal(Controller.month + 5, Informations.Instance.teachStepTime);
+		// Step 3 runs out of time: 5 prestige lost, then step 4 until month 12.
+		int prestige = Player().prestige;
+		Controller.month = Informations.Instance.teachStepTime;
+		JudgeStep(play);
+		Assert.Equal(prestige - 5, Player().prestige);
+		Assert.Equal(4, Controller.teachStep);
+		Assert.Equal(12, Informations.Instance.teachStepTime);
+		// Step 4 met (a capture sets it): 20 prestige, and the tutorial ends.
+		Informations.Instance.teachStepSuccess = true;
+		Informations.Instance.skipTeaching = false;
+		ReenterMap(play);
+		for (int i = 0; i < 10; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		Assert.Equal(prestige + 15, Player().prestige);
+		Assert.Equal(0, Controller.teachStep);
+	}
+
+	[Fact]
+	public void ACommanderWithTheExpForAStarChoosesOneOfThreeNewSkills()
+	{
+		Play play = Ready();
+		Commander commander = Informations.Instance.GetCommander(Player().fleets[1].commander);
+		commander.exp = commander.StarExpTable[commander.star];
+		int star = commander.star;
+		ReenterMap(play).Do("wait 2", "key", "wait 2");
+		CommanderLevelUpController levelUp = Strategy().coLvUpCtrl;
+		Assert.True(levelUp.gameObject.activeInHierarchy);
+		string chosen = levelUp.skillsOptions[2].buttonText.text;
+		play.Do("click skillButtons[2]", "wait 1", "click coLvUpCtrl/okButton", "wait 1");
+		Assert.Equal(star + 1, commander.star);
+		Assert.Contains(commander.skills, k => k != 0 && "T" + Informations.Instance.GetCommanderSkill(k).name == chosen);
+		Assert.False(levelUp.gameObject.activeSelf);
+		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+	}
+
+	[Fact]
+	public void ExitLeavesForTheTitleAndAContinueResumesTheSavedCampaign()
+	{
+		Play play = Ready().Do("click manageButton", "wait 1", "click tradeButton", "wait 3", "click okButton", "wait 2", "rclick", "wait 1",
+			"click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[2]/selectButton", "click saveLoadButton", "wait 1",
+			"rclick", "wait 1");
+		int gold = Player().gold;
+		int traded = Player().planets.Single(id => Informations.Instance.GetPlanet(id).tradeActOver);
+		play.Do("click systemButton", "wait 1", "click exitButton", "wait 3", "click okButton", "wait 3");
+		Assert.Equal("== scene StartGame ==", play.log.Last(l => l.StartsWith("== scene")));
+		play = new Play("StartGame", play.data).Do("wait 6", "click continueButton", "wait 1", "click loadCtrl/slots[2]/selectButton",
+			"click saveLoadButton", "wait 4");
+		Assert.Equal("== scene Strategy ==", play.log.Last(l => l.StartsWith("== scene")));
+		Assert.Equal(gold, Player().gold);
+		Assert.True(Informations.Instance.GetPlanet(traded).tradeActOver);
+		Assert.Equal(1, Controller.month);
+		Assert.Equal(4, Player().fleets.Count);
+	}
+
+	// The campaign as a save would hold it (the enemy faction left with its first planet alone and at war with the player,
+	// the planets to take at defence 1, the player's fleets 32 on that planet and 56 on planet 40), saved and loaded back,
+	// so the map is built with them.
+	static Play Placed(int id)
+	{
+		Play play = Ready();
+		Faction enemy = Informations.Instance.GetFaction(id);
+		Planet capital = Informations.Instance.GetPlanet(40);
+		Planet last = Informations.Instance.GetPlanet(enemy.planets[0]);
+		Planet other = Informations.Instance.GetPlanet(enemy.planets[1]);
+		capital.defence = 1;
+		last.defence = 1;
+		enemy.planets.Remove(other.id);
+		other.faction = 0;
+		enemy.fleets.Single(f => f.point.Equals(last.point)).point = new Point(last.point.x + 1, last.point.y + 1);
+		if (!Player().enemies.Contains(id))
+		{
+			Player().DeclareWar(id);
+		}
+		Player().fleets.Single(f => f.commander == 32).point = last.point;
+		Player().fleets.Single(f => f.commander == 56).point = capital.point;
+		return play.Do("click systemButton", "wait 1", "click saveButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton", "click saveLoadButton",
+			"wait 1", "rclick", "wait 1", "click systemButton", "wait 1", "click loadButton", "wait 1", "click saveLoadCtrl/slots[1]/selectButton",
+			"click saveLoadButton", "wait 4");
+	}
+
+	[Fact]
+	public void APrisonerTooProudForTheFactionCannotBeRecruitedAndIsReleasedToWander()
+	{
+		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 0);
+		Assert.False(Strategy().prisonerCtrl.recruitButton.enabled);
+		play.Do("click recruitButton", "wait 1", "click releaseButton", "wait 2", "key", "wait 2");
+		Assert.Empty(Player().prisoners);
+		Assert.Contains(33, Informations.Instance.RougeList);
+		Assert.DoesNotContain(Player().fleets, f => f.commander == 33);
+	}
+
+	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
+	static Play Capture(string key, System.Func<bool> asked, int prestige = 500, int enemy = 3)
+	{
+		Play play = Placed(enemy);
+		Player().prestige = prestige;
+		play.Do(key, "wait 1", "click captureButton", "wait 1", "click captureAssaultButton", "wait 2");
+		for (int i = 0; i < 40 && !asked(); i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	[Fact]
+	public void AFactionsLastPlanetTakenItFallsAndItsCommanderIsRecruitedFromPrison()
+	{
+		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy);
+		Assert.Contains(3, Player().planets);
+		Assert.Equal(2, Informations.Instance.GetFaction(3).active);
+		Assert.Equal(new[] { 33 }, Player().prisoners);
+		Assert.True(Strategy().prisonerCtrl.recruitButton.enabled);
+		play.Do("click recruitButton", "wait 2", "key", "wait 2");
+		Assert.Empty(Player().prisoners);
+		Assert.Equal(1, Player().fleets.Single(f => f.commander == 33).lost);
+		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheWesternKingdomsFallTurnsFaction15AgainstEveryFreeFaction()
+	{
+		Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 500, 14);
+		Assert.Equal(2, Informations.Instance.GetFaction(14).active);
+		Assert.True(Controller.historyEvents[0]);
+		Assert.Contains(15, Player().enemies);
+		Assert.DoesNotContain(15, Player().allies);
+		Assert.Contains(3, Informations.Instance.GetFaction(15).enemies);
+	}
+
+	[Fact]
+	public void TakingTheCapitalPlaysItsStoryAndTheChosenAnswerRenamesTheFaction()
+	{
+		Play play = Capture("key Alpha3", () => Strategy().dialogueCtrl.checkBack.activeInHierarchy);
+		Assert.Contains(40, Player().planets);
+		Assert.Equal(2, Strategy().dialogueCtrl.selectOptionButtons.Count);
+		play.Do("click selectOption#0", "wait 1", "click checkButton", "wait 2", "key", "wait 2", "key", "wait 2");
+		Assert.Equal(3185, Player().name);
+		Assert.Equal(550, Player().prestige);
+	}
+
+	// A new game of the first faction, through the title and the story, to the map.
+	static Play ToTheMap(string data = null)
+	{
+		return new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2",
+			"click startButton", "wait 2", "click factionButtons[0]", "click startButton", "wait 66");
+	}
+
+	[Fact]
+	public void TheFactionsStartDialogueWaitsForAKeyThenTheTutorialIsOffered()
+	{
+		Play play = ToTheMap();
+		DialogueController talk = Strategy().dialogueCtrl;
+		Assert.Equal("T" + Informations.Instance.GetDialogue(Player().startDialogue).dialogue, talk.talkText.text);
+		Assert.Equal("T" + Informations.Instance.GetCommander(Player().leader).name, talk.speakerName.text);
+		play.Do("wait 5");
+		Assert.Equal("T" + Informations.Instance.GetDialogue(Player().startDialogue).dialogue, talk.talkText.text);
+		play.Do("key", "wait 3");
+		Assert.StartsWith("T2444", talk.talkText.text);
+		Assert.True(talk.okBack.activeInHierarchy && talk.cancelBack.activeInHierarchy);
+		Assert.False(Controller.teaching);
+	}
+
+	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
+	// counsellor's question about the tutorial.
+	public static Play NewGame(string data = null)
+	{
+		Play play = ToTheMap(data);
+		DialogueController talk = Strategy().dialogueCtrl;
+		for (int i = 0; i < 40 && !talk.talkText.text.StartsWith("T2444"); i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play;
+	}
+
+	// The new game past the tutorial question (declined) and the first yearly meeting (the chief of staff's
+	// mission chosen), on the map.
+	public static Play Ready(string data = null)
+	{
+		Play play = NewGame(data).Do("click cancelButton", "wait 3");
+		StrategyAdviseUIController advise = Strategy().adviseCtrl;
+		for (int i = 0; i < 40 && !advise.leftUI.gameObject.activeInHierarchy; i++)
+		{
+			play.Do("key", "wait 1");
+		}
+		return play.Do("wait 1", "click leftButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
+	}
+
+	public static StrategyController Strategy()
+	{
+		return GameObject.Find("StrategyController").GetComponent<StrategyController>();
+	}
+}
