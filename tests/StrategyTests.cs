@@ -510,8 +510,11 @@ public class StrategyTests
 		});
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		// Every fleet done for the month.
-		play.Do("click fleetHeadButton#0", "wait 1", "click restButton", "wait 1", "click fleetHeadButton#1", "wait 1", "click restButton", "wait 1",
-			"rclick", "wait 1");
+		for (int i = 0; i < player.fleets.Count; i++)
+		{
+			play.Do("click fleetHeadButton#" + i, "wait 1", "click restButton", "wait 1");
+		}
+		play.Do("rclick", "wait 1");
 		Assert.All(player.fleets, f => Assert.True(f.actOver));
 		Assert.IsType<StrategyMainState>(map.CurrentState);
 		Assert.Equal(new[] { 30 }, player.GetAblePolicy());

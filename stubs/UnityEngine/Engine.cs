@@ -193,6 +193,7 @@ namespace UnityEngine
 			Input.mousePosition = Input.Centre;
 			EventSystems.EventSystem.current = null;
 			Resources.Reset();
+			Random.Reset();
 			Steamworks.SteamUserStats.Reset();
 		}
 

@@ -1,9 +1,15 @@
-// Stand-in for UnityEngine.Random (Unity engine): Range with an exclusive int maximum and an inclusive float one.
+// Stand-in for UnityEngine.Random (Unity engine): Range with an exclusive int maximum and an inclusive float one. Engine.Reset
+// (the tests' new run) starts it again from one fixed seed, so a test's rolls are the same on every run.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random source = new System.Random();
+		static System.Random source = new System.Random();
+
+		internal static void Reset()
+		{
+			source = new System.Random(0);
+		}
 
 		public static float value => (float)source.NextDouble();
 
