@@ -205,11 +205,18 @@ namespace UnityEngine
 		}
 
 		// The object of the panel field, wired first if it is not yet: the component's own, or that of the component of the
-		// named type on the same object (labels of one script under another script's panels).
+		// named type on the same object or one higher up (labels of one script under another script's panels).
 		static GameObject Panel(Component c, string panel, List<GameObject> chain)
 		{
 			int dot = panel.LastIndexOf('.');
-			c = c.owner.components.FirstOrDefault(o => dot > 0 && o.GetType().Name == panel.Substring(0, dot)) ?? c;
+			for (int i = chain.Count - 1; i >= 0 && dot > 0; i--)
+			{
+				Component named = chain[i].components.FirstOrDefault(o => o.GetType().Name == panel.Substring(0, dot));
+				if (named == null) continue;
+				c = named;
+				chain = chain.GetRange(0, i + 1);
+				break;
+			}
 			panel = panel.Substring(dot + 1);
 			FieldInfo f = null;
 			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
