@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -163,6 +164,65 @@ public static class Scenes
 			Engine.Under("storyUI", "storyText");
 			Engine.Under("executeBack", "executeButton");
 			Engine.Under("choosePlanetBack", "choosePlanetPanel", "choosePlanetUpButton", "choosePlanetDownButton", "choosePlanetCancelButton");
+			// The captions, each on its bar, button or screen (a screen's own part is out of their reach: they stand on the screen).
+			Captions("strategyUpUI", "policyLeft policyName diplomacyName manageName systemName personnelText saveGame loadGame exitGame "
+				+ "helpText helpOn helpOff");
+			Captions("strategyDownUI", "endMonth selectFleetPower selectFleetEnergy selectFleetAssault selectFleetBombing");
+			Captions("fleetActBack", "fleetCommand");
+			Captions("fleetCaptureBack", "fleetCaptureCommand");
+			Captions("otherFleetBack", "fleetOtherCommand");
+			Captions("fleetAttackCancelBack", "fleetAttackCommand");
+			Captions("fleetTransferCancelBack", "fleetTransferCommand");
+			Captions("tileSelectBack", "fleetSelectCommand");
+			Captions("attackButton", "fleetAttack");
+			Captions("captureButton", "fleetCapture");
+			Captions("trainButton", "fleetTrain");
+			Captions("recruitButton", "fleetRecruit");
+			Captions("playerInfoButton", "fleetInfo");
+			Captions("restButton", "fleetRest");
+			Captions("transferButton", "transferText");
+			Captions("moveBackButton", "moveBack");
+			Captions("otherInfoButton", "otherFleetInfo");
+			Captions("attackCancelButton", "attackCancel");
+			Captions("transferCancelButton", "transferCancelText");
+			Captions("captureAssaultButton", "captureAssault");
+			Captions("captureBombingButton", "captureBombing");
+			Captions("captureNuclearButton", "captureNuclear");
+			Captions("capturePlagueButton", "capturePlague");
+			Captions("tileSelectFleetButton", "selectFleet");
+			Captions("tileSelectPlanetButton", "selectPlanet");
+			Captions("dialogueCtrl", "fiscalReport goldBalance supplyBalance surplus reportGold reportSupply");
+			Captions("diplomacyCtrl", "diplomacyTitle prestige factionPower financial relation diplomacyActText diplomacyBackTex "
+				+ "choosePlanetTitle choosePlanetCancel");
+			Captions("policyCtrl", "policyTitle policyEffect needMonth needGold introduce policyBack");
+			Captions("fleetRecruitCtrl", "BuildList buildListPageUp buildListPageDown unitWeapon unitShield unitAblity power energy "
+				+ "movement mobility cost upkeep discard bombing assault buildBackText");
+			Captions("fleetInfoCtrl", "commanderInfo commanderName commanderMilitary commanderAdminister commanderNextExp commanderNeedExp "
+				+ "titleSkill tacticsSkill skillLearned story skillsButtonText storyButtonText fleetMovement fleetMorale fleetUpkeep "
+				+ "fleetRecoveryRate fleetAssault fleetBombing nuclearAnnihilation plagueExtinction commanderInfoBack");
+			Captions("coLvUpCtrl", "commanderLevelUp commanderLvUpName commanderLvUpMilitary commanderLvUpAdminister selectNewSkill "
+				+ "commanderLvUpAccept");
+			Captions("prisonerCtrl", "prisonerName prisonerMilitary prisonerAdminister prisonerNextExp prisonerNeedExp prisonerTitleSkill "
+				+ "prisonerTacticsSkill prisonerSkillLearned prisonerStory prisonerSkillsButtonText prisonerStoryButtonText");
+			Captions("planetMCtrl", "planetList planetListPageUp planetListPageDown planetListBack plaentTrade plaentTradeButtonName "
+				+ "plaentIndustry plaentIndustryButtonName plaentDiscontent plaentDiscontentButtonName plaentDefence "
+				+ "plaentDefenceButtonName fortTitle appointText replaceText displaceText");
+			Captions("disbandCtrl", "discardUnitWeapon discardUnitShield discardUnitAblity discardPower discardEnergy discardMovement "
+				+ "discardMobility discardCost discardUpkeep discardDiscard discardBombing discardAssault discardBackText");
+			Captions("missionCtrl", "historyMissionSamll strategyMissionSamll historyMissionTitle historyMissionTarget "
+				+ "historyMissionSuccess historyMissionFail historyMissionOK strategyMissionTitle strategyMissionTarget "
+				+ "strategyMissionSuccess strategyMissionFail strategyMissionOK");
+			Captions("adviseCtrl", "adviseLeftTitle adviseLeftTarget adviseLeftSuccess adviseLeftFail adviseLeftSelect adviseRightTitle "
+				+ "adviseRightTarget adviseRightSuccess adviseRightFail adviseRightSelect");
+			Captions("selectGovCtrl", "candidateTitle candidateName candidateMilitary candidateAdminister candidateNextExp candidateNeedExp "
+				+ "candidateTitleSkill candidateTacticsSkill candidateSkillLearned candidateStory candidateSkillsButtonText "
+				+ "candidateStoryButtonText selectGovTitle selectGovListPageUp selectGovListPageDown selectGovAppoint selectGovBack");
+			Captions("personnelCtrl", "banishText marshalText counsellorText personnelBackText personnelTitle personnelName "
+				+ "personnelMilitary personnelAdminister personnelNextExp personnelNeedExp personnelTitleSkill personnelTacticsSkill "
+				+ "personnelSkillLearned personnelStory personnelSkillsButtonText personnelStoryButtonText personnelListTitle "
+				+ "personnelListPageUp personnelListPageDown");
+			Captions("transferCtrl", "fleetTransferAct fleetTransferRightPower fleetTransferRightEnergy fleetTransferRightLead "
+				+ "fleetTransferRightLimit fleetTransferLeftPower fleetTransferLeftEnergy fleetTransferLeftLead fleetTransferLeftLimit");
 			// Part 2's screens: the planet screen's fort menu is made from its prefab when a slot is chosen.
 			Engine.Inactive("PlanetManageController.fortBuildCtrl");
 			Engine.Build<StrategyController>("StrategyController");
@@ -189,6 +249,12 @@ public static class Scenes
 			Common();
 			Engine.Build<CollectionController>("CollectionController");
 		});
+	}
+
+	// StrategyUILanguage's captions under a field of StrategyController: a bar, a button or a screen.
+	static void Captions(string panel, string captions)
+	{
+		Engine.Under("StrategyController." + panel, captions.Split(' ').Select(c => "StrategyUILanguage." + c).ToArray());
 	}
 
 	static void Common()
