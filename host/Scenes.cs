@@ -164,10 +164,11 @@ public static class Scenes
 			Engine.Under("storyUI", "storyText");
 			Engine.Under("executeBack", "executeButton");
 			Engine.Under("choosePlanetBack", "choosePlanetPanel", "choosePlanetUpButton", "choosePlanetDownButton", "choosePlanetCancelButton");
-			// The captions, each on its bar, button or screen (a screen's own part is out of their reach: they stand on the screen).
-			Captions("strategyUpUI", "policyLeft policyName diplomacyName manageName systemName personnelText saveGame loadGame exitGame "
-				+ "helpText helpOn helpOff");
-			Captions("strategyDownUI", "endMonth selectFleetPower selectFleetEnergy selectFleetAssault selectFleetBombing");
+			// The captions, each on its bar, button, screen or a screen's panel.
+			Captions("strategyUpUI", "policyLeft policyName diplomacyName manageName systemName personnelText helpText helpOn helpOff");
+			Captions("upUICtrl/systemListBack", "saveGame loadGame exitGame");
+			Captions("strategyDownUI", "endMonth");
+			Captions("downUICtrl/selectFleetDataBack", "selectFleetPower selectFleetEnergy selectFleetAssault selectFleetBombing");
 			Captions("fleetActBack", "fleetCommand");
 			Captions("fleetCaptureBack", "fleetCaptureCommand");
 			Captions("otherFleetBack", "fleetOtherCommand");
@@ -191,9 +192,10 @@ public static class Scenes
 			Captions("capturePlagueButton", "capturePlague");
 			Captions("tileSelectFleetButton", "selectFleet");
 			Captions("tileSelectPlanetButton", "selectPlanet");
-			Captions("dialogueCtrl", "fiscalReport goldBalance supplyBalance surplus reportGold reportSupply");
-			Captions("diplomacyCtrl", "diplomacyTitle prestige factionPower financial relation diplomacyActText diplomacyBackTex "
-				+ "choosePlanetTitle choosePlanetCancel");
+			Captions("dialogueCtrl/reportUI", "fiscalReport goldBalance supplyBalance surplus reportGold reportSupply");
+			Captions("diplomacyCtrl", "diplomacyTitle prestige factionPower financial relation diplomacyActText diplomacyBackTex");
+			Captions("diplomacyCtrl/choosePlanetBack", "choosePlanetTitle");
+			Captions("diplomacyCtrl/choosePlanetCancelButton", "choosePlanetCancel");
 			Captions("policyCtrl", "policyTitle policyEffect needMonth needGold introduce policyBack");
 			Captions("fleetRecruitCtrl", "BuildList buildListPageUp buildListPageDown unitWeapon unitShield unitAblity power energy "
 				+ "movement mobility cost upkeep discard bombing assault buildBackText");
@@ -204,16 +206,18 @@ public static class Scenes
 				+ "commanderLvUpAccept");
 			Captions("prisonerCtrl", "prisonerName prisonerMilitary prisonerAdminister prisonerNextExp prisonerNeedExp prisonerTitleSkill "
 				+ "prisonerTacticsSkill prisonerSkillLearned prisonerStory prisonerSkillsButtonText prisonerStoryButtonText");
-			Captions("planetMCtrl", "planetList planetListPageUp planetListPageDown planetListBack plaentTrade plaentTradeButtonName "
-				+ "plaentIndustry plaentIndustryButtonName plaentDiscontent plaentDiscontentButtonName plaentDefence "
-				+ "plaentDefenceButtonName fortTitle appointText replaceText displaceText");
+			Captions("planetMCtrl/planetListUI", "planetList planetListPageUp planetListPageDown planetListBack");
+			Captions("planetMCtrl", "plaentTrade plaentTradeButtonName plaentIndustry plaentIndustryButtonName plaentDiscontent "
+				+ "plaentDiscontentButtonName plaentDefence plaentDefenceButtonName fortTitle appointText replaceText displaceText");
 			Captions("disbandCtrl", "discardUnitWeapon discardUnitShield discardUnitAblity discardPower discardEnergy discardMovement "
 				+ "discardMobility discardCost discardUpkeep discardDiscard discardBombing discardAssault discardBackText");
-			Captions("missionCtrl", "historyMissionSamll strategyMissionSamll historyMissionTitle historyMissionTarget "
-				+ "historyMissionSuccess historyMissionFail historyMissionOK strategyMissionTitle strategyMissionTarget "
-				+ "strategyMissionSuccess strategyMissionFail strategyMissionOK");
-			Captions("adviseCtrl", "adviseLeftTitle adviseLeftTarget adviseLeftSuccess adviseLeftFail adviseLeftSelect adviseRightTitle "
-				+ "adviseRightTarget adviseRightSuccess adviseRightFail adviseRightSelect");
+			Captions("missionCtrl/historyMenu", "historyMissionSamll");
+			Captions("missionCtrl/strategyMenu", "strategyMissionSamll");
+			Captions("missionCtrl/historyUI", "historyMissionTitle historyMissionTarget historyMissionSuccess historyMissionFail historyMissionOK");
+			Captions("missionCtrl/strategyUI", "strategyMissionTitle strategyMissionTarget strategyMissionSuccess strategyMissionFail "
+				+ "strategyMissionOK");
+			Captions("adviseCtrl/leftUI", "adviseLeftTitle adviseLeftTarget adviseLeftSuccess adviseLeftFail adviseLeftSelect");
+			Captions("adviseCtrl/rightUI", "adviseRightTitle adviseRightTarget adviseRightSuccess adviseRightFail adviseRightSelect");
 			Captions("selectGovCtrl", "candidateTitle candidateName candidateMilitary candidateAdminister candidateNextExp candidateNeedExp "
 				+ "candidateTitleSkill candidateTacticsSkill candidateSkillLearned candidateStory candidateSkillsButtonText "
 				+ "candidateStoryButtonText selectGovTitle selectGovListPageUp selectGovListPageDown selectGovAppoint selectGovBack");
@@ -251,7 +255,7 @@ public static class Scenes
 		});
 	}
 
-	// StrategyUILanguage's captions under a field of StrategyController: a bar, a button or a screen.
+	// StrategyUILanguage's captions under a field of StrategyController (a bar, a button or a screen), or a panel of that screen.
 	static void Captions(string panel, string captions)
 	{
 		Engine.Under("StrategyController." + panel, captions.Split(' ').Select(c => "StrategyUILanguage." + c).ToArray());

@@ -41,7 +41,7 @@ namespace UnityEngine
 			inactive.UnionWith(fields);
 		}
 
-		// The panel: a field of the same component ("Type.field" or "field").
+		// The panel: a field of the same component ("Type.field" or "field"), or down a path of fields from there ("Type.field/part").
 		public static void Under(string panel, params string[] fields)
 		{
 			foreach (string field in fields)
@@ -205,9 +205,12 @@ namespace UnityEngine
 		}
 
 		// The object of the panel field, wired first if it is not yet: the component's own, or that of the component of the
-		// named type on the same object or one higher up (labels of one script under another script's panels).
+		// named type on the same object or one higher up (labels of one script under another script's panels); then each
+		// part of a path, a field of a component on the object reached so far (a panel of that script's screen).
 		static GameObject Panel(Component c, string panel, List<GameObject> chain)
 		{
+			string[] path = panel.Split('/');
+			panel = path[0];
 			int dot = panel.LastIndexOf('.');
 			for (int i = chain.Count - 1; i >= 0 && dot > 0; i--)
 			{
@@ -225,6 +228,11 @@ namespace UnityEngine
 			}
 			if (f.GetValue(c) == null) f.SetValue(c, Make(f.FieldType, panel, c, f, chain, true));
 			object value = f.GetValue(c);
+			foreach (string part in path.Skip(1))
+			{
+				Component owner = (value as GameObject ?? ((Component)value).owner).components.First(o => o.GetType().GetField(part) != null);
+				value = owner.GetType().GetField(part).GetValue(owner);
+			}
 			return value as GameObject ?? ((Component)value).owner;
 		}
 
