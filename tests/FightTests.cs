@@ -22,9 +22,9 @@ public class FightTests
 		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
 		Assert.True(player.actionOver);
 		Assert.Equal(90, player.currentEnergy);
-		Assert.True(enemy.currentPower < 120);
-		Assert.Equal(enemy.currentPower + " / 120", board.fightCtrl.uiCtrl.enemyPowerCountText.text);
-		Assert.Equal(player.currentPower + " / 60", board.fightCtrl.uiCtrl.playerPowerCountText.text);
+		Assert.True(enemy.currentPower < 1200);
+		Assert.Equal(enemy.currentPower + " / 1200", board.fightCtrl.uiCtrl.enemyPowerCountText.text);
+		Assert.Equal(player.currentPower + " / 600", board.fightCtrl.uiCtrl.playerPowerCountText.text);
 		ShowsOnTheMap(player);
 		ShowsOnTheMap(enemy);
 	}
@@ -39,7 +39,7 @@ public class FightTests
 		Assert.False(Informations.Instance.isfightView);
 		Assert.DoesNotContain("music: 20PlayerFight", play.log);
 		Assert.True(player.actionOver);
-		Assert.True(enemy.currentPower < 120);
+		Assert.True(enemy.currentPower < 1200);
 	}
 
 	[Fact]
@@ -80,7 +80,7 @@ public class FightTests
 		{
 			(Troop player, Troop enemy) = Pair(board, shielded, attacking, x);
 			Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], -1, true, false));
-			Assert.Equal(120, player.currentPower);
+			Assert.Equal(1200, player.currentPower);
 			Assert.Equal(90, player.currentEnergy);
 			Assert.Equal(90, enemy.currentEnergy);
 		}
@@ -91,7 +91,7 @@ public class FightTests
 		int shielded21 = shooter.GetDamage(barrier, weapon, barrier.Shield);
 		Assert.True(shielded21 < shooter.GetDamage(barrier, weapon));
 		Fight(play, board, board.fightCtrl.AIAttacPlayer(shooter, barrier, weapon, -1, true, false));
-		Assert.Equal(120 - 2 * shielded21, barrier.currentPower);
+		Assert.Equal(1200 - 2 * shielded21, barrier.currentPower);
 		Assert.Equal(90, barrier.currentEnergy);
 		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
 	}
@@ -103,13 +103,13 @@ public class FightTests
 		(Troop player, Troop enemy) = Pair(board, 2, 3, 6);
 		Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], 0, false, false));
 		// Mold 2's answer always hits; both paid their weapon's energy.
-		Assert.True(enemy.currentPower < 80);
+		Assert.True(enemy.currentPower < 800);
 		Assert.Equal(90, player.currentEnergy);
 		Assert.Equal(90, enemy.currentEnergy);
 		Assert.True(enemy.actionOver);
 		(Troop dodger, Troop other) = Pair(board, 2, 3, 7);
 		Fight(play, board, board.fightCtrl.AIAttacPlayer(other, dodger, other.Weapons[0], -1, false, true));
-		Assert.Equal(80, other.currentPower);
+		Assert.Equal(800, other.currentPower);
 		Assert.Equal(100, dodger.currentEnergy);
 		Assert.Equal(90, other.currentEnergy);
 		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));
@@ -125,10 +125,10 @@ public class FightTests
 			(Troop player, Troop enemy) = Pair(board, 2, mold, x);
 			enemy.dir = player.point.GetDirection(enemy.point);
 			// A third of its power left: the team fires one shot, and the target lives to answer.
-			player.currentPower = 20;
+			player.currentPower = 200;
 			Assert.Equal(Facings.Back, player.GetFacing(enemy));
 			Fight(play, board, board.fightCtrl.PlayerAttackAI(player, enemy, player.Weapons[0]));
-			Assert.Equal(mold == 23, player.currentPower < 20);
+			Assert.Equal(mold == 23, player.currentPower < 200);
 			Assert.Equal(mold == 23 ? 90 : 100, enemy.currentEnergy);
 		}
 	}
@@ -155,7 +155,7 @@ public class FightTests
 		diver.AddEffect(new TroopEffect(34, 1));
 		AttackFromTheMenu(play, board, diver, target);
 		play.Do("wait 20");
-		Assert.True(target.currentPower < 120);
+		Assert.True(target.currentPower < 1200);
 		Assert.Equal(100, target.currentEnergy);
 		Assert.Equal(80, target.currentMorale);
 		Assert.Equal(90, diver.currentEnergy);
@@ -164,7 +164,7 @@ public class FightTests
 		hidden.AddEffect(new TroopEffect(15, 1));
 		hidden.AddEffect(new TroopEffect(34, 1));
 		Fight(play, board, board.fightCtrl.AIAmbushPlayer(hidden, struck, 0));
-		Assert.True(struck.currentPower < 120);
+		Assert.True(struck.currentPower < 1200);
 		Assert.Equal(100, struck.currentEnergy);
 		Assert.Equal(80, struck.currentMorale);
 		Assert.DoesNotContain(play.log, line => line.Contains("Exception"));

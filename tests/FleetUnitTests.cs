@@ -17,7 +17,7 @@ public class FleetUnitTests
 		Assert.Equal(23, fleet.units[0].Shield.id);
 		Unit unit = fleet.units[3];
 		Assert.Equal(3, unit.Type);
-		Assert.Equal(100, unit.power);
+		Assert.Equal(1000, unit.power);
 		Assert.Equal(new[] { 9, 14 }, unit.Weapons.Select(w => w.id));
 		Assert.Equal(new[] { 2, 1 }, unit.WeaponCounts);
 		Assert.Equal(new[] { 5, 2, 3 }, faction.fleets[1].units.Select(u => u.Mold));

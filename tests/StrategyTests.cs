@@ -400,6 +400,31 @@ public class StrategyTests
 		Assert.Equal(new Point(-1, -1), fleet.point);
 		Assert.Equal(new Point(planet.point.x - 1, planet.point.y), enemy.point);
 	}
+	[Fact]
+	public void AStrongEnemyFleetMarchesOnTheNearestPlayerFleetAndAttacksIt()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		Fleet enemy = null;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			// The enemy's fleet at home, past 5000 power and short of supply to recruit; the second fleet five cells away.
+			enemy = Informations.Instance.GetFaction(3).fleets[0];
+			enemy.units.Add(new Unit(5, 0, enemy, false));
+			enemy.units.Add(new Unit(5, 0, enemy, false));
+			Informations.Instance.GetFaction(3).supply = 0;
+			player.fleets[1].point = new Point(planet.point.x - 5, planet.point.y);
+		});
+		Fleet fleet = Informations.Instance.GetFaction(Controller.playFaction).fleets[1];
+		Assert.Equal(planet.point, enemy.point);
+		Assert.True(enemy.TotalPower >= 5000);
+		EndMonth(play);
+		KeyUntil(play, () => map.CurrentState is StrategyEnemyMonthState && Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.cancelButton));
+		Assert.Equal(enemy, BattleController.attackFleet);
+		Assert.Equal(fleet, BattleController.defenceFleet);
+		Assert.NotEqual(planet.point, enemy.point);
+		Assert.True(enemy.point.Distance(fleet.point) < 5);
+	}
 	// Every faction but the player's and faction 3 already fallen, as a late campaign would hold them.
 	static void LastRival(Faction player)
 	{
