@@ -45,6 +45,29 @@ public static class Scenes
 		Engine.RegisterScene("Battle", () =>
 		{
 			Common();
+			Engine.Size("Troop.faceSelectButtons", 4);
+			Engine.Size("BattleCommanderInfoController.defaultButtons", 4);
+			Engine.Size("TroopDataController.weapons", 2);
+			Engine.Size("TroopDataController.ablitys", 3);
+			Engine.Size("CommanderInfoController.skillBacks", 9);
+			Engine.Size("CommanderInfoController.skillNames", 9);
+			Engine.Inactive("BattleController.TurnEndBack", "BattleController.tipPanel", "BattleController.troopActCtrl", "BattleController.tileInfoCtrl",
+				"BattleController.troopDataCtrl", "BattleController.battleOptionCtrol", "BattleController.commanderInfoCtrl", "BattleController.battleEndCtrl",
+				"BattleController.missionCtrl", "BattleController.turnShowCtrl", "BattleController.tacticsShow", "BattleController.battleName",
+				"BattleController.fightCheckCtrl", "BattleController.leftUpCOMCtrl", "BattleLeftUpController.commandList", "Troop.faceSelect");
+			Engine.Under("BattleController.TurnEndBack", "BattleController.turnEndButton");
+			Engine.Under("BattleController.tipPanel", "BattleController.tipText");
+			Engine.Under("BattleLeftUpController.commandList", "BattleLeftUpController.missionButton", "BattleLeftUpController.infoButton",
+				"BattleLeftUpController.optionButton", "BattleLeftUpController.retreatButton");
+			Engine.Under("Troop.faceSelect", "Troop.faceSelectButtons");
+			Engine.Under("CommanderInfoController.skillUI", "CommanderInfoController.skillBacks", "CommanderInfoController.skillNames");
+			Engine.Under("CommanderInfoController.storyUI", "CommanderInfoController.storyText");
+			Engine.Under("FightCheckController.attackCommandBack", "FightCheckController.attackFightButton", "FightCheckController.attackCancelButton");
+			Engine.Under("FightCheckController.counterCommandBack", "FightCheckController.counterFightButton", "FightCheckController.counterButtonPanel");
+			Engine.Under("BattleEndController.refightBack", "BattleEndController.refightButton");
+			Engine.Under("BattleEndController.exitBack", "BattleEndController.exitButton");
+			Engine.Under("BattleEndController.retreatBack", "BattleEndController.retreatButton");
+			Engine.Join("FightCheckController.fightViewBar", "ViewFightCheck");
 			Engine.Build<BattleController>("Board");
 		});
 		Engine.RegisterScene("Collection", () =>

@@ -1241,8 +1241,8 @@ public class AutoBattleController : MonoBehaviour
 				attack.units.RemoveAt(i);
 			}
 		}
-		// A fight that runs out of rounds gives the attacking commander a flat 20 experience.
-		if(result == 1)
+		// A win gives the attacking commander a flat 20 experience, as at the end of a fought battle.
+		if(result == 0)
 		{
 			Informations.Instance.GetCommander(attack.commander).GetCommanderExp(20);
 		}
@@ -1281,7 +1281,7 @@ public class AutoBattleController : MonoBehaviour
 					attackAid.units.RemoveAt(i);
 				}
 			}
-			if(result == 1)
+			if(result == 0)
 			{
 				Informations.Instance.GetCommander(attackAid.commander).GetCommanderExp(20);
 			}
@@ -1320,8 +1320,8 @@ public class AutoBattleController : MonoBehaviour
 					defence.units.RemoveAt(i);
 				}
 			}
-			// An attacker wipe-out gives the defending commander a flat 20 experience.
-			if(result == 2)
+			// A held defence (rounds run out or attackers wiped out) gives the defending commander a flat 20 experience.
+			if(result != 0)
 			{
 				Informations.Instance.GetCommander(defence.commander).GetCommanderExp(20);
 			}
@@ -1360,7 +1360,7 @@ public class AutoBattleController : MonoBehaviour
 					defenceAid.units.RemoveAt(i);
 				}
 			}
-			if(result == 2)
+			if(result != 0)
 			{
 				Informations.Instance.GetCommander(defenceAid.commander).GetCommanderExp(20);
 			}

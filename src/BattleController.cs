@@ -2883,7 +2883,7 @@ public class BattleController : StateMachine
                 }
                 else
                 {
-                    playerAidArrive = -1;
+                    playerArrive = -1;
                 }
                 if (defenceAidFleet != null)
                 {
@@ -2958,7 +2958,7 @@ public class BattleController : StateMachine
         {
             playerNeedArrange = false;
         }
-        if (playerAidArrive == 0)
+        if (playerAidArrive == 0 && playerAidFleet != null)
         {
             playerAidNeedArrange = true;
         }

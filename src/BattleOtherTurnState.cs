@@ -83,11 +83,12 @@ public class BattleOtherTurnState : BattleState
             yield return ActTroopAI(GetBestAct(actTroops));
 
             CheckBattleEnd();
-            if (!battleEnd)
+            if (battleEnd)
             {
-                yield return StartCoroutine(CheckTacticSkill());
-                actTroops = GetActroops();
+                yield break;
             }
+            yield return StartCoroutine(CheckTacticSkill());
+            actTroops = GetActroops();
         }
 
         CheckBattleEnd();
@@ -2742,7 +2743,7 @@ public class BattleOtherTurnState : BattleState
             case Sides.Enemy:
                 {
                     TP = owner.enemyTP;
-                    TPMax = owner.enemyAidTPMax;
+                    TPMax = owner.enemyTPMax;
                     if (owner.enemyFleet != null)
                     {
                         commander = owner.enemyFleet.commander;

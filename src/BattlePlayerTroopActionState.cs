@@ -464,7 +464,7 @@ public class BattlePlayerTroopActionState : BattleState
                                     }
 
                                 }
-                                else if (owner.actAbility.id == 21)
+                                else if (owner.actAbility.id == 22)
                                 {
                                     if (!tile.troop.unit.Organism)
                                     {

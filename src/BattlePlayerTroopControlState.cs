@@ -156,10 +156,11 @@ public class BattlePlayerTroopControlState : BattleState
 
 	/// <summary>
 	/// Covers the menu's close button. Every other listener is added per menu build in
-	/// ButtonsAddListener.
+	/// ButtonsAddListener. Enter runs again inside the state, so the old listener goes first.
 	/// </summary>
 	protected override void AddListeners()
 	{
+		RemoveListeners();
 		owner.troopActCtrl.closeButton.onClick.AddListener(delegate
 		{
 			StartCoroutine(IControlCancel());

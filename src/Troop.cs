@@ -1885,7 +1885,7 @@ public class Troop : MonoBehaviour
         {
             int beginTargetPower = target.currentPower;
             int beginTargetMorale = target.currentMorale;
-            int damage = GetDamage(target, weapon, null, false, false, -1);
+            int damage = GetDamage(target, weapon, null, counter, false, -1);
             damage *= hitCount;
             yield return StartCoroutine(target.HurtAnim(hitCount));
             if (EffectListContain(40))
