@@ -1,0 +1,414 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	// A space battle of scenario 1, faction 2's leader fleet against faction 3's, at the player's first turn, the fight
+	// view switched off in the battle's options. change: the fleets as a saved campaign would hold them.
+	static Play Battle(out BattleController board, System.Action change = null)
+	{
+		Play play = new Play("StartGame");
+		BattleController.attackFleet = Informations.Instance.GetFaction(2).fleets[0];
+		BattleController.defenceFleet = Informations.Instance.GetFaction(3).fleets[0];
+		BattleController.planetId = 0;
+		change?.Invoke();
+		play.Load("Battle");
+		board = GameObject.Find("Board").GetComponent<BattleController>();
+		// The fleets' entry lines wait for a key.
+		for (int i = 0; i < 30 && !(board.CurrentState is BattlePlayerTurnState); i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		play.Do("wait 1", "click commandButton", "wait 1", "click optionButton", "wait 1", "bar fightViewBar 0", "click backButton", "wait 1", "click commandButton", "wait 1");
+		return play;
+	}
+
+	// A left click on the tile.
+	static void Click(Play play, Point point)
+	{
+		Vector3 at = BattleController.PointToPostion(point);
+		play.Do("mouse " + at.x + " " + at.y, "wait 1");
+	}
+
+	// Ends the player's turn and waits out the other sides' turns; an AI attack is answered with the defence offered first.
+	static void EndTurn(Play play, BattleController board)
+	{
+		play.Do("click turnEndButton", "wait 1", "click okButton", "wait 1");
+		for (int i = 0; i < 120 && !(board.CurrentState is BattlePlayerTurnState || board.CurrentState is BattleEndingState); i++)
+		{
+			if (board.fightCheckCtrl.counterCommandBack.activeInHierarchy)
+			{
+				play.Do("wait 1", "click counterFightButton");
+			}
+			play.Do("wait 1", "key");
+		}
+		play.Do("wait 1");
+	}
+
+	// Selects the troop and moves it to the tile of its move area nearest the point, if that is not its own.
+	static void MoveToward(Play play, BattleController board, Troop troop, Point point)
+	{
+		Click(play, troop.point);
+		Point to = board.GetMoveTargetArea(troop).Keys.OrderBy(p => System.Math.Abs(p.x - point.x) + System.Math.Abs(p.y - point.y)).DefaultIfEmpty(troop.point).First();
+		if (to != troop.point)
+		{
+			Click(play, to);
+			play.Do("wait 1");
+		}
+	}
+
+	// The selected troop waits, facing north.
+	static void Wait(Play play, BattleController board)
+	{
+		play.Do("click button#" + (board.troopActCtrl.buttons.Count - 1), "wait 1", "click faceSelectButtons[0]", "wait 1");
+	}
+
+	// A live enemy in sight and in the reach of the troop's first weapon.
+	static Troop InRange(BattleController board, Troop troop)
+	{
+		List<Point> range = board.GetWeaponRange(troop, troop.Weapons[0].ability, true);
+		return board.enemyTroops.Where(Live).FirstOrDefault(e => range.Contains(e.point) && board.GetTile(e.point).discover);
+	}
+
+	// Beyond a range of 2.
+	static bool Far(Troop a, Troop b)
+	{
+		return System.Math.Abs(a.point.x - b.point.x) + System.Math.Abs(a.point.y - b.point.y) > 2;
+	}
+
+	static bool Live(Troop troop)
+	{
+		return !troop.isDestory && !troop.isRetreat;
+	}
+
+	[Fact]
+	public void TheBattleOpensWithTheFleetsPlacedUnderFogAndThePlayerFirst()
+	{
+		Play play = Battle(out BattleController board);
+		Assert.False(Informations.Instance.isfightView);
+		Assert.Equal(new[] { Sides.Player, Sides.Enemy }, board.sideTurn);
+		Assert.Equal(BattleController.attackFleet.units.Select(u => u.Mold), board.playerTroops.Select(t => t.unit.Mold));
+		Assert.Equal(BattleController.defenceFleet.units.Select(u => u.Mold), board.enemyTroops.Select(t => t.unit.Mold));
+		Assert.All(board.playerTroops, t => Assert.True(board.GetTile(t.point).discover));
+		Assert.Contains(board.tiles.Values, tile => !tile.discover);
+		Assert.Equal(board.xMax * board.yMax, board.fogRoof.childCount);
+		play.Do("show");
+		Assert.Contains("01/30", play.log);
+	}
+
+	[Fact]
+	public void ATroopMovesUndoesTheMoveAndWaitsFacingTheChosenWay()
+	{
+		Play play = Battle(out BattleController board);
+		Troop troop = board.playerTroops[1];
+		Point start = troop.point;
+		Click(play, start);
+		Assert.IsType<BattlePlayerTroopControlState>(board.CurrentState);
+		Point to = board.GetMoveTargetArea(troop).Keys.First(p => p != start);
+		Click(play, to);
+		play.Do("wait 1");
+		Assert.Equal(to, troop.point);
+		play.Do("click button#0", "wait 1");
+		Assert.Equal(start, troop.point);
+		Click(play, to);
+		play.Do("wait 1", "click button#" + (board.troopActCtrl.buttons.Count - 1), "wait 1");
+		Assert.True(troop.faceSelect.activeSelf);
+		play.Do("click faceSelectButtons[2]", "wait 1");
+		Assert.Equal(to, troop.point);
+		Assert.Equal(Directions.South, troop.dir);
+		Assert.True(troop.actionOver);
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+	}
+
+	[Fact]
+	public void AnAttackOnAnEnemyInRangeIsPreviewedAndResolvedOnTheMap()
+	{
+		Play play = Battle(out BattleController board);
+		Troop attacker = null, target = null;
+		// Each troop closes in on the nearest enemy until one has an enemy in reach.
+		for (int turn = 0; turn < 8 && attacker == null && board.CurrentState is BattlePlayerTurnState; turn++)
+		{
+			foreach (Troop troop in board.playerTroops.Where(Live).ToList())
+			{
+				MoveToward(play, board, troop, board.enemyTroops.Where(Live).OrderBy(e => e.point.Distance(troop.point)).First().point);
+				target = InRange(board, troop);
+				if (target != null)
+				{
+					attacker = troop;
+					break;
+				}
+				Wait(play, board);
+			}
+			if (attacker == null) EndTurn(play, board);
+		}
+		Assert.True(attacker != null, board.CurrentState.GetType().Name + " " + board.turnCount + " " + string.Join(" ", board.playerTroops.Concat(board.enemyTroops).Select(t => t.point.x + "," + t.point.y + ":" + t.currentPower + (board.GetTile(t.point).discover ? "" : "?"))));
+		int energy = attacker.currentEnergy, power = target.currentPower;
+		// The menu: [cancel move] attack ...; then the weapons.
+		play.Do("click button#" + (attacker.moveBackUp != null ? 1 : 0), "wait 1", "click button#0", "wait 1");
+		Assert.IsType<BattlePlayerTroopActionState>(board.CurrentState);
+		Click(play, target.point);
+		Assert.True(board.fightCheckCtrl.attackCommandBack.activeInHierarchy);
+		play.Do("click attackFightButton", "wait 6");
+		Assert.Equal(energy - attacker.Weapons[0].Energy, attacker.currentEnergy);
+		Assert.True(target.currentPower <= power);
+		Assert.True(attacker.actionOver);
+	}
+
+	[Fact]
+	public void AHealMendsAFriendAndTheCommanderTacticFiresWhenThePointsAreFull()
+	{
+		Play play = Battle(out BattleController board, () =>
+		{
+			Fleet fleet = BattleController.attackFleet;
+			fleet.units.Add(new Unit(27, 0, fleet, false));
+			fleet.units[1].power = 20;
+			fleet.units[2].power = 20;
+		});
+		Troop healer = board.playerTroops[4], hurt = board.playerTroops[1];
+		Assert.Equal(22, healer.unit.AblityIds[0]);
+		// The wounded troop comes toward the healer and waits, the healer toward it, for as many turns as that takes.
+		for (int turn = 0; turn < 3 && (turn == 0 || Far(healer, hurt)); turn++)
+		{
+			if (turn > 0) EndTurn(play, board);
+			MoveToward(play, board, hurt, healer.point);
+			Wait(play, board);
+			MoveToward(play, board, healer, hurt.point);
+			if (Far(healer, hurt)) Wait(play, board);
+		}
+		// The menu: [cancel move] attack, heal, data, wait.
+		play.Do("click button#" + (board.troopActCtrl.buttons.Count - 3), "wait 1");
+		Assert.IsType<BattlePlayerTroopActionState>(board.CurrentState);
+		Click(play, hurt.point);
+		play.Do("wait 2", "click okButton", "wait 4");
+		Assert.True(hurt.currentPower > 20);
+		Assert.True(healer.actionOver);
+
+		board.AddTp(Sides.Player, board.playerTPMax);
+		play.Do("click tacticsButton", "wait 3", "click okButton", "wait 4", "key", "wait 4");
+		Assert.Equal(0, board.playerTP);
+		Assert.Equal(8000, board.playerTPMax);
+		Assert.Equal(20 + 80 * 3 / 10, board.playerTroops[2].currentPower);
+	}
+
+	[Fact]
+	public void TheEnemyTurnAsksThePlayerHowToMeetItsAttack()
+	{
+		Play play = Battle(out BattleController board);
+		play.Do("click turnEndButton", "wait 1", "click okButton", "wait 1");
+		int[] energy = board.enemyTroops.Select(t => t.currentEnergy).ToArray();
+		for (int i = 0; i < 200 && !board.fightCheckCtrl.counterCommandBack.activeInHierarchy; i++)
+		{
+			if (board.CurrentState is BattlePlayerTurnState)
+			{
+				play.Do("wait 1", "click turnEndButton", "wait 1", "click okButton", "wait 1");
+				energy = board.enemyTroops.Select(t => t.currentEnergy).ToArray();
+			}
+			play.Do("wait 1", "key");
+		}
+		Assert.True(board.fightCheckCtrl.counterCommandBack.activeInHierarchy);
+		Assert.IsType<BattleOtherTurnState>(board.CurrentState);
+		// The last choice is to take the attack, dodging.
+		int options = board.fightCheckCtrl.counterButtonPanel.childCount;
+		play.Do("wait 1", "click counterButtonPanel/selectOption#" + (options - 1), "click counterFightButton", "wait 4");
+		Assert.Equal(0, board.fightCheckCtrl.counterOrder);
+		Assert.Contains(board.enemyTroops, t => t.currentEnergy < energy[board.enemyTroops.IndexOf(t)]);
+	}
+
+	[Fact]
+	public void ARetreatShowsTheResultsWritesTheLossesBackAndReturnsToStrategy()
+	{
+		Play play = Battle(out BattleController board);
+		EndTurn(play, board);
+		Fleet fleet = BattleController.attackFleet;
+		List<Troop> troops = board.playerTroops.ToList();
+		play.Do("click commandButton", "wait 1", "click retreatButton", "wait 3", "click okButton", "wait 3", "key", "wait 3");
+		Assert.IsType<BattleEndingState>(board.CurrentState);
+		Assert.Equal(2, Informations.Instance.battleReport.result);
+		Assert.True(board.battleEndCtrl.retreatBack.activeInHierarchy);
+		play.Do("click battleEndCtrl/retreatBack/retreatButton");
+		Assert.Equal(troops.Where(t => !t.isDestory || t.unit.flagShip).Select(t => t.unit), fleet.units);
+		Assert.All(troops.Where(t => !t.isDestory), t => Assert.Equal(System.Math.Max(1, t.currentPower), t.unit.power));
+		for (int i = 0; i < 30 && Informations.Instance.battleReport != null; i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		Assert.Contains("== scene Strategy ==", play.log);
+		Assert.Null(Informations.Instance.battleReport);
+		Assert.Equal(3, fleet.lost);
+	}
+
+	[Fact]
+	public void ARefightStartsTheBattleAgainWithTheExperienceItBeganWith()
+	{
+		Play play = Battle(out BattleController board);
+		Unit unit = BattleController.attackFleet.units[1];
+		int exp = unit.Exp;
+		unit.AddExp(300);
+		play.Do("click commandButton", "wait 1", "click retreatButton", "wait 3", "click okButton", "wait 3", "key", "wait 3");
+		play.Do("click refightButton", "wait 3", "click okButton");
+		for (int i = 0; i < 30 && !(board.CurrentState is BattlePlayerTurnState); i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+		Assert.Equal(exp, unit.Exp);
+		Assert.Equal(1, board.turnCount);
+		Assert.Equal(BattleController.attackFleet.units, board.playerTroops.Select(t => t.unit));
+		Assert.All(board.playerTroops, t => Assert.False(t.actionOver));
+	}
+
+	[Fact]
+	public void PastTheTurnLimitTheDefenderHoldsAndTheAttackerLoses()
+	{
+		Play play = Battle(out BattleController board);
+		board.turnCount = Informations.battleTurnLimit + 1;
+		play.Do("click turnEndButton", "wait 1", "click okButton", "wait 3");
+		Assert.IsType<BattleEndingState>(board.CurrentState);
+		Assert.Equal(1, Informations.Instance.battleReport.result);
+		play.Do("key", "wait 3");
+		Assert.True(board.battleEndCtrl.refightBack.activeInHierarchy);
+		Assert.False(board.battleEndCtrl.exitBack.activeInHierarchy);
+	}
+
+	[Fact]
+	public void AWonBattleGoesBackToStrategyWhereTheBeatenFleetIsLost()
+	{
+		Play play = Battle(out BattleController board, () =>
+		{
+			Fleet beaten = BattleController.defenceFleet;
+			beaten.units.RemoveRange(1, beaten.units.Count - 1);
+			beaten.units[0].power = 1;
+		});
+		Troop enemy = board.enemyTroops[0];
+		for (int turn = 0; turn < 12 && board.CurrentState is BattlePlayerTurnState; turn++)
+		{
+			foreach (Troop troop in board.playerTroops.Where(Live).ToList())
+			{
+				if (!Live(enemy) || !(board.CurrentState is BattlePlayerTurnState)) break;
+				if (InRange(board, troop) != enemy)
+				{
+					MoveToward(play, board, troop, enemy.point);
+					Wait(play, board);
+				}
+				else
+				{
+					Click(play, troop.point);
+					play.Do("click button#0", "wait 1", "click button#0", "wait 1");
+					Click(play, enemy.point);
+					play.Do("click attackFightButton", "wait 6");
+				}
+			}
+			if (board.CurrentState is BattlePlayerTurnState) EndTurn(play, board);
+		}
+		for (int i = 0; i < 20 && !board.battleEndCtrl.exitBack.activeInHierarchy; i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		Assert.True(enemy.isDestory);
+		Assert.IsType<BattleEndingState>(board.CurrentState);
+		Assert.Equal(0, Informations.Instance.battleReport.result);
+		Fleet beaten2 = BattleController.defenceFleet;
+		play.Do("click exitButton");
+		for (int i = 0; i < 30 && Informations.Instance.battleReport != null; i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		Assert.Equal(3, beaten2.lost);
+	}
+
+	[Fact]
+	public void TheMissionAndCommanderScreensShowTheirTexts()
+	{
+		Play play = Battle(out BattleController board);
+		play.Do("click commandButton", "wait 1", "click missionButton", "wait 1", "show");
+		Assert.IsType<BattleMissionUIState>(board.CurrentState);
+		Assert.Contains("T2334", play.log);
+		play.Do("rclick", "wait 1", "click infoButton", "wait 1", "show");
+		Assert.IsType<BattleCommanderInfoState>(board.CurrentState);
+		Assert.Contains("T5035", play.log);
+		play.Do("click defaultButtons[1]", "wait 1", "show");
+		Assert.Contains("T5037", play.log);
+		play.Do("rclick", "wait 1");
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+	}
+
+	[Fact]
+	public void AnAutoBattleGivesItsWinnerTwentyExperience()
+	{
+		new Play("StartGame").Load("Strategy");
+		Fleet attack = Informations.Instance.GetFaction(2).fleets[0], defence = Informations.Instance.GetFaction(3).fleets[0];
+		Commander attacker = Informations.Instance.GetCommander(attack.commander), defender = Informations.Instance.GetCommander(defence.commander);
+		int attackExp = attacker.exp, defenceExp = defender.exp;
+		int result = GameObject.Find("StrategyController").GetComponent<StrategyController>().autoCtrl.AutoBattle(attack, defence, null, null, null);
+		// Every unit of scenario 1 is worth 100: no experience for a loss (100/500) or a kill (100/200).
+		Assert.Equal(result == 0 ? 20 : 0, attacker.exp - attackExp);
+		Assert.Equal(result == 0 ? 0 : 20, defender.exp - defenceExp);
+	}
+
+	// The rules under the jobs.
+
+	[Fact]
+	public void TheHitChanceIsTheWeaponsLessTheCoverAndADodge()
+	{
+		Battle(out BattleController board);
+		Troop attacker = board.playerTroops[3], target = board.enemyTroops[2];
+		Weapon weapon = attacker.Weapons[0];
+		int cover = board.GetTile(target.point).isReef ? 10 : 0;
+		Assert.Equal(80 - cover, attacker.CheckHit(target, weapon));
+		Assert.Equal(70 - cover, attacker.CheckHit(target, weapon, true));
+		Assert.Equal(70, attacker.CheckHit(target, weapon, true, true));
+		// Shells (damage type 2) always hit.
+		Assert.Equal(100, board.playerTroops[1].CheckHit(target, board.playerTroops[1].Weapons[0], true));
+	}
+
+	[Fact]
+	public void DamageGrowsFromTheSideAndBehindAndAShieldStopsItsKind()
+	{
+		Battle(out BattleController board);
+		Troop attacker = board.playerTroops[2], target = board.enemyTroops[2];
+		Weapon weapon = attacker.Weapons[0];
+		Dictionary<Facings, int> damage = new Dictionary<Facings, int>();
+		for (int d = 0; d < 4; d++)
+		{
+			target.dir = (Directions)d;
+			damage[attacker.GetFacing(target)] = attacker.GetDamage(target, weapon);
+		}
+		Assert.Equal(30, damage[Facings.Front]);
+		Assert.Equal(39, damage[Facings.Back]);
+		if (damage.ContainsKey(Facings.Side)) Assert.Equal(36, damage[Facings.Side]);
+		target.dir = Directions.North;
+		int open = attacker.GetDamage(target, weapon);
+		// A beam field (22) stops beams (damage type 3); the barrier (21) halves what comes through.
+		Assert.Equal(0, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(22)));
+		Assert.Equal(open / 2, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(21)));
+		Assert.Equal(open, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(23)));
+	}
+
+	[Fact]
+	public void TheMoveAreaKeepsToDiscoveredOpenTilesWithinTheMove()
+	{
+		Battle(out BattleController board);
+		foreach (Troop troop in board.playerTroops)
+		{
+			Dictionary<Point, MoveRange> area = board.GetMoveArea(troop);
+			Assert.Contains(troop.point, area.Keys);
+			Assert.All(area.Keys, p => Assert.True(board.GetTile(p).discover && !board.GetTile(p).isReef));
+			Assert.All(area.Keys, p => Assert.True(System.Math.Abs(p.x - troop.point.x) + System.Math.Abs(p.y - troop.point.y) <= troop.currentMove));
+			Assert.DoesNotContain(board.enemyTroops.Select(e => e.point), p => board.GetMoveTargetArea(troop).ContainsKey(p) && board.GetTile(p).discover);
+		}
+	}
+
+	[Fact]
+	public void ATroopIsDestroyedAtNoPowerAndRoutsAtNoMorale()
+	{
+		Battle(out BattleController board);
+		Troop troop = board.enemyTroops[1];
+		Assert.Equal(0, troop.CheckDead());
+		troop.currentMorale = 0;
+		Assert.Equal(2, troop.CheckDead());
+		troop.currentPower = 0;
+		Assert.Equal(1, troop.CheckDead());
+	}
+}
