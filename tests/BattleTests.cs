@@ -99,6 +99,54 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void APlanetBattleSetsThePlanetItsFortsAndAnAidFleetThatTakesItsOwnTurn()
+	{
+		Play play = Battle(out BattleController board, () =>
+		{
+			Fleet defence = BattleController.defenceFleet, aid = Informations.Instance.GetFaction(2).fleets[1];
+			aid.point = new Point(defence.point.x + 1, defence.point.y);
+			BattleController.attackAidFleet = aid;
+			BattleController.planetId = 3;
+		});
+		Planet planet = Informations.Instance.GetPlanet(3);
+		Assert.Equal(BattleController.defenceFleet.point, planet.point);
+		Assert.Equal(new[] { Sides.Player, Sides.Enemy, Sides.PlayerAid }, board.sideTurn);
+		Assert.Equal(planet.FortCount(), board.defenceForts.Count);
+		Assert.All(board.defenceForts, t => Assert.Equal(Sides.Enemy, t.Side));
+		Assert.Equal(BattleController.attackAidFleet.units.Count, board.playerAidTroops.Count);
+		Assert.Equal(7, board.tiles.Values.Count(t => t.orbit));
+		Assert.Equal(1, board.planetRoof.childCount);
+		EndTurn(play, board);
+		Assert.Equal(2, board.turnCount);
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+	}
+
+	[Fact]
+	public void ThePlayerHelpingAFleetlessPlanetEntersOnceWithNoAbsentFleetCalledIn()
+	{
+		Fleet player = null, attack = null;
+		Play play = Battle(out BattleController board, () =>
+		{
+			// Faction 15's planet 27, attacked by faction 3's fleet, the player's fleet beside it as the defence's aid.
+			Planet planet = Informations.Instance.GetPlanet(27);
+			attack = BattleController.defenceFleet;
+			player = BattleController.attackFleet;
+			attack.point = new Point(planet.point.x + 1, planet.point.y);
+			player.point = new Point(planet.point.x - 1, planet.point.y);
+			BattleController.attackFleet = attack;
+			BattleController.defenceFleet = null;
+			BattleController.defenceAidFleet = player;
+			BattleController.planetId = planet.id;
+			BattleController.noPlanetFleetType = 3;
+		});
+		Assert.Equal(new[] { Sides.Enemy, Sides.PlayerAid, Sides.Player }, board.sideTurn);
+		Assert.Null(board.playerAidFleet);
+		Assert.Equal(player.units, board.playerTroops.Select(t => t.unit));
+		Assert.Equal(attack.units, board.enemyTroops.Select(t => t.unit));
+		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void ATroopMovesUndoesTheMoveAndWaitsFacingTheChosenWay()
 	{
 		Play play = Battle(out BattleController board);
@@ -120,6 +168,39 @@ public class BattleTests
 		Assert.Equal(Directions.South, troop.dir);
 		Assert.True(troop.actionOver);
 		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+	}
+
+	[Fact]
+	public void DiveFocusAndRadarGoThroughTheTroopMenuAndTheDataScreenShowsTheTroop()
+	{
+		Play play = Battle(out BattleController board, () =>
+		{
+			Fleet fleet = BattleController.attackFleet;
+			foreach (int type in new[] { 6, 13, 12 }) fleet.units.Add(new Unit(type, 0, fleet, false));
+		});
+		Troop diver = board.playerTroops[4], focus = board.playerTroops[5], radar = board.playerTroops[6];
+		// The menu: attack, the ability, data, wait.
+		Click(play, diver.point);
+		play.Do("click button#1", "wait 2");
+		Assert.True(diver.EffectListContain(15));
+		Click(play, focus.point);
+		play.Do("click button#1", "wait 3", "click okButton", "wait 3");
+		Assert.True(focus.EffectListContain(18));
+		Assert.True(focus.actionOver);
+		Click(play, radar.point);
+		play.Do("click button#1", "wait 3", "click okButton", "wait 3");
+		Assert.True(radar.actionOver);
+		Click(play, board.playerTroops[3].point);
+		play.Do("click button#" + (board.troopActCtrl.buttons.Count - 2), "wait 1");
+		Assert.IsType<BattleTroopDataUIState>(board.CurrentState);
+		Assert.Equal(1, board.troopDataCtrl.weapons[0].childCount);
+		Assert.Equal(1, board.troopDataCtrl.weapons[1].childCount);
+		play.Do("rclick", "wait 1", "rclick", "wait 1");
+		EndTurn(play, board);
+		Click(play, diver.point);
+		play.Do("click button#1", "wait 2");
+		Assert.False(diver.EffectListContain(15));
+		Assert.True(diver.actionOver);
 	}
 
 	[Fact]
@@ -257,6 +338,30 @@ public class BattleTests
 		Assert.Equal(1, board.turnCount);
 		Assert.Equal(BattleController.attackFleet.units, board.playerTroops.Select(t => t.unit));
 		Assert.All(board.playerTroops, t => Assert.False(t.actionOver));
+	}
+
+	[Fact]
+	public void AFleetWipedOutInTheEnemyTurnEndsTheBattleOnceAndTheEnemyStops()
+	{
+		Play play = Battle(out BattleController board, () =>
+		{
+			foreach (Unit unit in BattleController.attackFleet.units) unit.power = 1;
+		});
+		for (int turn = 0; turn < 10 && board.CurrentState is BattlePlayerTurnState; turn++)
+		{
+			EndTurn(play, board);
+		}
+		Assert.IsType<BattleEndingState>(board.CurrentState);
+		Assert.Equal(2, Informations.Instance.battleReport.result);
+		for (int i = 0; i < 10 && !board.battleEndCtrl.retreatBack.activeInHierarchy; i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		Assert.True(board.battleEndCtrl.retreatBack.activeInHierarchy);
+		Vector3[] at = board.enemyTroops.Select(t => t.transform.localPosition).ToArray();
+		play.Do("wait 5");
+		Assert.Equal(at, board.enemyTroops.Select(t => t.transform.localPosition));
+		Assert.True(board.battleEndCtrl.retreatBack.activeInHierarchy);
 	}
 
 	[Fact]
