@@ -415,7 +415,11 @@ public class BattleTests
 		Assert.IsType<BattleEndingState>(board.CurrentState);
 		Assert.Equal(0, Informations.Instance.battleReport.result);
 		Fleet beaten2 = BattleController.defenceFleet;
+		Commander commander = Informations.Instance.GetCommander(BattleController.attackFleet.commander);
+		int exp = commander.exp;
 		play.Do("click exitButton");
+		// The winner's commander gains 20; scenario 1's units are worth too little for kills (100/200) to add.
+		Assert.Equal(exp + 20, commander.exp);
 		for (int i = 0; i < 30 && Informations.Instance.battleReport != null; i++)
 		{
 			play.Do("wait 1", "key");
@@ -489,6 +493,20 @@ public class BattleTests
 		Assert.Equal(0, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(22)));
 		Assert.Equal(open / 2, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(21)));
 		Assert.Equal(open, attacker.GetDamage(target, weapon, Informations.Instance.GetUnitWeapon(23)));
+	}
+
+	[Fact]
+	public void ACounterOnTheMapLosesMostOfItsDamageAgainstADefendingTroop()
+	{
+		Play play = Battle(out BattleController board);
+		Troop attacker = board.playerTroops[3], target = board.enemyTroops[2];
+		Weapon weapon = attacker.Weapons[0];
+		target.AddEffect(new TroopEffect(45, 1));
+		int damage = attacker.GetDamage(target, weapon, null, true), power = target.currentPower;
+		Assert.True(damage < attacker.GetDamage(target, weapon));
+		attacker.StartCoroutine(attacker.AttackNormal(target, weapon, true, 1));
+		play.Do("wait 5");
+		Assert.Equal(power - damage, target.currentPower);
 	}
 
 	[Fact]
