@@ -60,6 +60,7 @@ public class BattleOptionUIState : BattleState
             owner.battleOptionCtrol.GetComponent<RectTransform>().AnchorTo(owner.menuTransformRight, 0.2f);
             yield return new WaitForSeconds(0.2f);
             owner.battleOptionCtrol.gameObject.SetActive(false);
+            owner.ShowGrid();
             owner.leftUpCtrl.optionButton.GetComponent<SelectButton>().Select();
             owner.ChangeState<BattlePlayerTurnState>();
         }        

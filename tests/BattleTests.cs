@@ -32,7 +32,7 @@ public class BattleTests
 		play.Do("mouse " + at.x + " " + at.y, "wait 1");
 	}
 
-	// Ends the player's turn and waits out the other sides' turns; an AI attack is answered with the defence offered first.
+	// Ends the player's turn and waits out the other sides' turns; an AI attack is taken with the choice preselected (dodge).
 	static void EndTurn(Play play, BattleController board)
 	{
 		play.Do("click turnEndButton", "wait 1", "click okButton", "wait 1");
@@ -96,6 +96,10 @@ public class BattleTests
 		Assert.Equal(board.xMax * board.yMax, board.fogRoof.childCount);
 		play.Do("show");
 		Assert.Contains("01/30", play.log);
+		SpriteRenderer grid = board.mapRoof.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>();
+		Assert.True(grid.enabled);
+		play.Do("click commandButton", "wait 1", "click optionButton", "wait 1", "bar gridViewBar 0", "click backButton", "wait 1");
+		Assert.False(grid.enabled);
 	}
 
 	[Fact]
