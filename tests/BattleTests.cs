@@ -158,6 +158,7 @@ public class BattleTests
 		Point start = troop.point;
 		Click(play, start);
 		Assert.IsType<BattlePlayerTroopControlState>(board.CurrentState);
+		Assert.True(board.tileInfoCtrl.gameObject.activeSelf);
 		Point to = board.GetMoveTargetArea(troop).Keys.First(p => p != start);
 		Click(play, to);
 		play.Do("wait 1");
@@ -229,7 +230,7 @@ public class BattleTests
 			if (attacker == null) EndTurn(play, board);
 		}
 		Assert.True(attacker != null, board.CurrentState.GetType().Name + " " + board.turnCount + " " + string.Join(" ", board.playerTroops.Concat(board.enemyTroops).Select(t => t.point.x + "," + t.point.y + ":" + t.currentPower + (board.GetTile(t.point).discover ? "" : "?"))));
-		int energy = attacker.currentEnergy, power = target.currentPower;
+		int energy = attacker.currentEnergy, power = target.currentPower, exp = attacker.unit.Exp;
 		// The menu: [cancel move] attack ...; then the weapons.
 		play.Do("click button#" + (attacker.moveBackUp != null ? 1 : 0), "wait 1", "click button#0", "wait 1");
 		Assert.IsType<BattlePlayerTroopActionState>(board.CurrentState);
@@ -238,6 +239,8 @@ public class BattleTests
 		play.Do("click attackFightButton", "wait 6");
 		Assert.Equal(energy - attacker.Weapons[0].Energy, attacker.currentEnergy);
 		Assert.True(target.currentPower <= power);
+		// The damage dealt is the attacker's experience.
+		Assert.Equal(exp + power - target.currentPower, attacker.unit.Exp);
 		Assert.True(attacker.actionOver);
 	}
 
