@@ -236,7 +236,10 @@ public class BattleTests
 		Assert.IsType<BattlePlayerTroopActionState>(board.CurrentState);
 		Click(play, target.point);
 		Assert.True(board.fightCheckCtrl.attackCommandBack.activeInHierarchy);
-		play.Do("click attackFightButton", "wait 6");
+		// The preview's own fight view bar.
+		play.Do("bar fightViewBar 1");
+		Assert.True(Informations.Instance.isfightView);
+		play.Do("bar fightViewBar 0", "click attackFightButton", "wait 6");
 		Assert.Equal(energy - attacker.Weapons[0].Energy, attacker.currentEnergy);
 		Assert.True(target.currentPower <= power);
 		// The damage dealt is the attacker's experience.
