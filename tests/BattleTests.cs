@@ -402,15 +402,15 @@ public class BattleTests
 			foreach (Troop troop in board.playerTroops.Where(Live).ToList())
 			{
 				if (!Live(enemy) || !(board.CurrentState is BattlePlayerTurnState)) break;
+				MoveToward(play, board, troop, enemy.point);
 				if (InRange(board, troop) != enemy)
 				{
-					MoveToward(play, board, troop, enemy.point);
 					Wait(play, board);
 				}
 				else
 				{
-					Click(play, troop.point);
-					play.Do("click button#0", "wait 1", "click button#0", "wait 1");
+					// The menu: [cancel move] attack ...; then the weapons.
+					play.Do("click button#" + (troop.moveBackUp != null ? 1 : 0), "wait 1", "click button#0", "wait 1");
 					Click(play, enemy.point);
 					play.Do("click attackFightButton", "wait 6");
 				}
@@ -421,7 +421,7 @@ public class BattleTests
 		{
 			play.Do("wait 1", "key");
 		}
-		Assert.True(enemy.isDestory);
+		Assert.False(Live(enemy));
 		Assert.IsType<BattleEndingState>(board.CurrentState);
 		Assert.Equal(0, Informations.Instance.battleReport.result);
 		Fleet beaten2 = BattleController.defenceFleet;
