@@ -65,6 +65,16 @@ public class BattleTests
 		play.Do("click button#" + (board.troopActCtrl.buttons.Count - 1), "wait 1", "click faceSelectButtons[0]", "wait 1");
 	}
 
+	// Waits for the troop's action to end; a menu left open (a target not reached) is closed with right clicks.
+	static void Settle(Play play, BattleController board)
+	{
+		for (int i = 0; i < 15 && !(board.CurrentState is BattlePlayerTurnState || board.CurrentState is BattleEndingState); i++)
+		{
+			play.Do("wait 1", "key");
+		}
+		if (board.CurrentState is BattlePlayerTroopControlState || board.CurrentState is BattlePlayerTroopActionState) play.Do("rclick", "wait 1", "rclick", "wait 1");
+	}
+
 	// A live enemy in sight and in the reach of the troop's first weapon.
 	static Troop InRange(BattleController board, Troop troop)
 	{
@@ -214,20 +224,21 @@ public class BattleTests
 		Play play = Battle(out BattleController board);
 		Troop attacker = null, target = null;
 		// Each troop closes in on the nearest enemy until one has an enemy in reach.
-		for (int turn = 0; turn < 8 && attacker == null && board.CurrentState is BattlePlayerTurnState; turn++)
+		for (int turn = 0; turn < 8 && attacker == null && !(board.CurrentState is BattleEndingState); turn++)
 		{
 			foreach (Troop troop in board.playerTroops.Where(Live).ToList())
 			{
 				MoveToward(play, board, troop, board.enemyTroops.Where(Live).OrderBy(e => e.point.Distance(troop.point)).First().point);
 				target = InRange(board, troop);
-				if (target != null)
+				if (target != null && board.CurrentState is BattlePlayerTroopControlState && !troop.actionOver)
 				{
 					attacker = troop;
 					break;
 				}
 				Wait(play, board);
+				Settle(play, board);
 			}
-			if (attacker == null) EndTurn(play, board);
+			if (attacker == null && board.CurrentState is BattlePlayerTurnState) EndTurn(play, board);
 		}
 		Assert.True(attacker != null, board.CurrentState.GetType().Name + " " + board.turnCount + " " + string.Join(" ", board.playerTroops.Concat(board.enemyTroops).Select(t => t.point.x + "," + t.point.y + ":" + t.currentPower + (board.GetTile(t.point).discover ? "" : "?"))));
 		int energy = attacker.currentEnergy, power = target.currentPower, exp = attacker.unit.Exp;
@@ -242,8 +253,8 @@ public class BattleTests
 		play.Do("bar fightViewBar 0", "click attackFightButton", "wait 6");
 		Assert.Equal(energy - attacker.Weapons[0].Energy, attacker.currentEnergy);
 		Assert.True(target.currentPower <= power);
-		// The damage dealt is the attacker's experience.
-		Assert.Equal(exp + power - target.currentPower, attacker.unit.Exp);
+		// The damage dealt is the attacker's experience (and a kill's worth more).
+		Assert.True(attacker.unit.Exp >= exp + power - target.currentPower);
 		Assert.True(attacker.actionOver);
 	}
 
@@ -397,7 +408,7 @@ public class BattleTests
 			beaten.units[0].power = 1;
 		});
 		Troop enemy = board.enemyTroops[0];
-		for (int turn = 0; turn < 12 && board.CurrentState is BattlePlayerTurnState; turn++)
+		for (int turn = 0; turn < 12 && Live(enemy) && !(board.CurrentState is BattleEndingState); turn++)
 		{
 			foreach (Troop troop in board.playerTroops.Where(Live).ToList())
 			{
@@ -414,6 +425,7 @@ public class BattleTests
 					Click(play, enemy.point);
 					play.Do("click attackFightButton", "wait 6");
 				}
+				Settle(play, board);
 			}
 			if (board.CurrentState is BattlePlayerTurnState) EndTurn(play, board);
 		}
@@ -421,7 +433,7 @@ public class BattleTests
 		{
 			play.Do("wait 1", "key");
 		}
-		Assert.False(Live(enemy));
+		Assert.False(Live(enemy), board.CurrentState.GetType().Name + " " + board.turnCount + " " + string.Join(" ", board.playerTroops.Concat(board.enemyTroops).Select(t => t.point.x + "," + t.point.y + ":" + t.currentPower + "/" + t.currentEnergy + (board.GetTile(t.point).discover ? "" : "?"))));
 		Assert.IsType<BattleEndingState>(board.CurrentState);
 		Assert.Equal(0, Informations.Instance.battleReport.result);
 		Fleet beaten2 = BattleController.defenceFleet;
