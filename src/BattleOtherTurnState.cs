@@ -83,12 +83,15 @@ public class BattleOtherTurnState : BattleState
             yield return ActTroopAI(GetBestAct(actTroops));
 
             CheckBattleEnd();
-            if (battleEnd)
+            if (!battleEnd)
+            {
+                yield return StartCoroutine(CheckTacticSkill());
+                actTroops = GetActroops();
+            }
+            else
             {
                 yield break;
             }
-            yield return StartCoroutine(CheckTacticSkill());
-            actTroops = GetActroops();
         }
 
         CheckBattleEnd();
