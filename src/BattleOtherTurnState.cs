@@ -88,6 +88,10 @@ public class BattleOtherTurnState : BattleState
                 yield return StartCoroutine(CheckTacticSkill());
                 actTroops = GetActroops();
             }
+            else
+            {
+                yield break;
+            }
         }
 
         CheckBattleEnd();
@@ -2742,7 +2746,7 @@ public class BattleOtherTurnState : BattleState
             case Sides.Enemy:
                 {
                     TP = owner.enemyTP;
-                    TPMax = owner.enemyAidTPMax;
+                    TPMax = owner.enemyTPMax;
                     if (owner.enemyFleet != null)
                     {
                         commander = owner.enemyFleet.commander;
