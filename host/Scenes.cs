@@ -268,11 +268,63 @@ public static class Scenes
 			{
 				Engine.Size(points, 3);
 			}
+			// The captions, each on its button, screen or a screen's panel.
+			BattleCaptions("leftUpCtrl/commandButton", "command");
+			BattleCaptions("leftUpCtrl/missionButton", "commandMission");
+			BattleCaptions("leftUpCtrl/infoButton", "commandInfo");
+			BattleCaptions("leftUpCtrl/optionButton", "commandOption");
+			BattleCaptions("leftUpCtrl/retreatButton", "commandRetreat");
+			BattleCaptions("turnEndButton", "turnEnd");
+			BattleCaptions("tileInfoCtrl/troopBack", "tilePower tileEnergy tileMorale");
+			BattleCaptions("troopDataCtrl", "troopWeapon troopShield troopAblity troopPower troopEnergy troopMorale troopAgile troopMove");
+			BattleCaptions("troopDataCtrl/backButton", "troopBack");
+			BattleCaptions("commanderInfoCtrl", "commanderInfoTitle commander military adminster nextExp needExp talentName tacticsName");
+			BattleCaptions("commanderInfoCtrl/commanderInfoCtrl/storyButton", "storyButtonName");
+			BattleCaptions("commanderInfoCtrl/commanderInfoCtrl/skillButton", "skillButtonName");
+			BattleCaptions("commanderInfoCtrl/commanderInfoCtrl/storyUI", "storyName");
+			BattleCaptions("commanderInfoCtrl/commanderInfoCtrl/skillUI", "skillName");
+			BattleCaptions("commanderInfoCtrl/backButton", "commanderBack");
+			BattleCaptions("battleEndCtrl", "battleEndTitle turnCount playerLost enemyLost commanderStar");
+			BattleCaptions("battleEndCtrl/allyLostBack", "allyLost");
+			BattleCaptions("battleEndCtrl/refightButton", "refight");
+			BattleCaptions("battleEndCtrl/exitButton", "exit");
+			BattleCaptions("battleEndCtrl/retreatButton", "retreat");
+			BattleCaptions("missionCtrl", "missionTitle victory fail");
+			BattleCaptions("missionCtrl/backButton", "missionBack");
+			BattleCaptions("battleOptionCtrol", "battleOptionTitle fightView fightViewOn fightViewOff battleGrid battleGridOn battleGridOff");
+			BattleCaptions("battleOptionCtrol/backButton", "battleOptionBack");
+			BattleCaptions("fightCheckCtrl/leftPanel", "leftWeaponType leftPower leftEnergy leftMorale leftAgile");
+			BattleCaptions("fightCheckCtrl/leftHit", "leftDamage leftHit");
+			BattleCaptions("fightCheckCtrl/rightPanel", "rightWeaponType rightPower rightEnergy rightMorale rightAgile rightFightView "
+				+ "rightFightViewOn rightFightViewOff");
+			BattleCaptions("fightCheckCtrl/rightHit", "rightDamage rightHit");
+			BattleCaptions("fightCheckCtrl/attackFightButton", "rightFight");
+			BattleCaptions("fightCheckCtrl/attackCancelButton", "rightCancel");
+			BattleCaptions("fightCheckCtrl/counterFightButton", "rightCounter");
 			Engine.Build<BattleController>("Board");
 		});
 		Engine.RegisterScene("Collection", () =>
 		{
 			Common();
+			// The screen's fade, the other tabs' grids and the entry panels saved closed: the code opens each.
+			Engine.Inactive("CollectionController.fadeIn", "CollectUIController.unitButtonback", "CollectUIController.eventButtonback",
+				"CollectUIController.commanderCtrl", "CollectUIController.unitCtrl", "CollectUIController.eventCtrl",
+				"CollectUIController.commanderLock", "CollectUIController.unitLock");
+			// The captions, each on its button, the screen or an entry panel.
+			CollectionCaptions("collectPanel", "titleText pageText unlockText");
+			CollectionCaptions("uiCtrl/backButton", "backButtonText");
+			CollectionCaptions("uiCtrl/commanderButton", "heroButtonText");
+			CollectionCaptions("uiCtrl/unitButton", "unitButtonText");
+			CollectionCaptions("uiCtrl/eventButton", "eventButtonText");
+			CollectionCaptions("uiCtrl/pageUpButton", "pageUpText");
+			CollectionCaptions("uiCtrl/pageDownButton", "pageDownText");
+			CollectionCaptions("uiCtrl/commanderCtrl", "heroTitle heroName heroMilitary heroAdminister heroNext heroExpNeed heroTitleSkill "
+				+ "heroTacticSkill heroStory");
+			CollectionCaptions("uiCtrl/unitCtrl", "unitWeapon unitShield unitAblity unitPower unitEnergy unitAgile unitMove unitCost "
+				+ "unitUpkeep unitDisband unitBombing unitAssault");
+			CollectionCaptions("uiCtrl/commanderLock", "heroLockNeed");
+			CollectionCaptions("uiCtrl/commanderLock/commanderHelp", "heroHelp");
+			CollectionCaptions("uiCtrl/unitLock", "unitLockNeed unitHelp");
 			Engine.Build<CollectionController>("CollectionController");
 		});
 	}
@@ -280,7 +332,24 @@ public static class Scenes
 	// StrategyUILanguage's captions under a field of StrategyController (a bar, a button or a screen), or a panel of that screen.
 	static void Captions(string panel, string captions)
 	{
-		Engine.Under("StrategyController." + panel, captions.Split(' ').Select(c => "StrategyUILanguage." + c).ToArray());
+		Labels("StrategyController." + panel, "StrategyUILanguage", captions);
+	}
+
+	// BattleUILangeuage's captions under a field of BattleController, or a panel of that screen.
+	static void BattleCaptions(string panel, string captions)
+	{
+		Labels("BattleController." + panel, "BattleUILangeuage", captions);
+	}
+
+	// CollectionUILanguage's captions under a field of CollectionController, or a panel of its screen.
+	static void CollectionCaptions(string panel, string captions)
+	{
+		Labels("CollectionController." + panel, "CollectionUILanguage", captions);
+	}
+
+	static void Labels(string panel, string language, string captions)
+	{
+		Engine.Under(panel, captions.Split(' ').Select(c => language + "." + c).ToArray());
 	}
 
 	static void Common()
