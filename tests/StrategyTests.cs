@@ -368,28 +368,35 @@ public class StrategyTests
 		play.Do("click okButton", "wait 1");
 	}
 
-	[Fact]
-	public void AnEnemyAttackOnAPlayerFleetIsAnsweredByAnAutoBattle()
+	// The month ended with the first fleet, worn down, beside the planet where the enemy's fleet stands: the enemy attacks it,
+	// and the defender's choice stands open (fight, auto battle or retreat).
+	static StrategyController EnemyAttack(Play play)
 	{
-		Play play = new Play("StartGame");
 		Planet planet = Informations.Instance.GetPlanet(3);
 		StrategyController map = NewGameWith(play, player =>
 		{
-			// The first fleet, worn down, beside the planet where the enemy's fleet stands.
 			player.fleets[0].point = new Point(planet.point.x - 1, planet.point.y);
 			player.fleets[0].units.ForEach(u => u.power = 1);
 			// The enemy short of supply: its fleet buys nothing at home and looks for a fight.
 			Informations.Instance.GetFaction(3).supply = 0;
 		});
-		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
-		Fleet fleet = player.fleets[0];
 		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
 		Assert.Equal(planet.point, enemy.point);
 		EndMonth(play);
-		// The defender's choice: fight, auto battle or retreat.
 		KeyUntil(play, () => map.CurrentState is StrategyEnemyMonthState && Active(map.dialogueCtrl.checkButton) && Active(map.dialogueCtrl.cancelButton));
 		Assert.Equal(enemy, BattleController.attackFleet);
-		Assert.Equal(fleet, BattleController.defenceFleet);
+		Assert.Equal(Informations.Instance.GetFaction(Controller.playFaction).fleets[0], BattleController.defenceFleet);
+		return map;
+	}
+
+	[Fact]
+	public void AnEnemyAttackOnAPlayerFleetIsAnsweredByAnAutoBattle()
+	{
+		Play play = new Play("StartGame");
+		Planet planet = Informations.Instance.GetPlanet(3);
+		StrategyController map = EnemyAttack(play);
+		Fleet fleet = Informations.Instance.GetFaction(Controller.playFaction).fleets[0];
+		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
 		play.Do("click checkButton");
 		KeyUntil(play, () => Active(map.dialogueCtrl.okButton) && !Active(map.dialogueCtrl.checkButton));
 		play.Do("click okButton");
@@ -399,6 +406,51 @@ public class StrategyTests
 		Assert.Equal(2, fleet.lost);
 		Assert.Equal(new Point(-1, -1), fleet.point);
 		Assert.Equal(new Point(planet.point.x - 1, planet.point.y), enemy.point);
+	}
+
+	[Fact]
+	public void AnEnemyAttackOnAPlayerFleetIsFoughtInTheBattleScene()
+	{
+		Play play = new Play("StartGame");
+		EnemyAttack(play);
+		Fleet fleet = Informations.Instance.GetFaction(Controller.playFaction).fleets[0];
+		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
+		// The Battle scene, to the player's first turn: the enemy the attacker, the player's fleet the defender, off any planet.
+		play.Do("click okButton");
+		KeyUntil(play, () => GameObject.Find("Board")?.GetComponent<BattleController>().CurrentState is BattlePlayerTurnState);
+		BattleController board = GameObject.Find("Board").GetComponent<BattleController>();
+		Assert.Equal(enemy, BattleController.attackFleet);
+		Assert.Equal(fleet, BattleController.defenceFleet);
+		Assert.Equal(0, BattleController.planetId);
+		Assert.Equal(fleet.units, board.playerTroops.Select(t => t.unit));
+		Assert.Equal(enemy.units, board.enemyTroops.Select(t => t.unit));
+		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void AnEnemyAttackOnAPlayerFleetIsAnsweredByARetreat()
+	{
+		Play play = new Play("StartGame");
+		StrategyController map = EnemyAttack(play);
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Fleet fleet = player.fleets[0];
+		Fleet enemy = Informations.Instance.GetFaction(3).fleets[0];
+		Point point = fleet.point;
+		int power = enemy.TotalPower;
+		int prestige = player.prestige;
+		play.Do("click cancelButton");
+		KeyUntil(play, () => Active(map.dialogueCtrl.okButton) && Active(map.dialogueCtrl.cancelButton));
+		play.Do("click okButton");
+		Settle(play);
+		Assert.Equal(2, Controller.month);
+		// No battle: the fleet is given up as lost (three months away, one counted down), the enemy unharmed takes its cell.
+		Assert.Equal(2, fleet.lost);
+		Assert.Equal(point, fleet.deadPoint);
+		Assert.Equal(new Point(-1, -1), fleet.point);
+		Assert.Equal(point, enemy.point);
+		Assert.Equal(power, enemy.TotalPower);
+		Assert.True(player.prestige < prestige);
+		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
 	}
 	[Fact]
 	public void AStrongEnemyFleetMarchesOnTheNearestPlayerFleetAndAttacksIt()
