@@ -436,6 +436,60 @@ public class StrategyScreenTests
 		Assert.DoesNotContain(Player().fleets, f => f.commander == 33);
 	}
 
+	[Fact]
+	public void AnExecutedPrisonerIsGoneAndCostsTwentyPrestige()
+	{
+		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy);
+		int prestige = Player().prestige;
+		Assert.True(Strategy().prisonerCtrl.executeBack.activeInHierarchy);
+		play.Do("click executeButton", "wait 2");
+		Assert.Equal("T2218 T" + Informations.Instance.GetCommander(33).name + " 20", Strategy().dialogueCtrl.talkText.text);
+		play.Do("key", "wait 2");
+		Assert.Empty(Player().prisoners);
+		Assert.Equal(prestige - 20, Player().prestige);
+		Assert.DoesNotContain(33, Informations.Instance.RougeList);
+		Assert.DoesNotContain(Player().fleets, f => f.commander == 33);
+		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void AWanderingCommanderOfferedAtTheThirdMonthsStartIsHiredAndArrivesNextMonth()
+	{
+		Play play = Ready();
+		// The campaign at its second month's end, its prestige high, with the wanderers the scenario lists.
+		Controller.month = 2;
+		Player().prestige = 999;
+		Commander leader = Informations.Instance.GetCommander(Player().leader);
+		Assert.Contains(Informations.Instance.RougeList, co => leader.PersonalityDValue(co) < 40);
+		play.Do("click endMonthButton", "wait 1");
+		for (int i = 0; i < 300 && !Strategy().prisonerCtrl.gameObject.activeInHierarchy; i++)
+		{
+			if (Strategy().dialogueCtrl.okButton.gameObject.activeInHierarchy) play.Do("click okButton");
+			else if (Strategy().dialogueCtrl.checkButton.gameObject.activeInHierarchy) play.Do("click checkButton");
+			else play.Do("key");
+			play.Do("wait 0.5");
+		}
+		Assert.Equal(3, Controller.month);
+		PrisonerController offer = Strategy().prisonerCtrl;
+		Assert.False(offer.executeBack.activeInHierarchy);
+		int wanderer = Informations.Instance.RougeList.Single(co => offer.coName.text == "T" + Informations.Instance.GetCommander(co).name);
+		play.Do("wait 1", "click prisonerCtrl/recruitButton", "wait 2");
+		Assert.Equal("T2217 T" + Informations.Instance.GetCommander(wanderer).name, Strategy().dialogueCtrl.talkText.text);
+		play.Do("key", "wait 2");
+		Assert.DoesNotContain(wanderer, Informations.Instance.RougeList);
+		Fleet hired = Player().fleets.Single(f => f.commander == wanderer);
+		Assert.Equal(1, hired.lost);
+		Assert.Equal(5, Player().fleets.Count);
+		StrategyTests.Settle(play);
+		play.Do("click endMonthButton", "wait 1");
+		StrategyTests.KeyUntil(play, () => StrategyTests.Active(Strategy().dialogueCtrl.okButton));
+		StrategyTests.Settle(play.Do("click okButton", "wait 1"));
+		Assert.Equal(4, Controller.month);
+		Assert.Equal(0, hired.lost);
+		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
+	}
+
 	// The placed fleet chosen by its key assaults the planet it stands on; its talk passed by keys until the question.
 	static Play Capture(string key, System.Func<bool> asked, int prestige = 500, int enemy = 3)
 	{
