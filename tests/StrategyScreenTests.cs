@@ -561,6 +561,22 @@ public class StrategyScreenTests
 		Assert.False(Controller.teaching);
 	}
 
+	[Fact]
+	public void TheTutorialsRoomSceneHoldsEachLineUntilAKey()
+	{
+		Play play = NewGame().Do("click okButton", "wait 3");
+		DialogueController talk = Strategy().dialogueCtrl;
+		Assert.True(talk.eventShowUI.gameObject.activeInHierarchy);
+		Assert.Equal("T3811 T" + Player().leaderTitle, talk.talkText.text);
+		Assert.Equal("T" + Informations.Instance.GetCommander(Player().GetChiefStaff()).name, talk.speakerName.text);
+		play.Do("wait 5");
+		Assert.Equal("T3811 T" + Player().leaderTitle, talk.talkText.text);
+		play.Do("key", "wait 3");
+		Assert.Equal("T3812", talk.talkText.text);
+		Assert.Equal("T" + Informations.Instance.GetCommander(Player().leader).name, talk.speakerName.text);
+		Assert.True(talk.eventShowUI.gameObject.activeInHierarchy);
+	}
+
 	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
 	// counsellor's question about the tutorial.
 	public static Play NewGame(string data = null)
