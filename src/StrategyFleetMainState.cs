@@ -776,7 +776,7 @@ public class StrategyFleetMainState : StrategyState
             if (aidFleets.Count > 0)
             {
                 // A space is added before the appended sentence in every language except CN and
-                // TN.
+                // TC.
                 if(Controller.languageSelect != "CN" && Controller.languageSelect != "TC")
                 {
                     talkText += " ";

@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> shared = new Dictionary<string, int>();
 		static readonly Dictionary<int, GameObject> sharedObjects = new Dictionary<int, GameObject>();
 		static readonly HashSet<string> inactive = new HashSet<string>();
-		// Fields whose object sits under another field's object (a panel) of the same component.
+		// Fields whose object sits under another field's object (a panel; see Panel for where that field is found).
 		static readonly Dictionary<string, string> panels = new Dictionary<string, string>();
 		// Fields whose button or bar calls a method of the component, as a scene file joins them.
 		static readonly Dictionary<string, string> joins = new Dictionary<string, string>();
@@ -41,7 +41,8 @@ namespace UnityEngine
 			inactive.UnionWith(fields);
 		}
 
-		// The panel: a field of the same component ("Type.field" or "field"), or down a path of fields from there ("Type.field/part").
+		// The panel: a field of the same component ("field"), of the named component on that object or one higher up
+		// ("Type.field"), or down a path of fields from there ("Type.field/part").
 		public static void Under(string panel, params string[] fields)
 		{
 			foreach (string field in fields)
