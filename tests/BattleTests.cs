@@ -9,18 +9,8 @@ public class BattleTests
 	// view switched off in the battle's options. change: the fleets as a saved campaign would hold them.
 	static Play Battle(out BattleController board, System.Action change = null)
 	{
-		Play play = new Play("StartGame");
-		BattleController.attackFleet = Informations.Instance.GetFaction(2).fleets[0];
-		BattleController.defenceFleet = Informations.Instance.GetFaction(3).fleets[0];
-		BattleController.planetId = 0;
-		change?.Invoke();
-		play.Load("Battle");
+		Play play = FleetUnitTests.Battle(change);
 		board = GameObject.Find("Board").GetComponent<BattleController>();
-		// The fleets' entry lines wait for a key.
-		for (int i = 0; i < 30 && !(board.CurrentState is BattlePlayerTurnState); i++)
-		{
-			play.Do("wait 1", "key");
-		}
 		play.Do("wait 1", "click commandButton", "wait 1", "click optionButton", "wait 1", "bar fightViewBar 0", "click backButton", "wait 1", "click commandButton", "wait 1");
 		return play;
 	}

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,13 +7,6 @@ using Xunit;
 /// </summary>
 public class CampaignBattleTests
 {
-	// A left click on the map cell.
-	static string Mouse(Point point)
-	{
-		Vector3 pos = StrategyTests.Map().PointtoPos(point);
-		return "mouse " + pos.x.ToString(CultureInfo.InvariantCulture) + " " + pos.y.ToString(CultureInfo.InvariantCulture);
-	}
-
 	[Fact]
 	public void AFleetMarchedOnTheEnemysHomeFightsThereTakesAnAttackAsAFightAndRetreatsToTheMap()
 	{
@@ -26,14 +18,14 @@ public class CampaignBattleTests
 		// The second fleet goes four cells east a month and rests; the month ends.
 		for (int month = 1; month < 3; month++)
 		{
-			play.Do("click fleetHeadButton#1", "wait 1", Mouse(new Point(fleet.point.x + 4, fleet.point.y)), "wait 2", "click restButton", "wait 1", "rclick", "wait 1",
+			play.Do("click fleetHeadButton#1", "wait 1", StrategyTests.Click(new Point(fleet.point.x + 4, fleet.point.y)), "wait 2", "click restButton", "wait 1", "rclick", "wait 1",
 				"click endMonthButton", "wait 1");
 			StrategyTests.KeyUntil(play, () => StrategyTests.Active(map.dialogueCtrl.okButton));
 			play.Do("click okButton", "wait 1");
 			StrategyTests.Settle(play);
 		}
 		// The third month, beside the enemy's home planet where its fleet stands: the attack, and the choice to fight.
-		play.Do("click fleetHeadButton#1", "wait 1", Mouse(new Point(home.point.x - 1, home.point.y)), "wait 2", "click attackButton", "wait 1", Mouse(home.point));
+		play.Do("click fleetHeadButton#1", "wait 1", StrategyTests.Click(new Point(home.point.x - 1, home.point.y)), "wait 2", "click attackButton", "wait 1", StrategyTests.Click(home.point));
 		StrategyTests.KeyUntil(play, () => StrategyTests.Active(map.dialogueCtrl.okButton) && StrategyTests.Active(map.dialogueCtrl.checkButton));
 		play.Do("click okButton");
 		BattleController board = null;

@@ -3,16 +3,10 @@ using Xunit;
 
 public class CommandTests
 {
-	// A fresh start: the language picker, then the title's first menu.
-	static Play Title(string data = null)
-	{
-		return new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2");
-	}
-
 	[Fact]
 	public void ClickReachesOneOfTheSameNamedButtonsByPathOrIndex()
 	{
-		Play play = Title().Do("click continueButton", "wait 1", "click loadCtrl/slots[3]/selectButton");
+		Play play = TitleTests.Title().Do("click continueButton", "wait 1", "click loadCtrl/slots[3]/selectButton");
 		SaveLoadUIController load = GameObject.Find("StartSceneController").GetComponent<StartSceneController>().loadCtrl;
 		Assert.Equal(3, load.selectOrder);
 		play.Do("click selectButton#5");
@@ -24,7 +18,7 @@ public class CommandTests
 	[Fact]
 	public void ADraggedVolumeBarIsSavedAndReadBackAtTheNextStart()
 	{
-		Play play = Title().Do("click settingButton", "wait 1", "click audioButton", "wait 1", "bar musicBar 0.25");
+		Play play = TitleTests.Title().Do("click settingButton", "wait 1", "click audioButton", "wait 1", "bar musicBar 0.25");
 		Assert.Equal(0.25f, Informations.Instance.musicVolumn);
 		play = new Play("StartGame", play.data).Do("wait 6", "click settingButton", "wait 1", "click audioButton", "wait 1", "show");
 		Assert.Contains("[bar musicBar 0.25]", play.log);

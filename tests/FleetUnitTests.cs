@@ -58,13 +58,15 @@ public class FleetUnitTests
 	}
 
 	// A space battle of scenario 1, faction 2's leader fleet against faction 3's, at the player's first turn.
-	internal static Play Battle()
+	// change: the fleets as a saved campaign would hold them.
+	internal static Play Battle(System.Action change = null)
 	{
 		Play play = new Play("StartGame");
 		BattleController.attackFleet = Informations.Instance.GetFaction(2).fleets[0];
 		BattleController.defenceFleet = Informations.Instance.GetFaction(3).fleets[0];
 		BattleController.attackAidFleet = BattleController.defenceAidFleet = null;
 		BattleController.planetId = 0;
+		change?.Invoke();
 		play.Load("Battle");
 		BattleController board = GameObject.Find("Board").GetComponent<BattleController>();
 		// The fleet's entry line waits for a key; how long the units take to enter depends on the map.

@@ -16,7 +16,7 @@ public class StrategyScreenTests
 	// The planet that the planet screen shows.
 	static Planet Shown()
 	{
-		return Informations.Instance.GetPlanet(Player().planets.First(id => Strategy().planetMCtrl.planetName.text == "T" + Informations.Instance.GetPlanet(id).name));
+		return Informations.Instance.GetPlanet(Player().planets.First(id => StrategyTests.Map().planetMCtrl.planetName.text == "T" + Informations.Instance.GetPlanet(id).name));
 	}
 
 	[Fact]
@@ -27,7 +27,7 @@ public class StrategyScreenTests
 		play.Do("click tradeButton", "wait 3", "click okButton", "wait 2");
 		Assert.True(planet.tradeActOver);
 		Assert.Equal(5000 - planet.GetTradeCost(), Player().gold);
-		Assert.False(Strategy().planetMCtrl.tradeButton.enabled);
+		Assert.False(StrategyTests.Map().planetMCtrl.tradeButton.enabled);
 		int fortCost = Player().GetFortCost(Player().buildableForts[0]);
 		play.Do("click fortButtons[4]", "wait 1", "click buildButton[0]", "wait 1");
 		Assert.Equal(Player().buildableForts[0], planet.forts[4]);
@@ -98,15 +98,15 @@ public class StrategyScreenTests
 		Planet planet = Shown();
 		int banished = Player().GetChiefStaff();
 		play.Do("click planetMCtrl/appointButton", "wait 1");
-		play.Do("click governorButton#" + Strategy().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished),
+		play.Do("click governorButton#" + StrategyTests.Map().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished),
 			"wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2", "rclick", "wait 1",
 			"click personnelButton", "wait 1");
 		int marshal = Free();
 		play.Do("click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == marshal), "wait 1", "click marshalButton", "wait 3",
 			"click okButton", "wait 3", "key", "wait 2");
 		Assert.Equal(marshal, Player().GetChiefStaff());
-		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
-		Assert.False(Strategy().dialogueCtrl.mask.activeSelf);
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
+		Assert.False(StrategyTests.Map().dialogueCtrl.mask.activeSelf);
 		play.Do("click personnelButton", "wait 1", "click commanderList/personnelButton#" + Player().fleets.FindIndex(f => f.commander == banished),
 			"wait 1", "click banishButton", "wait 3", "click okButton", "wait 3", "key", "wait 2");
 		Assert.DoesNotContain(Player().fleets, f => f.commander == banished);
@@ -133,14 +133,14 @@ public class StrategyScreenTests
 		Assert.Equal(5000, Player().gold);
 		Assert.Equal(fleets, Player().fleets.Count);
 		Assert.All(Player().planets, id => Assert.False(Informations.Instance.GetPlanet(id).tradeActOver));
-		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
 	}
 
 	[Fact]
 	public void APolicyIsResearchedForItsGoldAndALockedOrDearOneIsRefused()
 	{
 		Play play = Ready().Do("click policyButton", "wait 1", "click PolicyButton#4", "wait 1");
-		PolicyUIController policy = Strategy().policyCtrl;
+		PolicyUIController policy = StrategyTests.Map().policyCtrl;
 		Assert.False(policy.actButton.enabled);
 		int gold = Player().gold;
 		Player().gold = Player().GetPolicyNeedGold(1) - 1;
@@ -154,7 +154,7 @@ public class StrategyScreenTests
 		play.Do("click PolicyButton#1", "wait 1");
 		Assert.False(policy.actButton.enabled);
 		play.Do("rclick", "wait 1");
-		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
 	}
 
 	[Fact]
@@ -170,7 +170,7 @@ public class StrategyScreenTests
 	public void DiplomacyOffersGoldToANeutralMakesPeaceWithAnEnemyAndDeclaresWar()
 	{
 		Play play = Ready().Do("click diplomacyButton", "wait 1");
-		DiplomacyController diplomacy = Strategy().diplomacyCtrl;
+		DiplomacyController diplomacy = StrategyTests.Map().diplomacyCtrl;
 		int relation = Player().relationTable[4];
 		int offer = Player().GetOfferGold();
 		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 4), "wait 1",
@@ -191,7 +191,7 @@ public class StrategyScreenTests
 	// A faction's flag on the diplomacy map, its option, the action, and the talk that follows.
 	static Play Act(Play play, int faction, int option)
 	{
-		int flag = Strategy().diplomacyCtrl.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == faction);
+		int flag = StrategyTests.Map().diplomacyCtrl.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == faction);
 		return play.Do("click factionIcon#" + flag, "wait 1", "click selectOption#" + option, "wait 1", "click diplomacyCtrl/actButton", "wait 3",
 			"key", "wait 3", "key", "wait 3");
 	}
@@ -254,7 +254,7 @@ public class StrategyScreenTests
 	// The talk of a meeting or an outcome, a key a line, until the two advisers' missions are offered.
 	static Play TalkUntilAdvice(Play play)
 	{
-		for (int i = 0; i < 40 && !Strategy().adviseCtrl.leftUI.gameObject.activeInHierarchy; i++)
+		for (int i = 0; i < 40 && !StrategyTests.Map().adviseCtrl.leftUI.gameObject.activeInHierarchy; i++)
 		{
 			play.Do("key", "wait 1");
 		}
@@ -268,14 +268,14 @@ public class StrategyScreenTests
 		Mission chosen = Informations.Instance.strategyMission;
 		Assert.NotNull(chosen);
 		Assert.Equal(13, chosen.monthLimit);
-		Assert.Equal("T" + chosen.missionName, Strategy().missionCtrl.strategyMissionName.text);
+		Assert.Equal("T" + chosen.missionName, StrategyTests.Map().missionCtrl.strategyMissionName.text);
 		// A year on (as the month's start leaves it): a gold goal that is met.
 		Informations.Instance.strategyMission = new Mission { type = 1, missionName = chosen.missionName, target = 12, targetCount = 1000, monthLimit = 13,
 			successType = 1, successCount = 700, failType = 1, failCount = -300 };
 		Controller.month = 13;
 		Informations.Instance.skipMeeting = false;
 		TalkUntilAdvice(ReenterMap(play));
-		Assert.IsType<StrategyMissionShortCheckState>(Strategy().CurrentState);
+		Assert.IsType<StrategyMissionShortCheckState>(StrategyTests.Map().CurrentState);
 		Assert.Equal(5700, Player().gold);
 		play.Do("wait 1", "click rightButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
 		Assert.Equal(25, Informations.Instance.strategyMission.monthLimit);
@@ -293,7 +293,7 @@ public class StrategyScreenTests
 		Play play = Ready();
 		Informations.Instance.strategyMission = new Mission { type = 1, missionName = 2099, target = 18, targetCount = 3, targetCount2 = 100, monthLimit = 13 };
 		ReenterMap(play);
-		Assert.Equal((Color)new Color32(242, 51, 34, 255), Strategy().missionCtrl.strategyMissionName.color);
+		Assert.Equal((Color)new Color32(242, 51, 34, 255), StrategyTests.Map().missionCtrl.strategyMissionName.color);
 		Assert.False(Informations.Instance.strategyMission.CheckSuccess());
 		Informations.Instance.strategyMission.targetCount = Player().planets[0];
 		Assert.True(Informations.Instance.strategyMission.CheckSuccess());
@@ -307,7 +307,7 @@ public class StrategyScreenTests
 	// A key a line until the state is reached.
 	static Play TalkUntil<T>(Play play)
 	{
-		for (int i = 0; i < 40 && !(Strategy().CurrentState is T); i++)
+		for (int i = 0; i < 40 && !(StrategyTests.Map().CurrentState is T); i++)
 		{
 			play.Do("key", "wait 1");
 		}
@@ -329,7 +329,7 @@ public class StrategyScreenTests
 		TalkUntil<StrategyMissionHistoryUIState>(play).Do("wait 1", "click historyOKButton", "wait 2");
 		Assert.Equal(1, Controller.teachStep);
 		Assert.Equal(2, Informations.Instance.teachStepTime);
-		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
 		// Step 1 met (a recruit sets it): 1000 gold, then step 2.
 		Informations.Instance.teachStepSuccess = true;
 		JudgeStep(play);
@@ -370,14 +370,14 @@ public class StrategyScreenTests
 		commander.exp = commander.StarExpTable[commander.star];
 		int star = commander.star;
 		ReenterMap(play).Do("wait 2", "key", "wait 2");
-		CommanderLevelUpController levelUp = Strategy().coLvUpCtrl;
+		CommanderLevelUpController levelUp = StrategyTests.Map().coLvUpCtrl;
 		Assert.True(levelUp.gameObject.activeInHierarchy);
 		string chosen = levelUp.skillsOptions[2].buttonText.text;
 		play.Do("click skillButtons[2]", "wait 1", "click coLvUpCtrl/okButton", "wait 1");
 		Assert.Equal(star + 1, commander.star);
 		Assert.Contains(commander.skills, k => k != 0 && "T" + Informations.Instance.GetCommanderSkill(k).name == chosen);
 		Assert.False(levelUp.gameObject.activeSelf);
-		Assert.IsType<StrategyMainState>(Strategy().CurrentState);
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
 	}
 
 	[Fact]
@@ -428,8 +428,8 @@ public class StrategyScreenTests
 	[Fact]
 	public void APrisonerTooProudForTheFactionCannotBeRecruitedAndIsReleasedToWander()
 	{
-		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 0);
-		Assert.False(Strategy().prisonerCtrl.recruitButton.enabled);
+		Play play = Capture("key Alpha2", () => StrategyTests.Map().prisonerCtrl.gameObject.activeInHierarchy, 0);
+		Assert.False(StrategyTests.Map().prisonerCtrl.recruitButton.enabled);
 		play.Do("click recruitButton", "wait 1", "click releaseButton", "wait 2", "key", "wait 2");
 		Assert.Empty(Player().prisoners);
 		Assert.Contains(33, Informations.Instance.RougeList);
@@ -439,17 +439,17 @@ public class StrategyScreenTests
 	[Fact]
 	public void AnExecutedPrisonerIsGoneAndCostsTwentyPrestige()
 	{
-		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy);
+		Play play = Capture("key Alpha2", () => StrategyTests.Map().prisonerCtrl.gameObject.activeInHierarchy);
 		int prestige = Player().prestige;
-		Assert.True(Strategy().prisonerCtrl.executeBack.activeInHierarchy);
+		Assert.True(StrategyTests.Map().prisonerCtrl.executeBack.activeInHierarchy);
 		play.Do("click executeButton", "wait 2");
-		Assert.Equal("T2218 T" + Informations.Instance.GetCommander(33).name + " 20", Strategy().dialogueCtrl.talkText.text);
+		Assert.Equal("T2218 T" + Informations.Instance.GetCommander(33).name + " 20", StrategyTests.Map().dialogueCtrl.talkText.text);
 		play.Do("key", "wait 2");
 		Assert.Empty(Player().prisoners);
 		Assert.Equal(prestige - 20, Player().prestige);
 		Assert.DoesNotContain(33, Informations.Instance.RougeList);
 		Assert.DoesNotContain(Player().fleets, f => f.commander == 33);
-		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+		Assert.False(StrategyTests.Map().prisonerCtrl.gameObject.activeSelf);
 		Assert.DoesNotContain(play.log, l => l.Contains("Exception"));
 	}
 
@@ -463,19 +463,19 @@ public class StrategyScreenTests
 		Commander leader = Informations.Instance.GetCommander(Player().leader);
 		Assert.Contains(Informations.Instance.RougeList, co => leader.PersonalityDValue(co) < 40);
 		play.Do("click endMonthButton", "wait 1");
-		for (int i = 0; i < 300 && !Strategy().prisonerCtrl.gameObject.activeInHierarchy; i++)
+		for (int i = 0; i < 300 && !StrategyTests.Map().prisonerCtrl.gameObject.activeInHierarchy; i++)
 		{
-			if (Strategy().dialogueCtrl.okButton.gameObject.activeInHierarchy) play.Do("click okButton");
-			else if (Strategy().dialogueCtrl.checkButton.gameObject.activeInHierarchy) play.Do("click checkButton");
+			if (StrategyTests.Map().dialogueCtrl.okButton.gameObject.activeInHierarchy) play.Do("click okButton");
+			else if (StrategyTests.Map().dialogueCtrl.checkButton.gameObject.activeInHierarchy) play.Do("click checkButton");
 			else play.Do("key");
 			play.Do("wait 0.5");
 		}
 		Assert.Equal(3, Controller.month);
-		PrisonerController offer = Strategy().prisonerCtrl;
+		PrisonerController offer = StrategyTests.Map().prisonerCtrl;
 		Assert.False(offer.executeBack.activeInHierarchy);
 		int wanderer = Informations.Instance.RougeList.Single(co => offer.coName.text == "T" + Informations.Instance.GetCommander(co).name);
 		play.Do("wait 1", "click prisonerCtrl/recruitButton", "wait 2");
-		Assert.Equal("T2217 T" + Informations.Instance.GetCommander(wanderer).name, Strategy().dialogueCtrl.talkText.text);
+		Assert.Equal("T2217 T" + Informations.Instance.GetCommander(wanderer).name, StrategyTests.Map().dialogueCtrl.talkText.text);
 		play.Do("key", "wait 2");
 		Assert.DoesNotContain(wanderer, Informations.Instance.RougeList);
 		Fleet hired = Player().fleets.Single(f => f.commander == wanderer);
@@ -483,7 +483,7 @@ public class StrategyScreenTests
 		Assert.Equal(5, Player().fleets.Count);
 		StrategyTests.Settle(play);
 		play.Do("click endMonthButton", "wait 1");
-		StrategyTests.KeyUntil(play, () => StrategyTests.Active(Strategy().dialogueCtrl.okButton));
+		StrategyTests.KeyUntil(play, () => StrategyTests.Active(StrategyTests.Map().dialogueCtrl.okButton));
 		StrategyTests.Settle(play.Do("click okButton", "wait 1"));
 		Assert.Equal(4, Controller.month);
 		Assert.Equal(0, hired.lost);
@@ -506,21 +506,21 @@ public class StrategyScreenTests
 	[Fact]
 	public void AFactionsLastPlanetTakenItFallsAndItsCommanderIsRecruitedFromPrison()
 	{
-		Play play = Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy);
+		Play play = Capture("key Alpha2", () => StrategyTests.Map().prisonerCtrl.gameObject.activeInHierarchy);
 		Assert.Contains(3, Player().planets);
 		Assert.Equal(2, Informations.Instance.GetFaction(3).active);
 		Assert.Equal(new[] { 33 }, Player().prisoners);
-		Assert.True(Strategy().prisonerCtrl.recruitButton.enabled);
+		Assert.True(StrategyTests.Map().prisonerCtrl.recruitButton.enabled);
 		play.Do("click recruitButton", "wait 2", "key", "wait 2");
 		Assert.Empty(Player().prisoners);
 		Assert.Equal(1, Player().fleets.Single(f => f.commander == 33).lost);
-		Assert.False(Strategy().prisonerCtrl.gameObject.activeSelf);
+		Assert.False(StrategyTests.Map().prisonerCtrl.gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void TheWesternKingdomsFallTurnsFaction15AgainstEveryFreeFaction()
 	{
-		Capture("key Alpha2", () => Strategy().prisonerCtrl.gameObject.activeInHierarchy, 500, 14);
+		Capture("key Alpha2", () => StrategyTests.Map().prisonerCtrl.gameObject.activeInHierarchy, 500, 14);
 		Assert.Equal(2, Informations.Instance.GetFaction(14).active);
 		Assert.True(Controller.historyEvents[0]);
 		Assert.Contains(15, Player().enemies);
@@ -531,9 +531,9 @@ public class StrategyScreenTests
 	[Fact]
 	public void TakingTheCapitalPlaysItsStoryAndTheChosenAnswerRenamesTheFaction()
 	{
-		Play play = Capture("key Alpha3", () => Strategy().dialogueCtrl.checkBack.activeInHierarchy);
+		Play play = Capture("key Alpha3", () => StrategyTests.Map().dialogueCtrl.checkBack.activeInHierarchy);
 		Assert.Contains(40, Player().planets);
-		Assert.Equal(2, Strategy().dialogueCtrl.selectOptionButtons.Count);
+		Assert.Equal(2, StrategyTests.Map().dialogueCtrl.selectOptionButtons.Count);
 		play.Do("click selectOption#0", "wait 1", "click checkButton", "wait 2", "key", "wait 2", "key", "wait 2");
 		Assert.Equal(3185, Player().name);
 		Assert.Equal(550, Player().prestige);
@@ -542,15 +542,14 @@ public class StrategyScreenTests
 	// A new game of the first faction, through the title and the story, to the map.
 	static Play ToTheMap(string data = null)
 	{
-		return new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2",
-			"click startButton", "wait 2", "click factionButtons[0]", "click startButton", "wait 66");
+		return new Play("StartGame", data).Do(StrategyTests.newGame);
 	}
 
 	[Fact]
 	public void TheFactionsStartDialogueWaitsForAKeyThenTheTutorialIsOffered()
 	{
 		Play play = ToTheMap();
-		DialogueController talk = Strategy().dialogueCtrl;
+		DialogueController talk = StrategyTests.Map().dialogueCtrl;
 		Assert.Equal("T" + Informations.Instance.GetDialogue(Player().startDialogue).dialogue, talk.talkText.text);
 		Assert.Equal("T" + Informations.Instance.GetCommander(Player().leader).name, talk.speakerName.text);
 		play.Do("wait 5");
@@ -565,7 +564,7 @@ public class StrategyScreenTests
 	public void TheTutorialsRoomSceneHoldsEachLineUntilAKey()
 	{
 		Play play = NewGame().Do("click okButton", "wait 3");
-		DialogueController talk = Strategy().dialogueCtrl;
+		DialogueController talk = StrategyTests.Map().dialogueCtrl;
 		Assert.True(talk.eventShowUI.gameObject.activeInHierarchy);
 		Assert.Equal("T3811 T" + Player().leaderTitle, talk.talkText.text);
 		Assert.Equal("T" + Informations.Instance.GetCommander(Player().GetChiefStaff()).name, talk.speakerName.text);
@@ -582,7 +581,7 @@ public class StrategyScreenTests
 	public static Play NewGame(string data = null)
 	{
 		Play play = ToTheMap(data);
-		DialogueController talk = Strategy().dialogueCtrl;
+		DialogueController talk = StrategyTests.Map().dialogueCtrl;
 		for (int i = 0; i < 40 && !talk.talkText.text.StartsWith("T2444"); i++)
 		{
 			play.Do("key", "wait 1");
@@ -595,7 +594,7 @@ public class StrategyScreenTests
 	public static Play Ready(string data = null)
 	{
 		Play play = NewGame(data).Do("click cancelButton", "wait 3");
-		StrategyAdviseUIController advise = Strategy().adviseCtrl;
+		StrategyAdviseUIController advise = StrategyTests.Map().adviseCtrl;
 		for (int i = 0; i < 40 && !advise.leftUI.gameObject.activeInHierarchy; i++)
 		{
 			play.Do("key", "wait 1");
@@ -603,8 +602,4 @@ public class StrategyScreenTests
 		return play.Do("wait 1", "click leftButton", "wait 3", "key", "wait 2", "click strategyOKButton", "wait 2");
 	}
 
-	public static StrategyController Strategy()
-	{
-		return GameObject.Find("StrategyController").GetComponent<StrategyController>();
-	}
 }

@@ -119,7 +119,7 @@ public class StrategyTests
 		return Settle(play);
 	}
 
-	static string Click(Point point)
+	internal static string Click(Point point)
 	{
 		Vector3 pos = Map().PointtoPos(point);
 		return "mouse " + pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + pos.y.ToString(System.Globalization.CultureInfo.InvariantCulture);

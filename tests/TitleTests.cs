@@ -5,7 +5,7 @@ using Xunit;
 public class TitleTests
 {
 	// A fresh start: the language picker (English), then the title's first menu.
-	static Play Title(string data = null)
+	internal static Play Title(string data = null)
 	{
 		return new Play("StartGame", data).Do("wait 6", "click languageButton[1]", "click languageButton[0]", "rclick", "wait 2");
 	}
