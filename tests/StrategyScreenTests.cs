@@ -288,6 +288,19 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void TheYearsMissionOpensFromItsButtonWithItsTextsAndOKGoesBackToTheMap()
+	{
+		Play play = Ready().Do("click strategyButton", "wait 2");
+		StrategyMissionController mission = StrategyTests.Map().missionCtrl;
+		Assert.IsType<StrategyMissionShortUIState>(StrategyTests.Map().CurrentState);
+		Assert.True(StrategyTests.Active(mission.strategyOKButton));
+		Assert.Equal("T" + Informations.Instance.strategyMission.missionName, mission.strategyUIName.text);
+		play.Do("click strategyOKButton", "wait 2");
+		Assert.IsType<StrategyMainState>(StrategyTests.Map().CurrentState);
+		Assert.False(mission.strategyUI.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void AMissionOnAPlanetNoLongerOwnedShowsRedAndGoalsAreCheckedByTarget()
 	{
 		Play play = Ready();
@@ -577,12 +590,12 @@ public class StrategyScreenTests
 	}
 
 	// A new game of the first faction, through the title and the story, up to the start dialogue's end: the
-	// counsellor's question about the tutorial.
+	// counsellor's question about the tutorial, with its buttons.
 	public static Play NewGame(string data = null)
 	{
 		Play play = ToTheMap(data);
 		DialogueController talk = StrategyTests.Map().dialogueCtrl;
-		for (int i = 0; i < 40 && !talk.talkText.text.StartsWith("T2444"); i++)
+		for (int i = 0; i < 40 && !(talk.talkText.text.StartsWith("T2444") && StrategyTests.Active(talk.cancelButton)); i++)
 		{
 			play.Do("key", "wait 1");
 		}

@@ -15,6 +15,9 @@ namespace UnityEngine
 		int yieldFrame = -1;
 		double resumeTime;
 		internal bool done;
+		// When the current wait began: waits that end in the same frame resume in that order, as in the engine.
+		static long waits;
+		internal long began;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -74,6 +77,7 @@ namespace UnityEngine
 							yieldFrame = Engine.frameCount;
 							break;
 					}
+					began = ++waits;
 				}
 			}
 			catch (Exception e)

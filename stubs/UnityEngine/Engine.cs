@@ -1,6 +1,7 @@
 // Stand-in for the Unity player (not a Unity type): the driver that host/ and tests call - scenes, frames, input, reset.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -100,7 +101,7 @@ namespace UnityEngine
 			{
 				if (c.started && Runs(c)) Send(c, Message.Update);
 			}
-			foreach (Coroutine co in running.ToArray())
+			foreach (Coroutine co in running.OrderBy(co => co.began).ToArray())
 			{
 				if (co.done) continue;
 				if (co.owner.destroyed || !co.owner.owner.activeInHierarchy) co.done = true;
