@@ -164,6 +164,8 @@ public static class Scenes
 			Engine.Under("storyUI", "storyText");
 			Engine.Under("executeBack", "executeButton");
 			Engine.Under("choosePlanetBack", "choosePlanetPanel", "choosePlanetUpButton", "choosePlanetDownButton", "choosePlanetCancelButton");
+			Engine.Under("noGovUI", "PlanetManageController.appointButton");
+			Engine.Under("govUI", "replaceButton", "displaceButton");
 			// The captions, each on its bar, button, screen or a screen's panel.
 			Captions("strategyUpUI", "policyLeft policyName diplomacyName manageName systemName personnelText helpText helpOn helpOff");
 			Captions("upUICtrl/systemListBack", "saveGame loadGame exitGame");
@@ -208,7 +210,10 @@ public static class Scenes
 				+ "prisonerTacticsSkill prisonerSkillLearned prisonerStory prisonerSkillsButtonText prisonerStoryButtonText");
 			Captions("planetMCtrl/planetListUI", "planetList planetListPageUp planetListPageDown planetListBack");
 			Captions("planetMCtrl", "plaentTrade plaentTradeButtonName plaentIndustry plaentIndustryButtonName plaentDiscontent "
-				+ "plaentDiscontentButtonName plaentDefence plaentDefenceButtonName fortTitle appointText replaceText displaceText");
+				+ "plaentDiscontentButtonName plaentDefence plaentDefenceButtonName fortTitle");
+			Captions("planetMCtrl/appointButton", "appointText");
+			Captions("planetMCtrl/replaceButton", "replaceText");
+			Captions("planetMCtrl/displaceButton", "displaceText");
 			Captions("disbandCtrl", "discardUnitWeapon discardUnitShield discardUnitAblity discardPower discardEnergy discardMovement "
 				+ "discardMobility discardCost discardUpkeep discardDiscard discardBombing discardAssault discardBackText");
 			Captions("missionCtrl/historyMenu", "historyMissionSamll");

@@ -59,18 +59,18 @@ public class StrategyScreenTests
 	{
 		Play play = Ready().Do("click manageButton", "wait 1");
 		Planet planet = Shown();
-		play.Do("click planetMCtrl/appointButton", "wait 1", "click selectGovCtrl/backButton", "wait 1");
+		play.Do("click planetMCtrl/noGovUI/appointButton", "wait 1", "click selectGovCtrl/backButton", "wait 1");
 		Assert.Same(planet, Shown());
-		play.Do("click planetMCtrl/appointButton", "wait 1", "click governorButton#0", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+		play.Do("click planetMCtrl/noGovUI/appointButton", "wait 1", "click governorButton#0", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
 			"click okButton", "wait 3", "key", "wait 2");
 		int governor = planet.governor;
 		Assert.Contains(Player().fleets, f => f.commander == governor);
 		Assert.Same(planet, Shown());
-		play.Do("click planetMCtrl/replaceButton", "wait 1", "click governorButton#1", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
+		play.Do("click planetMCtrl/govUI/replaceButton", "wait 1", "click governorButton#1", "wait 1", "click selectGovCtrl/appointButton", "wait 3",
 			"click okButton", "wait 3", "key", "wait 2");
 		Assert.NotEqual(governor, planet.governor);
 		Assert.NotEqual(0, planet.governor);
-		play.Do("click planetMCtrl/displaceButton", "wait 3", "click okButton", "wait 2");
+		play.Do("click planetMCtrl/govUI/displaceButton", "wait 3", "click okButton", "wait 2");
 		Assert.Equal(0, planet.governor);
 	}
 
@@ -97,7 +97,7 @@ public class StrategyScreenTests
 		Play play = Ready().Do("click manageButton", "wait 1");
 		Planet planet = Shown();
 		int banished = Player().GetChiefStaff();
-		play.Do("click planetMCtrl/appointButton", "wait 1");
+		play.Do("click planetMCtrl/noGovUI/appointButton", "wait 1");
 		play.Do("click governorButton#" + StrategyTests.Map().selectGovCtrl.govButtons.FindIndex(b => b.GetComponent<GovernorButton>().candidate == banished),
 			"wait 1", "click selectGovCtrl/appointButton", "wait 3", "click okButton", "wait 3", "key", "wait 2", "rclick", "wait 1",
 			"click personnelButton", "wait 1");
