@@ -90,6 +90,7 @@ public static class Scenes
 		Engine.RegisterScene("Strategy", () =>
 		{
 			Common();
+			Dialogue();
 			Engine.Share("StrategyController.strategyUpUI", "StrategyController.upUICtrl");
 			Engine.Share("StrategyController.strategyDownUI", "StrategyController.downUICtrl");
 			Engine.Size("EventShow.npcPlaces", 28);
@@ -117,7 +118,6 @@ public static class Scenes
 				"fleetInfoCtrl", "fleetRecruitCtrl", "planetMCtrl", "policyCtrl", "diplomacyCtrl", "enemyMonthUI", "prisonerCtrl",
 				"coLvUpCtrl", "disbandCtrl", "saveLoadCtrl", "selectGovCtrl", "personnelCtrl", "transferCtrl",
 				"fleetActBack", "otherFleetBack", "tileSelectBack", "fleetCaptureBack", "fleetAttackCancelBack", "fleetTransferCancelBack",
-				"DialogueController.talkUI", "DialogueController.mask", "DialogueController.eventShowUI",
 				"StrategyUpController.systemListBack", "StrategyDownController.selectFleetDataBack",
 				"historyMenu", "strategyMenu", "historyUI", "strategyUI", "StrategyMissionController.mask",
 				"leftUI", "rightUI", "StrategyAdviseUIController.mask", "storyUI", "choosePlanetBack", "executeBack");
@@ -135,17 +135,6 @@ public static class Scenes
 			Engine.Under("captureBombingBack", "captureBombingButton");
 			Engine.Under("captureNuclearBack", "captureNuclearButton");
 			Engine.Under("capturePlagueBack", "capturePlagueButton");
-			Engine.Under("DialogueController.talkUI", "DialogueController.eventBack", "DialogueController.talkBack", "DialogueController.headBack",
-				"DialogueController.NameLightBack", "DialogueController.talkText", "DialogueController.selectOptionBack",
-				"DialogueController.arrow", "DialogueController.checkBack", "DialogueController.okBack", "DialogueController.cancelBack",
-				"DialogueController.reportUI");
-			Engine.Under("DialogueController.NameLightBack", "DialogueController.speakerName");
-			Engine.Under("DialogueController.checkBack", "DialogueController.checkButton", "DialogueController.checkButtonText");
-			Engine.Under("DialogueController.okBack", "DialogueController.okButton", "DialogueController.okButtonText");
-			Engine.Under("DialogueController.cancelBack", "DialogueController.cancelButton", "DialogueController.cancelButtonText");
-			Engine.Under("DialogueController.reportUI", "goldReporttList", "supplyReporttList", "goldLeftCount", "supplyLeftCount",
-				"reportGoldTotal", "reportSupplyTotal");
-			Engine.Under("DialogueController.eventShowUI", "DialogueController.eventShow");
 			Engine.Under("StrategyUpController.systemListBack", "saveButton", "loadButton", "exitButton");
 			Engine.Under("StrategyDownController.selectFleetDataBack", "link", "selectFleetBoxBack", "selectFleetHeadBack",
 				"selectFleetStatus", "StrategyDownController.power", "StrategyDownController.energy", "StrategyDownController.assault",
@@ -235,6 +224,7 @@ public static class Scenes
 		Engine.RegisterScene("Battle", () =>
 		{
 			Common();
+			Dialogue();
 			Engine.Size("Troop.faceSelectButtons", 4);
 			Engine.Size("BattleCommanderInfoController.defaultButtons", 4);
 			Engine.Size("TroopDataController.weapons", 2);
@@ -345,6 +335,24 @@ public static class Scenes
 	static void CollectionCaptions(string panel, string captions)
 	{
 		Labels("CollectionController." + panel, "CollectionUILanguage", captions);
+	}
+
+	// The dialogue panel (DialogueController, under the scene's dialogueCtrl): its panels saved closed, its buttons and texts each under its own.
+	static void Dialogue()
+	{
+		Engine.Inactive("DialogueController.talkUI", "DialogueController.mask", "DialogueController.eventShowUI");
+		Engine.Under("DialogueController.talkUI", "DialogueController.eventBack", "DialogueController.talkBack", "DialogueController.headBack",
+			"DialogueController.NameLightBack", "DialogueController.talkText", "DialogueController.selectOptionBack",
+			"DialogueController.arrow", "DialogueController.checkBack", "DialogueController.okBack", "DialogueController.cancelBack",
+			"DialogueController.reportUI");
+		Engine.Under("DialogueController.NameLightBack", "DialogueController.speakerName");
+		Engine.Under("DialogueController.checkBack", "DialogueController.checkButton", "DialogueController.checkButtonText");
+		Engine.Under("DialogueController.okBack", "DialogueController.okButton", "DialogueController.okButtonText");
+		Engine.Under("DialogueController.cancelBack", "DialogueController.cancelButton", "DialogueController.cancelButtonText");
+		Engine.Under("DialogueController.reportUI", "DialogueController.goldReporttList", "DialogueController.supplyReporttList",
+			"DialogueController.goldLeftCount", "DialogueController.supplyLeftCount", "DialogueController.reportGoldTotal",
+			"DialogueController.reportSupplyTotal");
+		Engine.Under("DialogueController.eventShowUI", "DialogueController.eventShow");
 	}
 
 	static void Labels(string panel, string language, string captions)
