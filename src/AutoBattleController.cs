@@ -110,7 +110,7 @@ public class AutoBattleController : MonoBehaviour
             {
                 if(planet.forts[i] > 0)
                 {
-                    int si = i+40;
+                    int si = defenceForts.Count+40;
                     TroopAuto ta = new TroopAuto(new Unit(planet.forts[i],0,tmpFleet,false),Sides.None);
                     defenceAlive.Add(si);
                     defenceForts.Add(ta);
@@ -415,7 +415,7 @@ public class AutoBattleController : MonoBehaviour
 
 							// Ability 16 costs no energy and succeeds 30% of the time. It uses up
 							// the unit's action even when the roll fails.
-							if(UnityEngine.Random.Range(0,100) < 30)
+							if(UnityEngine.Random.Range(0,100) < 30 && defenceAlive.Count > 0)
 							{
 								int st = defenceAlive[UnityEngine.Random.Range(0,defenceAlive.Count)];
 								TroopAuto st2 = GetTroopAuto(st);
@@ -439,7 +439,7 @@ public class AutoBattleController : MonoBehaviour
 									a2.Add(i);
 								}
 							}
-							if(a2.Count>0)
+							if(a2.Count>0 && defenceAlive.Count > 0)
 							{
 								int t1 = a2[UnityEngine.Random.Range(0,a2.Count)];
 								int t2 = defenceAlive[UnityEngine.Random.Range(0,defenceAlive.Count)];
@@ -472,7 +472,7 @@ public class AutoBattleController : MonoBehaviour
 										a3.Add(i);
 									}
 								}
-								if(a3.Count>0)
+								if(a3.Count>0 && defenceAlive.Count > 0)
 								{
 									int t1 = a3[UnityEngine.Random.Range(0,a3.Count)];
 									int t2 = defenceAlive[UnityEngine.Random.Range(0,defenceAlive.Count)];
@@ -514,6 +514,7 @@ public class AutoBattleController : MonoBehaviour
 										TroopAuto st1 = GetTroopAuto(t1);
 										int attackNumber = 1;
 										
+										st1.currentEnergy -= st1.Weapons[0].Energy;
 										// Number of targets: rangeType 4 uses range directly,
 										// rangeType 1 uses 1 + 2^effectRange, and anything else
 										// uses 2^effectRange.
@@ -664,6 +665,10 @@ public class AutoBattleController : MonoBehaviour
 												else if(st2.Shield!=null && st2.Shield.id == 21 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
+													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
+												}
+												else
+												{
 													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
 												//shield
@@ -897,7 +902,7 @@ public class AutoBattleController : MonoBehaviour
 							TroopAuto st1 = GetTroopAuto(t1);
 							
 							
-							if(UnityEngine.Random.Range(0,100) < 30)
+							if(UnityEngine.Random.Range(0,100) < 30 && attackAlive.Count > 0)
 							{
 								int st = attackAlive[UnityEngine.Random.Range(0,attackAlive.Count)];
 								TroopAuto st2 = GetTroopAuto(st);
@@ -921,7 +926,7 @@ public class AutoBattleController : MonoBehaviour
 									a2.Add(i);
 								}
 							}
-							if(a2.Count>0)
+							if(a2.Count>0 && attackAlive.Count > 0)
 							{
 								int t1 = a2[UnityEngine.Random.Range(0,a2.Count)];
 								int t2 = attackAlive[UnityEngine.Random.Range(0,attackAlive.Count)];
@@ -952,7 +957,7 @@ public class AutoBattleController : MonoBehaviour
 										a3.Add(i);
 									}
 								}
-								if(a3.Count>0)
+								if(a3.Count>0 && attackAlive.Count > 0)
 								{
 									int t1 = a3[UnityEngine.Random.Range(0,a3.Count)];
 									int t2 = attackAlive[UnityEngine.Random.Range(0,attackAlive.Count)];
@@ -1059,6 +1064,7 @@ public class AutoBattleController : MonoBehaviour
 											}
 											attackObjects.Remove(obj);
 										}
+										st1.currentEnergy -= st1.Weapons[0].Energy;
 										if(st1.Weapons[0].ability.id == 5)
 										{
 											st1.currentPower = 0;
@@ -1117,6 +1123,10 @@ public class AutoBattleController : MonoBehaviour
 												else if(st2.Shield!=null && st2.Shield.id == 21 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
+													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
+												}
+												else
+												{
 													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
 												//shield
