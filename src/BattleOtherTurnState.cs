@@ -849,9 +849,9 @@ public class BattleOtherTurnState : BattleState
                 int weaponOrder = i;
 
                 // A weapon is rated only if it can be paid for now and is not blocked; effect 6
-                // blocks both weapon slots here.
+                // blocks the first weapon slot and effect 7 the second.
                 if (troop.Weapons[i] != null && troop.currentEnergy >= troop.Weapons[i].Energy && !troop.EffectListContain(TroopEffect.DISARM) && !troop.EffectListContain(TroopEffect.STUN)
-                    && !troop.EffectListContain(TroopEffect.GIDDY) && !troop.EffectListContain(6))
+                    && !troop.EffectListContain(TroopEffect.GIDDY) && !troop.EffectListContain(i == 0 ? 6 : 7))
                 {
                     List<Point> eAreas = new List<Point>();
                     switch (troop.Weapons[i].ability.id)
@@ -4488,12 +4488,18 @@ public class BattleOtherTurnState : BattleState
                                         }
                                         else if (t.unit.AblityIds.Contains(4))
                                         {
-                                            yield return StartCoroutine(t.TroopTransfer(randomPointA[Random.Range(0, randomPointA.Count)]));
+                                            Point dest = randomPointA[Random.Range(0, randomPointA.Count)];
+                                            randomPointA.Remove(dest);
+                                            randomPointB.Remove(dest);
+                                            yield return StartCoroutine(t.TroopTransfer(dest));
 
                                         }
                                         else
                                         {
-                                            yield return StartCoroutine(t.TroopTransfer(randomPointB[Random.Range(0, randomPointB.Count)]));
+                                            Point dest = randomPointB[Random.Range(0, randomPointB.Count)];
+                                            randomPointA.Remove(dest);
+                                            randomPointB.Remove(dest);
+                                            yield return StartCoroutine(t.TroopTransfer(dest));
                                         }
                                     }
                                 }
