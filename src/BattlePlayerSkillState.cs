@@ -1839,7 +1839,7 @@ public class BattlePlayerSkillState : BattleState
         else if (tacticId == 42)
         {
             // A collects every empty tile. B collects every empty tile that is not a reef. The
-            // pools are built once, so two troops can be sent to the same tile.
+            // pools are built once, and each chosen tile is taken out of both.
             List<Point> randomPointA = new List<Point>();
 
             List<Point> randomPointB = new List<Point>();
@@ -1885,11 +1885,17 @@ public class BattlePlayerSkillState : BattleState
                         // stays inside the list.
                         if (t.unit.AblityIds.Contains(4))
                         {
-                            yield return StartCoroutine(t.TroopTransfer(randomPointA[UnityEngine.Random.Range(0, randomPointA.Count)]));
+                            Point dest = randomPointA[UnityEngine.Random.Range(0, randomPointA.Count)];
+                            randomPointA.Remove(dest);
+                            randomPointB.Remove(dest);
+                            yield return StartCoroutine(t.TroopTransfer(dest));
                         }
                         else
                         {
-                            yield return StartCoroutine(t.TroopTransfer(randomPointB[UnityEngine.Random.Range(0, randomPointB.Count)]));
+                            Point dest = randomPointB[UnityEngine.Random.Range(0, randomPointB.Count)];
+                            randomPointA.Remove(dest);
+                            randomPointB.Remove(dest);
+                            yield return StartCoroutine(t.TroopTransfer(dest));
                         }
 
                     }
