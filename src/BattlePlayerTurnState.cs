@@ -413,7 +413,7 @@ public class BattlePlayerTurnState : BattleState
                     {
                         owner.ClearMoveRange();
                     }
-                    else
+                    else if (!waiting)
                     {
                         owner.SetCam(owner.selectPoint);
                         owner.ChangeState<BattlePlayerTroopControlState>();
