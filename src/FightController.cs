@@ -2570,9 +2570,9 @@ public class FightController : MonoBehaviour
                     yield return new WaitForSeconds(weaponWaitTime);
                 }
             }
-            // The enemy's follow-up volley does not check whether the player's counter killed the
-            // enemy.
-            if (enemyTroop.currentEnergy >= enemyTroop.Weapons[enemyWeaponOrder].Energy && !playerDead)
+            // The enemy's follow-up volley also needs the enemy to have survived the player's
+            // counter.
+            if (enemyTroop.currentEnergy >= enemyTroop.Weapons[enemyWeaponOrder].Energy && !playerDead && !enemyDead)
             {
                 int re = 0;
                 if (enemyTroop.EffectListContain(48) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 4)
