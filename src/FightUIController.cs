@@ -205,7 +205,8 @@ public class FightUIController : MonoBehaviour
         }
         
         // A positive type counts as a hit even when count is zero; only when both are zero or less
-        // is it shown as a miss, with damage "0" and no hit added.
+        // and no hit is counted yet is it shown as a miss, with damage "0"; after a hit it changes
+        // nothing.
         if(type > 0 || count > 0)
         {
             playerHit++;
@@ -235,7 +236,7 @@ public class FightUIController : MonoBehaviour
             playerDamageCount.GetComponent<RectTransform>().ScaleTo(new Vector3(1, 1, 1), 0.1f);
             yield return new WaitForSeconds(0.1f);
         }
-        else
+        else if (playerHit == 0)
         {
             playerHitText.GetComponent<RectTransform>().localScale = new Vector3(2, 2, 1);
             playerHitText.text = LanguageCollect.Instance.GetMenuName(2237);
@@ -295,7 +296,7 @@ public class FightUIController : MonoBehaviour
             enemyDamageCount.GetComponent<RectTransform>().ScaleTo(new Vector3(1, 1, 1), 0.1f);
             yield return new WaitForSeconds(0.1f);
         }
-        else
+        else if (enemyHit == 0)
         {
             enemyHitText.GetComponent<RectTransform>().localScale = new Vector3(2, 2, 1);
             enemyHitText.text = LanguageCollect.Instance.GetMenuName(2237);
