@@ -117,7 +117,7 @@ public class MapFleetController : MonoBehaviour
 	public void SortingOrder()
 	{
 		// Sorting order x - y draws objects with a larger x or a smaller y in front.
-		fleetSprite.GetComponentInChildren<SpriteRenderer>().sortingOrder = fleet.point.x - fleet.point.y;
+		sr.GetComponent<SpriteRenderer>().sortingOrder = fleet.point.x - fleet.point.y;
 		canvas.sortingOrder = fleet.point.x - fleet.point.y;
 	}
 
