@@ -92,8 +92,8 @@ public class PlanetManageController : MonoBehaviour
         Faction faction = Informations.Instance.GetFaction(planetData.faction);
 
         // These dictionaries are keyed by localized label, so Add throws if the same label is
-        // added twice. This can happen in the fleet loops below when more than one fleet commander
-        // has the matching talent.
+        // added twice. The fleet loops below assign by key instead, so several fleet commanders
+        // with the matching talent share one entry that holds their sum.
         Dictionary<string, string> tradeSourceData = new Dictionary<string, string>();
         Dictionary<string, string> industrySourceData = new Dictionary<string, string>();
         Dictionary<string, string> loyaltySourceData = new Dictionary<string, string>();
@@ -162,14 +162,16 @@ public class PlanetManageController : MonoBehaviour
             {
                 tradeSourceData.Add(LanguageCollect.Instance.GetMenuName(728), "+ 1");
             }
-            // Adds one entry for each fleet whose commander has talent 4. A second match uses the
-            // same key, so Add throws.
+            // Adds an entry when any fleet commander has talent 4. Further matches add their 2 to
+            // the same key.
+            int talentTrade = 0;
             foreach (Fleet fleetData in faction.fleets)
             {
                 Commander commanderData = Informations.Instance.GetCommander(fleetData.commander);
                 if (commanderData.talent == 4)
                 {
-                    tradeSourceData.Add(LanguageCollect.Instance.GetMenuName(99), "+ 2");
+                    talentTrade += 2;
+                    tradeSourceData[LanguageCollect.Instance.GetMenuName(99)] = "+ " + talentTrade;
                 }
             }
 
@@ -271,12 +273,14 @@ public class PlanetManageController : MonoBehaviour
             {
                 industrySourceData.Add(LanguageCollect.Instance.GetMenuName(1006), "+ 2");
             }
+            int talentIndustry = 0;
             foreach (Fleet fleetData in faction.fleets)
             {
                 Commander commanderData = Informations.Instance.GetCommander(fleetData.commander);
                 if (commanderData.talent == 6)
                 {
-                    industrySourceData.Add(LanguageCollect.Instance.GetMenuName(101), "+ 2");
+                    talentIndustry += 2;
+                    industrySourceData[LanguageCollect.Instance.GetMenuName(101)] = "+ " + talentIndustry;
                 }
             }
 
@@ -393,12 +397,14 @@ public class PlanetManageController : MonoBehaviour
                 loyaltySourceData.Add(LanguageCollect.Instance.GetMenuName(934), "+ 1");
             }
 
+            int talentLoyalty = 0;
             foreach (Fleet fleetData in faction.fleets)
             {
                 Commander commanderData = Informations.Instance.GetCommander(fleetData.commander);
                 if (commanderData.talent == 3)
                 {
-                    loyaltySourceData.Add(LanguageCollect.Instance.GetMenuName(98), "+ 1");
+                    talentLoyalty++;
+                    loyaltySourceData[LanguageCollect.Instance.GetMenuName(98)] = "+ " + talentLoyalty;
                 }
             }
 
