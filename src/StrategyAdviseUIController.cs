@@ -472,13 +472,15 @@ public class StrategyAdviseUIController : MonoBehaviour {
 				private string GetMissionTime (int missionMonth)
 				{
 					// Month index to calendar date: index 14 gives year beginYear+1, month 2. An
-					// exact multiple of 12 maps to December of the year after the division, e.g.
-					// index 12 gives year beginYear+1, month 12, since month 0 is shown as 12
-					// without lowering the year.
+					// exact multiple of 12 maps to December of the year before the division, e.g.
+					// index 12 gives year beginYear, month 12, since month 0 is shown as 12
+					// with the year lowered by one.
 					int year = missionMonth / 12 + Informations.beginYear;
 					int month = missionMonth % 12;
-					if (month == 0)
+					if (month == 0) {
 						month = 12;
+						year--;
+					}
 					string yearString = LanguageCollect.Instance.GetMenuName (1927, year.ToString (), month.ToString ());
 					return LanguageCollect.Instance.GetMenuName (1938, yearString);
 				}
