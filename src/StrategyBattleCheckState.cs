@@ -131,7 +131,7 @@ public class StrategyBattleCheckState : StrategyState
 		
 		string text = LanguageCollect.Instance.GetMenuName(playerFaction.leaderTitle);
 		// If research is possible it takes priority over unmoved fleets. When neither applies, no
-		// dialogue is shown, and only a right click leaves this state.
+		// dialogue is shown, and the month ends directly.
 		if(ableLearn)
 		{
 			text += LanguageCollect.Instance.GetMenuName(2231);
@@ -155,6 +155,10 @@ public class StrategyBattleCheckState : StrategyState
 			owner.dialogueCtrl.cancelButton.onClick.AddListener(()=>{
 				StartCoroutine(IBackButton());
 				});
+		}
+		else
+		{
+			StartCoroutine(IEndMonthButton());
 		}
 	}
 	
