@@ -2207,7 +2207,8 @@ public class StrategyDiplomacyState : StrategyState
         yield return StartCoroutine(owner.diplomacyCtrl.ChoosePlanetOut());
 
         // After leaving planet choice, the option list is rebuilt for the current target.
-        yield return StartCoroutine(ISelectTargetFaction(owner.diplomacyCtrl.target));
+        owner.diplomacyCtrl.SelectTarget(owner.diplomacyCtrl.target);
+        OptionsAddLister();
     }
 
     private IEnumerator IOptionAskPlanetUp()
