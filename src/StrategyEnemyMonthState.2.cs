@@ -793,6 +793,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 								if (commander.mostFaveourUnit > 0 && unitTypeData.id == commander.mostFaveourUnit)
 								{
 									fleet.RecruitUnit(commander.mostFaveourUnit, true);
+									bestId = 0;
 									break;
 								}
 								if (unitTypeData.value > bestValue)
