@@ -684,9 +684,10 @@ public partial class StrategyEnemyMonthState : StrategyState
         {
             BattleController.attackAidFleet = null;
             BattleController.defenceAidFleet = null;
-            // maxAttackAidPower and maxDefenceAid still hold their values from the first pass. A
-            // non-player fleet must therefore beat the strongest earlier helper, and otherwise
-            // that side gets no aid.
+            maxAttackAidPower = 0;
+            maxDefenceAid = 0;
+            // maxAttackAidPower and maxDefenceAid start again from 0, so the strongest non-player
+            // helper on each side is chosen.
             for (int j = neighbours.Count - 1; j >= 0; j--)
             {
                 if (base.owner.GetStrategyPoint(neighbours[j]).fleet != null && base.owner.GetStrategyPoint(neighbours[j]).fleet.faction != Controller.playFaction)
