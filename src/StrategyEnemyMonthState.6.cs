@@ -732,8 +732,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 			List<Fleet> targetFleets = targetFleetsByFaction[targetFactionId];
 			Fleet targetFleet = targetFleets[UnityEngine.Random.Range(0, targetFleets.Count)];
 			float nearestDistance = 999f;
-			// The acting faction's first fleet is the default assassin, replaced by the first
-			// fleet found that qualifies.
+			// The acting faction's first fleet is the default assassin, replaced by the nearest
+			// fleet that qualifies.
 			Fleet assassinFleet = currentFaction.fleets[0];
 			foreach (Fleet ownFleet in currentFaction.fleets)
 			{
@@ -741,7 +741,6 @@ public partial class StrategyEnemyMonthState : StrategyState
 				{
 					nearestDistance = targetFleet.point.Distance(ownFleet.point);
 					assassinFleet = ownFleet;
-					break;
 				}
 			}
 			List<int> sponsorList = sponsorsByFaction[targetFactionId];
@@ -1141,6 +1140,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			LanguageCollect.Instance.GetMenuName(sourceFaction.name);
 			string unitTypeName = LanguageCollect.Instance.GetMenuName(unitTypeData.name);
 			currentFaction.gold -= moneyCount;
+			currentFaction.AddBuildableUnits(unitTypeId);
 			if (sourceId == Controller.playFaction)
 			{
 				SoundController.Instance.PlaySound("Effect/UI/trick");
@@ -1467,7 +1467,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(player.leader, LanguageCollect.Instance.GetMenuName(3134, playerName)));
 			yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(2, LanguageCollect.Instance.GetMenuName(3135, regentName, playerName)));
 			owner.dialogueCtrl.eventShow.Speak(2);
-			yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(2, LanguageCollect.Instance.GetMenuName(3116, regentName), 3175, 3176));
+			yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(2, LanguageCollect.Instance.GetMenuName(3136, regentName), 3175, 3176));
 			int answer = -1;
 			owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 			{
