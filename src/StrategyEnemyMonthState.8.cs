@@ -674,11 +674,11 @@ public partial class StrategyEnemyMonthState: StrategyState
                             owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, faction.leader);
                             owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformCenter, 0.2f);
                             yield return new WaitForSeconds(0.5f);
-                            yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4041, targetLeaderTitle, factionName, leaderName), null, false));
-                            yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4042), null, false));
+                            yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4050, targetLeaderTitle, factionName, leaderName), null, false));
+                            yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4051), null, false));
                             // The question text takes the supply amount in the same place where
                             // the gold version takes needGold.
-                            yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(faction.leader, LanguageCollect.Instance.GetMenuName(4043, factionName, targetLeaderTitle, needSupply.ToString()), 3175, 3176));
+                            yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(faction.leader, LanguageCollect.Instance.GetMenuName(4052, factionName, targetLeaderTitle, needSupply.ToString()), 3175, 3176));
                             owner.dialogueCtrl.okButton.onClick.AddListener(delegate { answer = 1; });
                             owner.dialogueCtrl.cancelButton.onClick.AddListener(delegate { answer = 0; });
                             answer = -1;
@@ -692,8 +692,8 @@ public partial class StrategyEnemyMonthState: StrategyState
                             {
                                 int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 
-                                yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4044), null, false));
-                                yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4045, factionName, needSupply.ToString(), relationAdd.ToString()), null, false));
+                                yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4053), null, false));
+                                yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4054, factionName, needSupply.ToString(), relationAdd.ToString()), null, false));
 
                                 owner.upUICtrl.ShowResource();
                             }
@@ -702,8 +702,8 @@ public partial class StrategyEnemyMonthState: StrategyState
                                 // Refusing costs 10 opinion.
                                 targetFaction.ModifyRelation(factionId, -10);
 
-                                yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4046, leaderName), null, false));
-                                yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4047, factionName, "10"), null, false));
+                                yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4055, leaderName), null, false));
+                                yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4056, factionName, "10"), null, false));
                             }
                             owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformUp, 0.2f);
                             yield return new WaitForSeconds(0.2f);
@@ -717,13 +717,13 @@ public partial class StrategyEnemyMonthState: StrategyState
                             if (faction.CheckAskSupply(targetFaction.id) == 0)
                             {
                                 targetFaction.OfferSupplyModifyRelation(factionId);
-                                yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4048, playerTitle, factionName, targetName), null, true));
+                                yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4057, playerTitle, factionName, targetName), null, true));
                             }
                             else
                             {
                                 targetFaction.ModifyRelation(factionId, -10);
 
-                                yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4049, playerTitle, factionName, targetName), null, true));
+                                yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4058, playerTitle, factionName, targetName), null, true));
                             }
                         }
                     }
@@ -973,7 +973,7 @@ public partial class StrategyEnemyMonthState: StrategyState
                         {
                             if (targetFaction.id == Controller.playFaction)
                             {
-                                targetFaction.GetOfferSupply();
+                                int needSupply = targetFaction.GetOfferSupply();
                                 owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
                                 owner.dialogueCtrl.eventShowUI.gameObject.SetActive(true);
                                 owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, counsellor);
@@ -981,7 +981,7 @@ public partial class StrategyEnemyMonthState: StrategyState
                                 yield return new WaitForSeconds(0.5f);
                                 yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3914, targetLeaderTitle, factionName), null, false));
                                 yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3915), null, false));
-                                yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3916, factionName, targetLeaderTitle, targetName, targetName), 3175, 3176));
+                                yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3916, factionName, targetLeaderTitle, targetName, needSupply.ToString()), 3175, 3176));
                                 owner.dialogueCtrl.okButton.onClick.AddListener(delegate { answer = 1; });
                                 owner.dialogueCtrl.cancelButton.onClick.AddListener(delegate { answer = 0; });
                                 answer = -1;
@@ -994,12 +994,12 @@ public partial class StrategyEnemyMonthState: StrategyState
                                 if (answer > 0)
                                 {
                                     // The relation gain comes from OfferSupplyModifyRelation on
-                                    // the player's faction. This summary text takes the target's
-                                    // name in the place where other summaries take the amount.
+                                    // the player's faction. This summary text takes the supply
+                                    // amount, as the other summaries do.
                                     int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 
                                     yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3917), null, false));
-                                    yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3918, factionName, targetName, relationAdd.ToString()), null, false));
+                                    yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3918, factionName, needSupply.ToString(), relationAdd.ToString()), null, false));
 
                                     owner.upUICtrl.ShowResource();
                                 }
