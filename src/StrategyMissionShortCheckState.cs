@@ -1438,11 +1438,14 @@ public class StrategyMissionShortCheckState : StrategyState
         // These are per-fleet averages using integer division, except for battleships, which
         // compare as a float against 1.5. For example, 11 units in 2 fleets averages 5 and is
         // below 6.
-        if(fleetTotal / fleetNumber < 6)listAble.Add(6);
-        if (fleetDD / fleetNumber < 3) listAble.Add(7);
-        if(fleetCS/fleetNumber <3)listAble.Add(8);
-        if(fleetCA/fleetNumber < 2)listAble.Add(9);
-        if(((float)fleetBB / (float)fleetNumber) < 1.5f)listAble.Add(10);
+        if (fleetNumber > 0)
+        {
+            if(fleetTotal / fleetNumber < 6)listAble.Add(6);
+            if (fleetDD / fleetNumber < 3) listAble.Add(7);
+            if(fleetCS/fleetNumber <3)listAble.Add(8);
+            if(fleetCA/fleetNumber < 2)listAble.Add(9);
+            if(((float)fleetBB / (float)fleetNumber) < 1.5f)listAble.Add(10);
+        }
         //返回意见
         if (listAble.Count > 0) return listAble[Random.Range(0, listAble.Count)];
         return 0;
