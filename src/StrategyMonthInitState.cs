@@ -1086,6 +1086,10 @@ public class StrategyMonthInitState : StrategyState
                                 enemyForceList.RemoveAt(i);
                             }
                         }
+                        else
+                        {
+                            enemyForceList.RemoveAt(i);
+                        }
                     }
                 }                                
 
@@ -1306,7 +1310,6 @@ public class StrategyMonthInitState : StrategyState
                         {
                             tempDistance = targetFleet2.point.Distance(ff.point);
                             assassinFleet2 = ff;
-                            break;
                         }
                     }
                 }
