@@ -171,27 +171,33 @@ public class StrategyUpController : MonoBehaviour
 		if(Controller.playFaction == 5 && faction.policyStatus[19].learned == 2)
 		{
 			// Dictionary keys must be unique: a second fleet whose commander has the same talent,
-			// or a second planet with feature 13, makes Add throw.
+			// or a second planet with feature 13, adds its 1 to the existing line.
 			textPresitge.Add(LanguageCollect.Instance.GetMenuName(713), "+ 1");
 		}
+		int talent1Add = 0;
+		int talent61Add = 0;
 		foreach(Fleet fleet in faction.fleets)
 		{
 			Commander com = Informations.Instance.GetCommander(fleet.commander);
 			if(com.talent == 1)
 			{
-				textPresitge.Add(LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderTalent(1).name), "+ 1");
+				talent1Add ++;
+				textPresitge[LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderTalent(1).name)] = "+ " + talent1Add;
 			}
 			else if(com.talent == 61)
 			{
-				textPresitge.Add(LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderTalent(61).name), "+ 1");
+				talent61Add ++;
+				textPresitge[LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderTalent(61).name)] = "+ " + talent61Add;
 			}
 		}
+		int featureAdd = 0;
 		foreach(int planetId in faction.planets)
 		{
 			Planet planet = Informations.Instance.GetPlanet(planetId);
 			if(planet.feature == 13)
 			{
-				textPresitge.Add(LanguageCollect.Instance.GetMenuName(2776), "+ 1");
+				featureAdd ++;
+				textPresitge[LanguageCollect.Instance.GetMenuName(2776)] = "+ " + featureAdd;
 			}
 		}
 		
