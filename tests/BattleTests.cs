@@ -468,6 +468,19 @@ public class BattleTests
 		Assert.Equal(result == 0 ? 0 : 20, defender.exp - defenceExp);
 	}
 
+	[Fact]
+	public void AnAutoBattleFightsAPlanetsFortStandingInALaterSlot()
+	{
+		new Play("StartGame").Load("Strategy");
+		Fleet attack = Informations.Instance.GetFaction(2).fleets[0];
+		Planet planet = Informations.Instance.GetPlanet(3);
+		int fort = planet.forts.First(f => f > 0);
+		planet.forts = new int[] { 0, fort, 0, 0, 0 };
+		int result = GameObject.Find("StrategyController").GetComponent<StrategyController>().autoCtrl.AutoBattle(attack, null, null, null, planet);
+		// The fort falls when the attackers win, its own slot cleared.
+		Assert.Equal(result == 0 ? 0 : fort, planet.forts[1]);
+	}
+
 	// The rules under the jobs.
 
 	[Fact]
