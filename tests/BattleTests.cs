@@ -440,6 +440,19 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AFriendlyTroopClickedWhileTheTurnEndIsAskedLeavesTheQuestionOpen()
+	{
+		Play play = Battle(out BattleController board);
+		// Troops still to act: the turn end is asked; a click on a troop shows its tile and keeps the question open.
+		play.Do("click turnEndButton", "wait 1");
+		Click(play, board.playerTroops[1].point);
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+		Assert.False(board.troopActCtrl.gameObject.activeInHierarchy);
+		play.Do("click okButton", "wait 1");
+		Assert.IsType<BattleOtherTurnBeginState>(board.CurrentState);
+	}
+
+	[Fact]
 	public void TheMissionAndCommanderScreensShowTheirTexts()
 	{
 		Play play = Battle(out BattleController board);
