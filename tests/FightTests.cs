@@ -116,6 +116,20 @@ public class FightTests
 	}
 
 	[Fact]
+	public void AnEnemyKilledByTheCounterFiresNoFollowUpVolley()
+	{
+		Play play = Battle(out BattleController board);
+		// Mold 4's beam (damage type 4) fires again under effect 48; the player's sure answer finishes it at 1 power.
+		(Troop player, Troop enemy) = Pair(board, 5, 4, 6);
+		player.AddEffect(new TroopEffect(34, 1));
+		enemy.AddEffect(new TroopEffect(48, 1));
+		enemy.currentPower = 1;
+		Fight(play, board, board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], 0, false, false));
+		Assert.True(enemy.isDestory);
+		Assert.Equal(90, enemy.currentEnergy);
+	}
+
+	[Fact]
 	public void StruckFromBehindOnlyAUnitWithAbilityEighteenAnswers()
 	{
 		Play play = Battle(out BattleController board);
