@@ -130,6 +130,33 @@ public class FightTests
 	}
 
 	[Fact]
+	public void AFollowUpVolleyThatMissesKeepsTheHitsAndDamageOnThePanel()
+	{
+		Play play = Battle(out BattleController board);
+		// Mold 4's beam fires again under effect 48; its first shot is sure (effect 34), then the player's smoke (effect 55) turns the rest aside.
+		(Troop player, Troop enemy) = Pair(board, 5, 4, 6);
+		enemy.AddEffect(new TroopEffect(48, 1));
+		enemy.AddEffect(new TroopEffect(34, 1));
+		FightUIController panel = board.fightCtrl.uiCtrl;
+		string hitLabel = LanguageCollect.Instance.GetMenuName(2236);
+		bool done = false;
+		board.StartCoroutine(Then(board.fightCtrl.AIAttacPlayer(enemy, player, enemy.Weapons[0], -1, false, false), () => done = true));
+		for (int i = 0; i < 200 && panel.playerHitText.text != hitLabel; i++)
+		{
+			play.Do("wait 0.05");
+		}
+		player.AddEffect(new TroopEffect(55, 1));
+		for (int i = 0; i < 60 && !done; i++)
+		{
+			play.Do("wait 1");
+		}
+		Assert.True(done);
+		Assert.Equal(80, enemy.currentEnergy);
+		Assert.Equal(hitLabel, panel.playerHitText.text);
+		Assert.Equal((1200 - player.currentPower).ToString(), panel.playerDamageCount.text);
+	}
+
+	[Fact]
 	public void StruckFromBehindOnlyAUnitWithAbilityEighteenAnswers()
 	{
 		Play play = Battle(out BattleController board);
