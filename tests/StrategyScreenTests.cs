@@ -35,6 +35,19 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void TwoFleetCommandersWithTheTradeTalentShowTheirSumOnThePlanetScreen()
+	{
+		Play play = Ready();
+		foreach (Fleet fleet in Player().fleets.Take(2)) Informations.Instance.GetCommander(fleet.commander).talent = 4;
+		play.Do("click manageButton", "wait 1");
+		PlanetManageController screen = StrategyTests.Map().planetMCtrl;
+		Assert.Equal(Shown().industry.ToString(), screen.industryCount.text);
+		play.Do("click tradeChange", "wait 1");
+		TipData row = screen.tradeChange.GetComponentsInChildren<TipData>().Single(t => t.title.text == "T99");
+		Assert.Equal("+ 4", row.count.text);
+	}
+
+	[Fact]
 	public void APlanetWithoutTheGoldRefusesAndAnActionRaisesNextMonthsGrowth()
 	{
 		Ready();
