@@ -603,4 +603,19 @@ public class StrategyTests
 		play.Do("click cancelButton", "wait 1");
 		Assert.IsType<StrategyPolicyState>(map.CurrentState);
 	}
+
+	[Fact]
+	public void TwoFleetCommandersWithThePrestigeTalentShowTheirSumInTheTopBar()
+	{
+		Play play = new Play("StartGame");
+		StrategyController map = NewGameWith(play, player =>
+		{
+			foreach (Fleet fleet in player.fleets.Take(2)) Informations.Instance.GetCommander(fleet.commander).talent = 1;
+		});
+		Assert.False(string.IsNullOrEmpty(map.upUICtrl.histroyTime.text));
+		play.Do("click prestigeCount", "wait 1");
+		TipData row = map.upUICtrl.prestigeCount.GetComponentsInChildren<TipData>()
+			.Single(t => t.title.text == "T" + Informations.Instance.GetCommanderTalent(1).name);
+		Assert.Equal("+ 2", row.count.text);
+	}
 }
