@@ -301,6 +301,21 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void TheYearlyMeetingAfterTheLastFleetsRetreatOffersTheNextMissions()
+	{
+		Play play = Ready();
+		Fleet last = Player().fleets[0];
+		foreach (Fleet fleet in Player().fleets.Where(f => f != last)) fleet.lost = 3;
+		// The last fleet's retreat from an attack on faction 3's planet, as the Battle scene reports it.
+		Informations.Instance.battleReport = new BattleReport { attackFleet = last, planetId = Informations.Instance.GetFaction(3).planets[0], result = 2 };
+		Controller.month = 13;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.Equal(3, last.lost);
+		Assert.True(StrategyTests.Map().adviseCtrl.leftUI.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void TheYearsMissionOpensFromItsButtonWithItsTextsAndOKGoesBackToTheMap()
 	{
 		Play play = Ready().Do("click strategyButton", "wait 2");
