@@ -229,6 +229,22 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void AnotherFlagClickedWhileChoosingAVassalsPlanetShowsThatFaction()
+	{
+		Play play = Ready();
+		Player().vassals.Add(7);
+		Informations.Instance.GetFaction(7).suzerain = Controller.playFaction;
+		play.Do("click diplomacyButton", "wait 1");
+		DiplomacyController diplomacy = StrategyTests.Map().diplomacyCtrl;
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 7), "wait 1", "click selectOption#4", "wait 1");
+		Assert.True(diplomacy.choosePlanetBack.activeSelf);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 4), "wait 1");
+		Assert.False(diplomacy.choosePlanetBack.activeSelf);
+		Assert.Equal(4, diplomacy.target);
+		Assert.Equal("T" + Informations.Instance.GetFaction(4).name, diplomacy.factionName.text);
+	}
+
+	[Fact]
 	public void DiplomacyOutcomesFollowPrestigeRelationAndStrength()
 	{
 		Ready();
