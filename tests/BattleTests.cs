@@ -440,6 +440,19 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AFriendlyTroopClickedWhileTheTurnEndIsAskedLeavesTheQuestionOpen()
+	{
+		Play play = Battle(out BattleController board);
+		// Troops still to act: the turn end is asked; a click on a troop shows its tile and keeps the question open.
+		play.Do("click turnEndButton", "wait 1");
+		Click(play, board.playerTroops[1].point);
+		Assert.IsType<BattlePlayerTurnState>(board.CurrentState);
+		Assert.False(board.troopActCtrl.gameObject.activeInHierarchy);
+		play.Do("click okButton", "wait 1");
+		Assert.IsType<BattleOtherTurnBeginState>(board.CurrentState);
+	}
+
+	[Fact]
 	public void TheMissionAndCommanderScreensShowTheirTexts()
 	{
 		Play play = Battle(out BattleController board);
@@ -466,6 +479,19 @@ public class BattleTests
 		// Every unit of scenario 1 is worth 100: no experience for a loss (100/500) or a kill (100/200).
 		Assert.Equal(result == 0 ? 20 : 0, attacker.exp - attackExp);
 		Assert.Equal(result == 0 ? 0 : 20, defender.exp - defenceExp);
+	}
+
+	[Fact]
+	public void AnAutoBattleFightsAPlanetsFortStandingInALaterSlot()
+	{
+		new Play("StartGame").Load("Strategy");
+		Fleet attack = Informations.Instance.GetFaction(2).fleets[0];
+		Planet planet = Informations.Instance.GetPlanet(3);
+		int fort = planet.forts.First(f => f > 0);
+		planet.forts = new int[] { 0, fort, 0, 0, 0 };
+		int result = GameObject.Find("StrategyController").GetComponent<StrategyController>().autoCtrl.AutoBattle(attack, null, null, null, planet);
+		// The fort falls when the attackers win, its own slot cleared.
+		Assert.Equal(result == 0 ? 0 : fort, planet.forts[1]);
 	}
 
 	// The rules under the jobs.

@@ -35,6 +35,19 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void TwoFleetCommandersWithTheTradeTalentShowTheirSumOnThePlanetScreen()
+	{
+		Play play = Ready();
+		foreach (Fleet fleet in Player().fleets.Take(2)) Informations.Instance.GetCommander(fleet.commander).talent = 4;
+		play.Do("click manageButton", "wait 1");
+		PlanetManageController screen = StrategyTests.Map().planetMCtrl;
+		Assert.Equal(Shown().industry.ToString(), screen.industryCount.text);
+		play.Do("click tradeChange", "wait 1");
+		TipData row = screen.tradeChange.GetComponentsInChildren<TipData>().Single(t => t.title.text == "T99");
+		Assert.Equal("+ 4", row.count.text);
+	}
+
+	[Fact]
 	public void APlanetWithoutTheGoldRefusesAndAnActionRaisesNextMonthsGrowth()
 	{
 		Ready();
@@ -216,6 +229,22 @@ public class StrategyScreenTests
 	}
 
 	[Fact]
+	public void AnotherFlagClickedWhileChoosingAVassalsPlanetShowsThatFaction()
+	{
+		Play play = Ready();
+		Player().vassals.Add(7);
+		Informations.Instance.GetFaction(7).suzerain = Controller.playFaction;
+		play.Do("click diplomacyButton", "wait 1");
+		DiplomacyController diplomacy = StrategyTests.Map().diplomacyCtrl;
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 7), "wait 1", "click selectOption#4", "wait 1");
+		Assert.True(diplomacy.choosePlanetBack.activeSelf);
+		play.Do("click factionIcon#" + diplomacy.flagButtons.FindIndex(b => b.GetComponent<FactionIcon>().id == 4), "wait 1");
+		Assert.False(diplomacy.choosePlanetBack.activeSelf);
+		Assert.Equal(4, diplomacy.target);
+		Assert.Equal("T" + Informations.Instance.GetFaction(4).name, diplomacy.factionName.text);
+	}
+
+	[Fact]
 	public void DiplomacyOutcomesFollowPrestigeRelationAndStrength()
 	{
 		Ready();
@@ -285,6 +314,21 @@ public class StrategyScreenTests
 		Informations.Instance.skipMeeting = false;
 		TalkUntilAdvice(ReenterMap(play));
 		Assert.Equal(5400, Player().gold);
+	}
+
+	[Fact]
+	public void TheYearlyMeetingAfterTheLastFleetsRetreatOffersTheNextMissions()
+	{
+		Play play = Ready();
+		Fleet last = Player().fleets[0];
+		foreach (Fleet fleet in Player().fleets.Where(f => f != last)) fleet.lost = 3;
+		// The last fleet's retreat from an attack on faction 3's planet, as the Battle scene reports it.
+		Informations.Instance.battleReport = new BattleReport { attackFleet = last, planetId = Informations.Instance.GetFaction(3).planets[0], result = 2 };
+		Controller.month = 13;
+		Informations.Instance.skipMeeting = false;
+		TalkUntilAdvice(ReenterMap(play));
+		Assert.Equal(3, last.lost);
+		Assert.True(StrategyTests.Map().adviseCtrl.leftUI.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
