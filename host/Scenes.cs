@@ -221,7 +221,7 @@ public static class Scenes
 				+ "personnelListPageUp personnelListPageDown");
 			Captions("transferCtrl", "fleetTransferAct fleetTransferRightPower fleetTransferRightEnergy fleetTransferRightLead "
 				+ "fleetTransferRightLimit fleetTransferLeftPower fleetTransferLeftEnergy fleetTransferLeftLead fleetTransferLeftLimit");
-			// Part 2's screens: the planet screen's fort menu is made from its prefab when a slot is chosen.
+			// The planet screen's fort menu is made from its prefab when a slot is chosen.
 			Engine.Inactive("PlanetManageController.fortBuildCtrl");
 			Engine.Build<StrategyController>("StrategyController");
 			Engine.Build<AchievementController>("AchievementController");

@@ -494,7 +494,7 @@ public class BattleTests
 		Assert.Equal(result == 0 ? 0 : fort, planet.forts[1]);
 	}
 
-	// The rules under the jobs.
+	// The battle's rules: the hit chance, damage, counters, the move area, losses.
 
 	[Fact]
 	public void TheHitChanceIsTheWeaponsLessTheCoverAndADodge()

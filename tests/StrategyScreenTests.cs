@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Strategy scene's screens, part 2: planets, governors, personnel, policy, diplomacy, missions, dialogues,
+/// The Strategy scene's screens: planets, governors, personnel, policy, diplomacy, missions, dialogues,
 /// level-ups, prisoners, save and load, story events; each from a new game through the host's commands.
 /// </summary>
 public class StrategyScreenTests

@@ -315,7 +315,7 @@ public class StrategyTests
 		});
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		Attack(play, 0, enemy.point);
-		// A right click while the scene fades no longer calls the battle off.
+		// A right click while the scene fades does not call the battle off.
 		play.Do("click okButton");
 		KeyUntil(play, () => map.fadeOut.enabled);
 		play.Do("rclick", "wait 0.3");
