@@ -36,7 +36,7 @@ public class DataLoader
         xmlDoc.LoadXml(languageXML.text.ToString().Trim());
         // The root element must have a MenuName child; otherwise SelectSingleNode returns null and
         // reading ChildNodes throws.
-        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
         int count = 0;
         // The menu index comes from the element's position in the file, not from an Index
         // attribute. Inserting or reordering entries shifts every later id. Every child of
@@ -56,7 +56,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset weaponXML = Resources.Load("unitWeaponData") as TextAsset;
 		xmlDoc.LoadXml(weaponXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			UnitWeapon weapon = new UnitWeapon();
@@ -82,7 +82,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset abilityXML = Resources.Load("unitAbilityData") as TextAsset;
 		xmlDoc.LoadXml(abilityXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			UnitAbility ability = new UnitAbility();
@@ -106,7 +106,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset effectXML = Resources.Load("unitEffectData") as TextAsset;
 		xmlDoc.LoadXml(effectXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			UnitEffect effect = new UnitEffect();
@@ -125,7 +125,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset typeXML = Resources.Load("unitTypeData") as TextAsset;
 		xmlDoc.LoadXml(typeXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			UnitTypeData typeData = new UnitTypeData();
@@ -169,7 +169,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset talentXML = Resources.Load("commanderTalentData") as TextAsset;
 		xmlDoc.LoadXml(talentXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			CommanderTalent talent = new CommanderTalent();
@@ -185,7 +185,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset tacticsXML = Resources.Load("commanderTacticsData") as TextAsset;
 		xmlDoc.LoadXml(tacticsXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			CommanderTactics tactics = new CommanderTactics();
@@ -202,7 +202,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset skillXML = Resources.Load("commanderSkillData") as TextAsset;
 		xmlDoc.LoadXml(skillXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			CommanderSkill skill = new CommanderSkill();
@@ -218,7 +218,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset commanderXML = Resources.Load("commanderData") as TextAsset;
 		xmlDoc.LoadXml(commanderXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			Commander com = new Commander();
@@ -254,7 +254,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset planetXML = Resources.Load("planetData") as TextAsset;
 		xmlDoc.LoadXml(planetXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			Planet planet = new Planet();
@@ -295,7 +295,7 @@ public class DataLoader
 		// reads PolicyData/PolicyData3.
 		TextAsset planetXML = Resources.Load("PolicyData/PolicyData" + num) as TextAsset;
 		xmlDoc.LoadXml(planetXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			Policy policy = new Policy();
@@ -323,7 +323,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset factionXml = Resources.Load(wp) as TextAsset;
 		xmlDoc.LoadXml(factionXml.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		//clear
 		Informations.Instance.factionTable = null;
 		Informations.Instance.commanderTable = null;
@@ -479,7 +479,7 @@ public class DataLoader
 		TextAsset rougeList = Resources.Load(dic) as TextAsset;
 		xmlDoc2.LoadXml(rougeList.text.ToString().Trim());
 		// The Rogues file uses RogueName as its list node, not MenuName.
-		XmlNodeList msgItemList2 = xmlDoc2.DocumentElement.SelectSingleNode("RogueName").ChildNodes as XmlNodeList;	
+		XmlNodeList msgItemList2 = xmlDoc2.DocumentElement.SelectSingleNode("RogueName").ChildNodes;	
 		// Cleared first so that loading another scenario does not keep the previous scenario's
 		// rogues.
 		Informations.Instance.RougeList.Clear();
@@ -495,7 +495,7 @@ public class DataLoader
 		xmlDoc3.LoadXml(fleetsText.text.ToString().Trim());
 		// The Fleets file uses FleetName as its list node. Its Index attribute is a commander id
 		// and is matched against Fleet.commander.
-		XmlNodeList msgItemList3 = xmlDoc3.DocumentElement.SelectSingleNode("FleetName").ChildNodes as XmlNodeList;	
+		XmlNodeList msgItemList3 = xmlDoc3.DocumentElement.SelectSingleNode("FleetName").ChildNodes;	
 		
 		foreach(XmlElement element in msgItemList3)
 		{
@@ -524,7 +524,7 @@ public class DataLoader
 		XmlDocument xmlDoc = new XmlDocument();
 		TextAsset dialogueXML = Resources.Load("dialogueData") as TextAsset;
 		xmlDoc.LoadXml(dialogueXML.text.ToString().Trim());
-		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+		XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
 		foreach(XmlElement element in msgItemList)
 		{
 			Dialogue dialogue = new Dialogue();
@@ -560,7 +560,7 @@ public class DataLoader
         XmlDocument xmlDoc = new XmlDocument();
         TextAsset weaponXML = Resources.Load("planetFeatureData") as TextAsset;
         xmlDoc.LoadXml(weaponXML.text.ToString().Trim());
-        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
         foreach (XmlElement element in msgItemList)
         {
             PlanetFeature feature = new PlanetFeature();
@@ -576,7 +576,7 @@ public class DataLoader
         XmlDocument xmlDoc = new XmlDocument();
         TextAsset weaponXML = Resources.Load("collectionCommanderData") as TextAsset;
         xmlDoc.LoadXml(weaponXML.text.ToString().Trim());
-        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
         foreach (XmlElement element in msgItemList)
         {
             CollectionCommander collection = new CollectionCommander();
@@ -592,7 +592,7 @@ public class DataLoader
         XmlDocument xmlDoc = new XmlDocument();
         TextAsset weaponXML = Resources.Load("collectionUnitData") as TextAsset;
         xmlDoc.LoadXml(weaponXML.text.ToString().Trim());
-        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
         foreach (XmlElement element in msgItemList)
         {
             CollectionUnit collection = new CollectionUnit();
@@ -608,7 +608,7 @@ public class DataLoader
         XmlDocument xmlDoc = new XmlDocument();
         TextAsset weaponXML = Resources.Load("collectionEventData") as TextAsset;
         xmlDoc.LoadXml(weaponXML.text.ToString().Trim());
-        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes as XmlNodeList;
+        XmlNodeList msgItemList = xmlDoc.DocumentElement.SelectSingleNode("MenuName").ChildNodes;
         foreach (XmlElement element in msgItemList)
         {
             CollectionEvent collection = new CollectionEvent();

@@ -78,7 +78,7 @@ public class FightUnit1 : MonoBehaviour, IFightUnit
         // The hitPoints array must not be empty, or indexing it throws.
         Transform hitPoint = hitPoints[Random.Range(0, hitPoints.Length)];
 
-        int color = (int)enemy.Faction;
+        int color = enemy.Faction;
         // Any faction value above 16 falls back to color 0 for the soldier sprites.
         if (color > 16)//海盗
         {
@@ -550,7 +550,7 @@ public class FightUnit1 : MonoBehaviour, IFightUnit
     {
         troop = t;
         // The body color uses the raw faction value, with no fallback for values above 16.
-        body.GetComponent<SwapColor>().Show((int)troop.Faction);
+        body.GetComponent<SwapColor>().Show(troop.Faction);
     }
     public int SoldierNum()
     {

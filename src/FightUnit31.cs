@@ -270,7 +270,7 @@ public class FightUnit31 : MonoBehaviour, IFightUnit
             case 10:
                 {
 
-                    GameObject wave = GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveHit") as GameObject) as GameObject;
+                    GameObject wave = GameObject.Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveHit") as GameObject);
                     wave.transform.SetParent(hitPoint, false);
                     wave.transform.localScale = new Vector3(1, 1, 1);
                     wave.GetComponent<Animator>().Play("hit");

@@ -148,7 +148,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
         {
             case 1://beam
                 GameObject spear = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/beamHit");
-                spear = (GameObject)Instantiate(spear);
+                spear = Instantiate(spear);
                 spear.transform.SetParent(hitPoint, false);
                 spear.transform.localScale = new Vector3(1f, 0.5f, 1f);
                 spear.GetComponent<Animator>().Play("hit");
@@ -162,7 +162,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 break;
             case 6://cannon
                 GameObject cannon = (GameObject) Resources.Load("Prefabs/Battle/FightEffect/canoonShell");
-                cannon = (GameObject)Instantiate(cannon);
+                cannon = Instantiate(cannon);
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 cannon.transform.SetParent(hitPoint, false);
                 // Shells start at local x -10 and fly for 0.5 s to a point just short of the hit
@@ -183,7 +183,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 if (shield)
                 {
                     GameObject relief = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
-                    relief = (GameObject)Instantiate(relief);
+                    relief = Instantiate(relief);
                     relief.transform.SetParent(hitPoint, false);
                     relief.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                     relief.GetComponent<Animator>().Play("field");
@@ -200,7 +200,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 break;
             case 7://missile
                 GameObject missile = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/missleHit");
-                missile = (GameObject)Instantiate(missile);
+                missile = Instantiate(missile);
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 missile.transform.SetParent(hitPoint, false);
                 missile.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -215,7 +215,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 if (shield)
                 {
                     GameObject relief = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
-                    relief = (GameObject)Instantiate(relief);
+                    relief = Instantiate(relief);
                     relief.transform.SetParent(hitPoint, false);
                     relief.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                     relief.GetComponent<Animator>().Play("field");
@@ -232,7 +232,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 break;
             case 8://fort
                 GameObject fort = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/fortShell");
-                fort = (GameObject)Instantiate(fort);
+                fort = Instantiate(fort);
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 fort.transform.SetParent(hitPoint, false);
                 fort.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -246,7 +246,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 if (shield)
                 {
                     GameObject relief = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
-                    relief = (GameObject)Instantiate(relief);
+                    relief = Instantiate(relief);
                     relief.transform.SetParent(hitPoint, false);
                     relief.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                     relief.GetComponent<Animator>().Play("field");
@@ -263,7 +263,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 break;
             case 9://railgun
                 GameObject rail = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/railgunShell");
-                rail = (GameObject)Instantiate(rail);
+                rail = Instantiate(rail);
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 rail.transform.SetParent(hitPoint, false);
                 rail.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -277,7 +277,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 if (shield)
                 {
                     GameObject relief = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
-                    relief = (GameObject)Instantiate(relief);
+                    relief = Instantiate(relief);
                     relief.transform.SetParent(hitPoint, false);
                     relief.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                     relief.GetComponent<Animator>().Play("field");
@@ -294,7 +294,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 break;
             case 10://wave
                 GameObject wave = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/waveHit");
-                wave = (GameObject)Instantiate(wave);
+                wave = Instantiate(wave);
                 wave.transform.SetParent(hitPoint, false);
                 wave.transform.localScale = new Vector3(1f, 0.5f, 1f);
                 wave.GetComponent<Animator>().Play("hit");
@@ -311,7 +311,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 // gives "CloseSoldiers/unit5"; a missing prefab makes Instantiate fail on null.
                 string url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject blade = (GameObject)Resources.Load(url);
-                blade = (GameObject)Instantiate(blade);
+                blade = Instantiate(blade);
                 blade.transform.SetParent(hitPoint, false);
                 // A negative x scale makes the soldier face this ship on the approach; the later
                 // flip to positive turns it around for the retreat.
@@ -349,7 +349,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 12://axe
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject axe = (GameObject)Resources.Load(url);
-                axe = (GameObject)Instantiate(axe);
+                axe = Instantiate(axe);
                 axe.transform.SetParent(hitPoint, false);
                 axe.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
                 axe.GetComponent<SwapColor>().Show(side);
@@ -380,7 +380,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 13://cavalar
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject cavalar = (GameObject)Resources.Load(url);
-                cavalar = (GameObject)Instantiate(cavalar);
+                cavalar = Instantiate(cavalar);
                 cavalar.transform.SetParent(hitPoint, false);
                 cavalar.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
                 cavalar.GetComponent<SwapColor>().Show(side);
@@ -411,7 +411,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 14://dagger
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject dagger = (GameObject)Resources.Load(url);
-                dagger = (GameObject)Instantiate(dagger);
+                dagger = Instantiate(dagger);
                 dagger.transform.SetParent(hitPoint, false);
                 dagger.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
                 dagger.GetComponent<SwapColor>().Show(side);
@@ -442,7 +442,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 15://halberd
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject halberd = (GameObject)Resources.Load(url);
-                halberd = (GameObject)Instantiate(halberd);
+                halberd = Instantiate(halberd);
                 halberd.transform.SetParent(hitPoint, false);
                 halberd.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
                 halberd.GetComponent<SwapColor>().Show(side);
@@ -473,7 +473,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 16://sword
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject sword = (GameObject)Resources.Load(url);
-                sword = (GameObject)Instantiate(sword);
+                sword = Instantiate(sword);
                 sword.transform.SetParent(hitPoint, false);
                 sword.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
                 sword.GetComponent<SwapColor>().Show(side);
@@ -504,7 +504,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 17://titan
                 url = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
                 GameObject titan = (GameObject)Resources.Load(url);
-                titan = (GameObject)Instantiate(titan);
+                titan = Instantiate(titan);
                 titan.transform.SetParent(hitPoint, false);
                 titan.transform.localScale = new Vector3(-0.75f, 0.75f, 1f);
                 titan.GetComponent<SwapColor>().Show(side);
@@ -538,7 +538,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 // its own, or Find and GetChild fail.
                 url = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
                 GameObject ramShip = (GameObject)Resources.Load(url);
-                ramShip = (GameObject)Instantiate(ramShip);
+                ramShip = Instantiate(ramShip);
                 ramShip.transform.SetParent(hitPoint, false);
                 // The x scale of -1 mirrors the enemy ship to face this one; its own SetTroop then
                 // tints it by the enemy's faction.
@@ -558,7 +558,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 ramShip.transform.MoveToLocal(new Vector3(randomX, randomY, -0.01f), 0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 GameObject ramEffect = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect");
-                ramEffect = (GameObject)Instantiate(ramEffect);
+                ramEffect = Instantiate(ramEffect);
                 // The ram effect is parented to the enemy ship's weapon mount, so it moves back
                 // with the ship and is destroyed along with it by SelfDestroy.
                 ramEffect.transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
@@ -581,7 +581,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             case 20://drill
                 url = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
                 GameObject drillShip = (GameObject)Resources.Load(url);
-                drillShip = (GameObject)Instantiate(drillShip);
+                drillShip = Instantiate(drillShip);
                 drillShip.transform.SetParent(hitPoint, false);
                 drillShip.transform.localScale = new Vector3(-1f, 1f, 1f);
                 drillShip.GetComponent<IFightUnit>().SetTroop(enemy);
@@ -599,7 +599,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
                 drillShip.transform.MoveToLocal(new Vector3(randomX, randomY, -0.01f), 0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 GameObject drillEffect = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect");
-                drillEffect = (GameObject)Instantiate(drillEffect);
+                drillEffect = Instantiate(drillEffect);
                 drillEffect.transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
@@ -622,7 +622,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
         {
             //流血效果
             GameObject blust = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustL");
-            blust = (GameObject)Instantiate(blust);
+            blust = Instantiate(blust);
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
             blust.transform.SetParent(hitPoint, false);
             blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
@@ -683,7 +683,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
     {
         GameObject blust = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/hitEffect");
         SoundController.Instance.PlaySound("Effect/Fight/smallBlust");
-        blust = (GameObject)Instantiate(blust);
+        blust = Instantiate(blust);
         blust.transform.SetParent(hitPoint, false);
         blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
         float randomX = UnityEngine.Random.Range(-0.1f, 0.1f);
@@ -700,7 +700,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
     {
         GameObject blust = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustS");
         SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
-        blust = (GameObject)Instantiate(blust);
+        blust = Instantiate(blust);
         blust.transform.SetParent(hitPoint, false);
         blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
         float randomX = UnityEngine.Random.Range(-0.1f, 0.1f);
@@ -732,7 +732,7 @@ public class FightUnit32 : MonoBehaviour, IFightUnit
             Transform hitPoint = hitPoints[UnityEngine.Random.Range(0, hitPoints.Length)];
             GameObject blust = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustS");
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
-            blust = (GameObject)Instantiate(blust);
+            blust = Instantiate(blust);
             blust.transform.SetParent(hitPoint, false);
             blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
             float randomX = UnityEngine.Random.Range(-0.1f, 0.1f);

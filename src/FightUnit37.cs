@@ -84,7 +84,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // the number of points.
             for (int i = 0; i < weapon1Points.Length; i++)
             {
-                GameObject spear = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/beamLaunch"));
+                GameObject spear = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/beamLaunch"));
                 spear.transform.SetParent(weapon1Points[i], false);
                 spear.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                 spear.GetComponent<Animator>().Play("launch");
@@ -100,7 +100,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // For example, 4 points take 1.4 seconds.
             for (int i = 0; i < weapon2Points.Length; i++)
             {
-                GameObject missle = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/missleLaunch"));
+                GameObject missle = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/missleLaunch"));
                 missle.transform.SetParent(weapon2Points[i], false);
                 missle.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                 missle.GetComponent<Animator>().Play("launch");
@@ -139,7 +139,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Beam hits show no separate shield effect. The body always plays its hit reaction
             // here, even when shield is true.
             case 1:
-                GameObject spear = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/beamHit"));
+                GameObject spear = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/beamHit"));
                 spear.transform.SetParent(hitPoint, false);
                 spear.transform.localScale = new Vector3(1, 0.5f, 1);
                 spear.GetComponent<Animator>().Play("hit");
@@ -156,7 +156,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Shell-type hits fly in from local x=-10 to just left of the hit point over 0.5
             // seconds. The negative x scale mirrors the sprite to face this unit.
             case 6:
-                GameObject cannon = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/canoonShell"));
+                GameObject cannon = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/canoonShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 cannon.transform.SetParent(hitPoint, false);
                 cannon.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
@@ -176,7 +176,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 // block replaces it afterwards.
                 if (shield)
                 {
-                    GameObject field = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
+                    GameObject field = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
                     field.transform.SetParent(hitPoint, false);
                     field.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                     field.GetComponent<Animator>().Play("field");
@@ -194,7 +194,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Same flow as the shell case, but this prefab has its own "fly" animation and lands
             // closer, at x -0.2 to 0.
             case 7:
-                GameObject missle = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/missleHit"));
+                GameObject missle = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/missleHit"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 missle.transform.SetParent(hitPoint, false);
                 missle.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
@@ -208,7 +208,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 Destroy(missle);
                 if (shield)
                 {
-                    GameObject field = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
+                    GameObject field = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
                     field.transform.SetParent(hitPoint, false);
                     field.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                     field.GetComponent<Animator>().Play("field");
@@ -225,7 +225,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 break;
             // Same flow as the shell case, using a different prefab.
             case 8:
-                GameObject fort = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/fortShell"));
+                GameObject fort = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/fortShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 fort.transform.SetParent(hitPoint, false);
                 fort.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
@@ -238,7 +238,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 Destroy(fort);
                 if (shield)
                 {
-                    GameObject field = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
+                    GameObject field = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
                     field.transform.SetParent(hitPoint, false);
                     field.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                     field.GetComponent<Animator>().Play("field");
@@ -255,7 +255,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 break;
             // Same flow as the shell case, using a different prefab.
             case 9:
-                GameObject rail = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/railgunShell"));
+                GameObject rail = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/railgunShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
                 rail.transform.SetParent(hitPoint, false);
                 rail.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
@@ -268,7 +268,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 Destroy(rail);
                 if (shield)
                 {
-                    GameObject field = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
+                    GameObject field = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/etherField"));
                     field.transform.SetParent(hitPoint, false);
                     field.transform.localScale = new Vector3(0.5f, 0.5f, 1);
                     field.GetComponent<Animator>().Play("field");
@@ -285,7 +285,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 break;
             // Wave hits behave like beam hits: no shield branch and always a hit reaction.
             case 10:
-                GameObject wave = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/waveHit"));
+                GameObject wave = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/waveHit"));
                 wave.transform.SetParent(hitPoint, false);
                 wave.transform.localScale = new Vector3(1, 0.5f, 1);
                 wave.GetComponent<Animator>().Play("hit");
@@ -302,7 +302,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // an Animator on child 0.
             case 11:
                 string pathBlade = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject bladeSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathBlade));
+                GameObject bladeSoldier = Instantiate(Resources.Load<GameObject>(pathBlade));
                 bladeSoldier.transform.SetParent(hitPoint, false);
                 bladeSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 bladeSoldier.GetComponent<SwapColor>().Show(faction);
@@ -341,7 +341,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // reaction is held 0.4 seconds.
             case 12:
                 string pathAxe = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject axeSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathAxe));
+                GameObject axeSoldier = Instantiate(Resources.Load<GameObject>(pathAxe));
                 axeSoldier.transform.SetParent(hitPoint, false);
                 axeSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 axeSoldier.GetComponent<SwapColor>().Show(faction);
@@ -370,7 +370,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Same as the first boarding case, with a wider stopping range of x -0.4 to -0.2.
             case 13:
                 string pathSpear = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject spearSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathSpear));
+                GameObject spearSoldier = Instantiate(Resources.Load<GameObject>(pathSpear));
                 spearSoldier.transform.SetParent(hitPoint, false);
                 spearSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 spearSoldier.GetComponent<SwapColor>().Show(faction);
@@ -399,7 +399,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Same as the first boarding case, with a stopping range of x -0.35 to -0.2.
             case 14:
                 string pathDagger = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject daggerSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathDagger));
+                GameObject daggerSoldier = Instantiate(Resources.Load<GameObject>(pathDagger));
                 daggerSoldier.transform.SetParent(hitPoint, false);
                 daggerSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 daggerSoldier.GetComponent<SwapColor>().Show(faction);
@@ -429,7 +429,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Timing follows the axe case.
             case 15:
                 string pathHalberd = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject halberdSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathHalberd));
+                GameObject halberdSoldier = Instantiate(Resources.Load<GameObject>(pathHalberd));
                 halberdSoldier.transform.SetParent(hitPoint, false);
                 halberdSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 halberdSoldier.GetComponent<SwapColor>().Show(faction);
@@ -458,7 +458,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // Follows the axe case's timing, stopping at x -0.45 to -0.25.
             case 16:
                 string pathSword = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject swordSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathSword));
+                GameObject swordSoldier = Instantiate(Resources.Load<GameObject>(pathSword));
                 swordSoldier.transform.SetParent(hitPoint, false);
                 swordSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1);
                 swordSoldier.GetComponent<SwapColor>().Show(faction);
@@ -488,7 +488,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // and the retreat flip keep the 0.75 magnitude.
             case 17:
                 string pathTitan = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
-                GameObject titanSoldier = (GameObject)Instantiate(Resources.Load<GameObject>(pathTitan));
+                GameObject titanSoldier = Instantiate(Resources.Load<GameObject>(pathTitan));
                 titanSoldier.transform.SetParent(hitPoint, false);
                 titanSoldier.transform.localScale = new Vector3(-0.75f, 0.75f, 1);
                 titanSoldier.GetComponent<SwapColor>().Show(faction);
@@ -519,7 +519,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // child.
             case 19:
                 string pathRam = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
-                GameObject ramShip = (GameObject)Instantiate(Resources.Load<GameObject>(pathRam));
+                GameObject ramShip = Instantiate(Resources.Load<GameObject>(pathRam));
                 ramShip.transform.SetParent(hitPoint, false);
                 ramShip.transform.localScale = new Vector3(-1, 1, 1);
                 // SetTroop recolours the rammer to the enemy faction.
@@ -540,7 +540,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 yield return new WaitForSeconds(0.8f);
                 // The ram effect is parented to the rammer's weapon1 mount, so it is destroyed
                 // together with the ship.
-                GameObject ramEffect = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/CloseShips/ramEffect"));
+                GameObject ramEffect = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/CloseShips/ramEffect"));
                 ramEffect.transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.1f);
@@ -561,7 +561,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
             // impact.
             case 20:
                 string pathDrill = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
-                GameObject drillShip = (GameObject)Instantiate(Resources.Load<GameObject>(pathDrill));
+                GameObject drillShip = Instantiate(Resources.Load<GameObject>(pathDrill));
                 drillShip.transform.SetParent(hitPoint, false);
                 drillShip.transform.localScale = new Vector3(-1, 1, 1);
                 drillShip.GetComponent<IFightUnit>().SetTroop(enemy);
@@ -577,7 +577,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
                 drillShip.transform.MoveToLocal(new Vector3(posX, posY, -0.01f), 0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
-                GameObject drillEffect = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/CloseShips/drillEffect"));
+                GameObject drillEffect = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/CloseShips/drillEffect"));
                 drillEffect.transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
                 SoundController.Instance.PlaySound("Effect/Fight/ram");
                 yield return new WaitForSeconds(0.2f);
@@ -599,7 +599,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
         // hidden after 1.5 seconds.
         if (dead)
         {
-            GameObject bigBlust = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustL"));
+            GameObject bigBlust = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustL"));
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
             bigBlust.transform.SetParent(hitPoint, false);
             bigBlust.transform.localScale = new Vector3(0.75f, 0.75f, 1);
@@ -650,7 +650,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
     /// </summary>
     IEnumerator HitEffect(Transform hitPoint)
     {
-        GameObject bigBlust = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/hitEffect"));
+        GameObject bigBlust = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/hitEffect"));
         SoundController.Instance.PlaySound("Effect/Fight/smallBlust");
         bigBlust.transform.SetParent(hitPoint, false);
         bigBlust.transform.localScale = new Vector3(0.75f, 0.75f, 1);
@@ -665,7 +665,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
     /// </summary>
     IEnumerator HitEffectBig(Transform hitPoint)
     {
-        GameObject bigBlust = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustS"));
+        GameObject bigBlust = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustS"));
         SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
         bigBlust.transform.SetParent(hitPoint, false);
         bigBlust.transform.localScale = new Vector3(0.75f, 0.75f, 1);
@@ -696,7 +696,7 @@ public class FightUnit37 : MonoBehaviour, IFightUnit
         {
             yield return new WaitForSeconds(0.4f);
             Transform hitPoint = hitPoints[UnityEngine.Random.Range(0, hitPoints.Length)];
-            GameObject bigBlust = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustS"));
+            GameObject bigBlust = Instantiate(Resources.Load<GameObject>("Prefabs/Battle/FightEffect/blustS"));
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
             bigBlust.transform.SetParent(hitPoint, false);
             bigBlust.transform.localScale = new Vector3(0.75f, 0.75f, 1);

@@ -128,7 +128,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
                 // The prefab is loaded for every point. Each instance is scaled to half size and
                 // handed to SelfDestroy with a 1 s delay.
                 GameObject prefab = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/beamLaunch");
-                GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
+                GameObject obj = UnityEngine.Object.Instantiate(prefab);
                 obj.transform.SetParent(this.weapon1Points[i], false);
                 obj.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 obj.GetComponent<Animator>().Play("launch");
@@ -143,7 +143,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             for (int j = 0; j < this.weapon2Points.Length; j++)
             {
                 GameObject prefab2 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/missleLaunch");
-                GameObject obj2 = (GameObject)UnityEngine.Object.Instantiate(prefab2);
+                GameObject obj2 = UnityEngine.Object.Instantiate(prefab2);
                 obj2.transform.SetParent(this.weapon2Points[j], false);
                 obj2.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 obj2.GetComponent<Animator>().Play("launch");
@@ -190,7 +190,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             // Beam hit: the effect appears in place on the anchor with no travel phase.
             GameObject prefab = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/beamHit");
-            GameObject spear = (GameObject)UnityEngine.Object.Instantiate(prefab);
+            GameObject spear = UnityEngine.Object.Instantiate(prefab);
             spear.transform.SetParent(hitPoint, false);
             spear.transform.localScale = new Vector3(1f, 0.5f, 1f);
             spear.GetComponent<Animator>().Play("hit");
@@ -213,7 +213,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // hull flinch.
             GameObject prefab2 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/canoonShell");
 
-            GameObject cannon = (GameObject)UnityEngine.Object.Instantiate(prefab2);
+            GameObject cannon = UnityEngine.Object.Instantiate(prefab2);
             SoundController.Instance.PlaySound("Effect/Fight/bombFly");
             cannon.transform.SetParent(hitPoint, false);
             // A negative x scale mirrors the sprite so it faces right, toward the ship.
@@ -235,7 +235,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             {
                 GameObject prefab3 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
 
-                GameObject shield2 = (GameObject)UnityEngine.Object.Instantiate(prefab3);
+                GameObject shield2 = UnityEngine.Object.Instantiate(prefab3);
                 shield2.transform.SetParent(hitPoint, false);
                 shield2.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 shield2.GetComponent<Animator>().Play("field");
@@ -259,7 +259,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // stops closer, at 0 to 0.2 left of the anchor.
             GameObject prefab4 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/missleHit");
 
-            GameObject missle = (GameObject)UnityEngine.Object.Instantiate(prefab4);
+            GameObject missle = UnityEngine.Object.Instantiate(prefab4);
             SoundController.Instance.PlaySound("Effect/Fight/bombFly");
             missle.transform.SetParent(hitPoint, false);
             missle.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -275,7 +275,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             {
                 GameObject prefab5 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
 
-                GameObject shield3 = (GameObject)UnityEngine.Object.Instantiate(prefab5);
+                GameObject shield3 = UnityEngine.Object.Instantiate(prefab5);
                 shield3.transform.SetParent(hitPoint, false);
                 shield3.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 shield3.GetComponent<Animator>().Play("field");
@@ -298,7 +298,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // 0.7 stop range.
             GameObject prefab6 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/fortShell");
 
-            GameObject fort = (GameObject)UnityEngine.Object.Instantiate(prefab6);
+            GameObject fort = UnityEngine.Object.Instantiate(prefab6);
             SoundController.Instance.PlaySound("Effect/Fight/bombFly");
             fort.transform.SetParent(hitPoint, false);
             fort.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -313,7 +313,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             {
                 GameObject prefab7 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
 
-                GameObject shield4 = (GameObject)UnityEngine.Object.Instantiate(prefab7);
+                GameObject shield4 = UnityEngine.Object.Instantiate(prefab7);
                 shield4.transform.SetParent(hitPoint, false);
                 shield4.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 shield4.GetComponent<Animator>().Play("field");
@@ -335,7 +335,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // Id 9 repeats the shell flow of id 6 with the railgunShell prefab.
             GameObject prefab8 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/railgunShell");
 
-            GameObject rail = (GameObject)UnityEngine.Object.Instantiate(prefab8);
+            GameObject rail = UnityEngine.Object.Instantiate(prefab8);
             SoundController.Instance.PlaySound("Effect/Fight/bombFly");
             rail.transform.SetParent(hitPoint, false);
             rail.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -350,7 +350,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             {
                 GameObject prefab9 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/etherField");
 
-                GameObject shield5 = (GameObject)UnityEngine.Object.Instantiate(prefab9);
+                GameObject shield5 = UnityEngine.Object.Instantiate(prefab9);
                 shield5.transform.SetParent(hitPoint, false);
                 shield5.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
                 shield5.GetComponent<Animator>().Play("field");
@@ -373,7 +373,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // sound.
             GameObject prefab10 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/waveHit");
 
-            GameObject wave = (GameObject)UnityEngine.Object.Instantiate(prefab10);
+            GameObject wave = UnityEngine.Object.Instantiate(prefab10);
             wave.transform.SetParent(hitPoint, false);
             // x is stretched to 1 while y stays at 0.5, the same as the beam.
             wave.transform.localScale = new Vector3(1f, 0.5f, 1f);
@@ -395,7 +395,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // The prefab needs a SwapColor component and an Animator on its first child.
             string path = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit = (GameObject)Resources.Load(path);
-            GameObject bladeSoldier = (GameObject)UnityEngine.Object.Instantiate(unit);
+            GameObject bladeSoldier = UnityEngine.Object.Instantiate(unit);
             bladeSoldier.transform.SetParent(hitPoint, false);
             bladeSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
             bladeSoldier.GetComponent<SwapColor>().Show(faction);
@@ -440,7 +440,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path2 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit2 = (GameObject)Resources.Load(path2);
-            GameObject axeSoldier = (GameObject)UnityEngine.Object.Instantiate(unit2);
+            GameObject axeSoldier = UnityEngine.Object.Instantiate(unit2);
             axeSoldier.transform.SetParent(hitPoint, false);
             // Id 12 follows the id 11 flow, but the swing lasts 0.3 s and the flinch 0.4 s. The
             // total is still 1.6 s.
@@ -476,7 +476,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path3 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit3 = (GameObject)Resources.Load(path3);
-            GameObject spearSoldier = (GameObject)UnityEngine.Object.Instantiate(unit3);
+            GameObject spearSoldier = UnityEngine.Object.Instantiate(unit3);
             spearSoldier.transform.SetParent(hitPoint, false);
             // Id 13 follows the id 11 timing with a longer stop range of 0.2 to 0.4.
             spearSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -511,7 +511,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path4 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit4 = (GameObject)Resources.Load(path4);
-            GameObject daggerSoldier = (GameObject)UnityEngine.Object.Instantiate(unit4);
+            GameObject daggerSoldier = UnityEngine.Object.Instantiate(unit4);
             daggerSoldier.transform.SetParent(hitPoint, false);
             // Id 14 follows the id 11 timing with a stop range of 0.2 to 0.35.
             daggerSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -546,7 +546,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path5 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit5 = (GameObject)Resources.Load(path5);
-            GameObject halberdSoldier = (GameObject)UnityEngine.Object.Instantiate(unit5);
+            GameObject halberdSoldier = UnityEngine.Object.Instantiate(unit5);
             halberdSoldier.transform.SetParent(hitPoint, false);
             // Id 15 uses the id 12 timing. It stops farther out, at 0.6 to 0.75 left of the
             // anchor.
@@ -582,7 +582,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path6 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit6 = (GameObject)Resources.Load(path6);
-            GameObject swordSoldier = (GameObject)UnityEngine.Object.Instantiate(unit6);
+            GameObject swordSoldier = UnityEngine.Object.Instantiate(unit6);
             swordSoldier.transform.SetParent(hitPoint, false);
             // Id 16 uses the id 12 timing with a stop range of 0.25 to 0.45.
             swordSoldier.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
@@ -617,7 +617,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path7 = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" + enemy.unit.Mold;
             GameObject unit7 = (GameObject)Resources.Load(path7);
-            GameObject titanSoldier = (GameObject)UnityEngine.Object.Instantiate(unit7);
+            GameObject titanSoldier = UnityEngine.Object.Instantiate(unit7);
             titanSoldier.transform.SetParent(hitPoint, false);
             // Id 17 is drawn at 0.75 scale instead of 0.5 and sits 0.1 lower. The retreat scale on
             // the flip keeps the same 0.75 size. Its timing is run 0.8, swing 0.4, flinch 0.4,
@@ -657,7 +657,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // "lastFire" and "weapon1" under child 0.
             string path8 = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
             GameObject prefab11 = (GameObject)Resources.Load(path8);
-            GameObject ramShip = (GameObject)UnityEngine.Object.Instantiate(prefab11);
+            GameObject ramShip = UnityEngine.Object.Instantiate(prefab11);
             ramShip.transform.SetParent(hitPoint, false);
             // Mirrored at full scale so the enemy ship faces this one.
             ramShip.transform.localScale = new Vector3(-1f, 1f, 1f);
@@ -679,7 +679,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             ramShip.transform.MoveToLocal(new Vector3(randomX12, randomY12, -0.01f), 0.8f, EasingEquations.Linear);
             yield return new WaitForSeconds(0.8f);
             GameObject prefab12 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect");
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab12);
+            GameObject gameObject = UnityEngine.Object.Instantiate(prefab12);
             // Parented to the ram ship's first weapon point, so the impact effect moves and is
             // removed with the ship.
             gameObject.transform.SetParent(ramShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
@@ -707,7 +707,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         {
             string path9 = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
             GameObject prefab13 = (GameObject)Resources.Load(path9);
-            GameObject drillShip = (GameObject)UnityEngine.Object.Instantiate(prefab13);
+            GameObject drillShip = UnityEngine.Object.Instantiate(prefab13);
             drillShip.transform.SetParent(hitPoint, false);
             // Id 20 follows the ram flow of id 19. It stops 1 to 1.2 units out, uses the drill
             // effect, and waits 0.2 s before impact, for 1.4 s in total.
@@ -726,7 +726,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             drillShip.transform.MoveToLocal(new Vector3(randomX13, randomY13, -0.01f), 0.8f, EasingEquations.Linear);
             yield return new WaitForSeconds(0.8f);
             GameObject prefab14 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect");
-            GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(prefab14);
+            GameObject gameObject2 = UnityEngine.Object.Instantiate(prefab14);
             gameObject2.transform.SetParent(drillShip.transform.GetChild(0).Find("weapon1").GetChild(0), false);
             SoundController.Instance.PlaySound("Effect/Fight/ram");
             yield return new WaitForSeconds(0.2f);
@@ -750,7 +750,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
         if (dead)
         {
             GameObject prefab15 = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustL");
-            GameObject blust = (GameObject)UnityEngine.Object.Instantiate(prefab15);
+            GameObject blust = UnityEngine.Object.Instantiate(prefab15);
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
             blust.transform.SetParent(hitPoint, false);
             // The large blast sits on the same anchor as the hit that caused it.
@@ -813,7 +813,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
     private IEnumerator HitEffect(Transform hitPoint)
     {
         GameObject prefab = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/hitEffect");
-        GameObject blust = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject blust = UnityEngine.Object.Instantiate(prefab);
         SoundController.Instance.PlaySound("Effect/Fight/smallBlust");
         blust.transform.SetParent(hitPoint, false);
         blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
@@ -834,7 +834,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
     private IEnumerator HitEffectBig(Transform hitPoint)
     {
         GameObject prefab = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustS");
-        GameObject blust = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject blust = UnityEngine.Object.Instantiate(prefab);
         SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
         blust.transform.SetParent(hitPoint, false);
         blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
@@ -874,7 +874,7 @@ public class FightUnit41 : MonoBehaviour, IFightUnit
             // The anchor is chosen separately each time, so the same point may repeat.
             Transform hitPoint = this.hitPoints[UnityEngine.Random.Range(0, this.hitPoints.Length)];
             GameObject prefab = (GameObject)Resources.Load("Prefabs/Battle/FightEffect/blustS");
-            GameObject blust = (GameObject)UnityEngine.Object.Instantiate(prefab);
+            GameObject blust = UnityEngine.Object.Instantiate(prefab);
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
             blust.transform.SetParent(hitPoint, false);
             blust.transform.localScale = new Vector3(0.75f, 0.75f, 1f);

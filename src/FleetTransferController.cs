@@ -86,10 +86,10 @@ public class FleetTransferController : MonoBehaviour
         rightUnitButtons = new List<Button>();
         leftUnitButtons = new List<Button>();
 
-        GameObject leftHero = (GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + left.commander)) as GameObject;
+        GameObject leftHero = (GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + left.commander));
         leftHero.transform.SetParent(leftHeroHeadBack, false);
 
-        GameObject rightHero = (GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + right.commander)) as GameObject;
+        GameObject rightHero = (GameObject)Instantiate(Resources.Load("Prefabs/UI/HeroHeadSmall/heroHeadSmall" + right.commander));
         rightHero.transform.SetParent(rightHeroHeadBack, false);
 
         for (int i = 0; i < left.units.Count; i++)

@@ -44,7 +44,7 @@ public class FleetUnitButton : MonoBehaviour
 
         if (unit.Level > 0)
         {
-            GameObject level = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + unit.Level.ToString())) as GameObject;
+            GameObject level = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Level/level" + unit.Level.ToString()));
             level.transform.SetParent(levelBack, false);
         }
         flagShip.SetActive(unit.flagShip);

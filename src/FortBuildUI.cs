@@ -40,7 +40,7 @@ public class FortBuildUI : MonoBehaviour
         List<int> buildable = faction.buildableForts;
         for (int i = 0; i < buildable.Count; i++)
         {
-            GameObject fort = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Misc/fort"+buildable[i].ToString())) as GameObject;
+            GameObject fort = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/Misc/fort"+buildable[i].ToString()));
             fort.transform.SetParent(fortBack[i], false);
 
             int cost = faction.GetFortCost(buildable[i]);

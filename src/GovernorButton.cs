@@ -24,7 +24,7 @@ public class GovernorButton : MonoBehaviour
         for (int i = headBack.childCount - 1; i >= 0; i--)
             Destroy(headBack.GetChild(i).gameObject);
         candidate = co;
-        GameObject headObj = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FleetHead/fleetHead" + co.ToString())) as GameObject;
+        GameObject headObj = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FleetHead/fleetHead" + co.ToString()));
         headObj.transform.SetParent(headBack, false);
 
         adminsterName.text = LanguageCollect.Instance.GetMenuName(1895);

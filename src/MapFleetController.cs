@@ -110,7 +110,7 @@ public class MapFleetController : MonoBehaviour
 		// e.g. 30000 of 40000 gives 75.
 		int power = fleet.TotalPower / 200;
 		if (power > 100)
-			power = (int)((float)100 * ((float)((float)fleet.TotalPower / (float)fleet.TotalPowerMax)));
+			power = (int)((float)100 * ((float)fleet.TotalPower / (float)fleet.TotalPowerMax));
 		fleetPower.sizeDelta = new Vector2(power, 8);
 	}
 

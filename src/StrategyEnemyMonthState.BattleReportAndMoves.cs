@@ -43,7 +43,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				case 0: //AI攻下
 					if (playerFight)
 					{
-						string text = LanguageCollect.Instance.GetMenuName((int)2270, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(report.attackFleet.faction).name));
+						string text = LanguageCollect.Instance.GetMenuName(2270, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(report.attackFleet.faction).name));
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 					}
 					report.attackFleet.controller.Show();
@@ -52,7 +52,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					{
 						
 						yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(defencePoint)));
-						string text = LanguageCollect.Instance.GetMenuName((int)2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(defenceCoId).name));
+						string text = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(defenceCoId).name));
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 					}
 					if (report.defenceFleet != null)
@@ -79,7 +79,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.defenceAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.defenceAidFleet.commander).name));
+							string text = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.defenceAidFleet.commander).name));
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 						}
                         report.defenceAidFleet.status = 0;
@@ -113,7 +113,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						if (report.attackAidFleet.faction == Controller.playFaction)
 						{
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.attackAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2273);
+							string text = LanguageCollect.Instance.GetMenuName(2273);
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.attackAidFleet.commander, text));
 						}
 						else
@@ -143,7 +143,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					{
 						// The prestige text is built before BattleModifyPrestige runs just below,
 						// so the value shown is the one read before this battle changes prestige.
-						string text = LanguageCollect.Instance.GetMenuName((int)2062,player.GetBattlePrestige(false).ToString());
+						string text = LanguageCollect.Instance.GetMenuName(2062,player.GetBattlePrestige(false).ToString());
 						yield return StartCoroutine(owner.dialogueCtrl.EventShort(text));
 					}
 
@@ -184,7 +184,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				case 1: //防衛勝利
 					if (playerFight)
 					{
-						string text = LanguageCollect.Instance.GetMenuName((int)2272, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(report.attackFleet.faction).name));
+						string text = LanguageCollect.Instance.GetMenuName(2272, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(report.attackFleet.faction).name));
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 					}
 					
@@ -205,7 +205,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						if (report.attackAidFleet.faction == Controller.playFaction)
 						{
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.attackAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2278);
+							string text = LanguageCollect.Instance.GetMenuName(2278);
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.attackAidFleet.commander, text));
 						}
 						else
@@ -224,7 +224,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						
 						if (report.defenceFleet != null)
 						{
-							string text = LanguageCollect.Instance.GetMenuName((int)2279);
+							string text = LanguageCollect.Instance.GetMenuName(2279);
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.defenceFleet.commander, text));
 							report.defenceFleet.controller.Show();
 						}
@@ -251,7 +251,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						if (report.defenceAidFleet.faction == Controller.playFaction)
 						{
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.defenceAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2273);
+							string text = LanguageCollect.Instance.GetMenuName(2273);
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.defenceAidFleet.commander, text));
 						}
 						else
@@ -267,7 +267,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 					if (defenceFaction == Controller.playFaction)
 					{
-						string text = LanguageCollect.Instance.GetMenuName((int)2078,player.GetBattlePrestige(true).ToString());
+						string text = LanguageCollect.Instance.GetMenuName(2078,player.GetBattlePrestige(true).ToString());
 						yield return StartCoroutine(owner.dialogueCtrl.EventShort(text));
 					}
 
@@ -289,7 +289,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				case 2: //防衛失敗
 					if (playerFight)
 					{
-						string text = LanguageCollect.Instance.GetMenuName((int)2270, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(defenceFaction).name));
+						string text = LanguageCollect.Instance.GetMenuName(2270, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(defenceFaction).name));
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 					}
 					report.attackFleet.status = 0;
@@ -309,7 +309,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.attackAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.attackAidFleet.commander).name));
+							string text = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.attackAidFleet.commander).name));
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 						}
 						report.attackAidFleet.status = 0;
@@ -330,7 +330,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						
 						if (report.defenceFleet != null)
 						{
-							string text = LanguageCollect.Instance.GetMenuName((int)2280, LanguageCollect.Instance.GetMenuName(player.name));
+							string text = LanguageCollect.Instance.GetMenuName(2280, LanguageCollect.Instance.GetMenuName(player.name));
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.defenceFleet.commander, text));
 							report.defenceFleet.controller.Show();
 						}
@@ -357,7 +357,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						if (report.defenceAidFleet.faction == Controller.playFaction)
 						{
 							yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(report.defenceAidFleet.point)));
-							string text = LanguageCollect.Instance.GetMenuName((int)2273);
+							string text = LanguageCollect.Instance.GetMenuName(2273);
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(report.defenceAidFleet.commander, text));
 						}
 						else
@@ -371,7 +371,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					
 					if (defenceFaction == Controller.playFaction)
 					{
-						string text = LanguageCollect.Instance.GetMenuName((int)2078,player.GetBattlePrestige(true).ToString());
+						string text = LanguageCollect.Instance.GetMenuName(2078,player.GetBattlePrestige(true).ToString());
 						yield return StartCoroutine(owner.dialogueCtrl.EventShort(text));
 					}
 
@@ -502,7 +502,7 @@ public partial class StrategyEnemyMonthState : StrategyState
             }
             else if (f.Enemies.Contains(planet.faction) || planet.faction == 0)
             {
-                stepdis = fleet.point.Distance(planet.point) + (int)20;
+                stepdis = fleet.point.Distance(planet.point) + 20;
             }
 
             if (owner.GetStrategyPoint(planet.point).fleet != null)
@@ -510,11 +510,11 @@ public partial class StrategyEnemyMonthState : StrategyState
                 var fleetCheck = owner.GetStrategyPoint(planet.point).fleet;
                 if (fleet.faction == fleetCheck.faction || f.CheckFriend(fleetCheck.faction))
                 {
-                    stepdis += (int)20;
+                    stepdis += 20;
                 }
                 else
                 {
-                    stepdis += (int)60;
+                    stepdis += 60;
                 }
             }
 
@@ -563,7 +563,7 @@ public partial class StrategyEnemyMonthState : StrategyState
             }
             else if (f.Enemies.Contains(planet.faction) || planet.faction == 0)
             {
-                stepdis = fleet.point.Distance(planet.point) + (int)20;
+                stepdis = fleet.point.Distance(planet.point) + 20;
             }
 
             if (owner.GetStrategyPoint(planet.point).fleet != null)
@@ -571,11 +571,11 @@ public partial class StrategyEnemyMonthState : StrategyState
                 var fleetCheck = owner.GetStrategyPoint(planet.point).fleet;
                 if (fleet.faction == fleetCheck.faction || f.CheckFriend(fleetCheck.faction))
                 {
-                    stepdis += (int)20;
+                    stepdis += 20;
                 }
                 else
                 {
-                    stepdis += (int)60;
+                    stepdis += 60;
                 }
             }
 

@@ -99,7 +99,7 @@ public class TileInfoController : MonoBehaviour {
 
             // Four sprites per colour style, one per facing, e.g. style 3 facing 2 gives index 14;
             // anything past 79 falls back to sprite 0.
-            int colorIndex = (int)(Informations.Instance.GetFaction(tile.troop.Faction).colorStyle * 4+(int)tile.troop.dir);
+            int colorIndex = Informations.Instance.GetFaction(tile.troop.Faction).colorStyle * 4+(int)tile.troop.dir;
             if (colorIndex > 79)
             {
                 colorIndex = 0;
