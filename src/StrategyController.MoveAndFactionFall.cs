@@ -342,7 +342,7 @@ public partial class StrategyController : StateMachine
             for (int i = defeat.fleets.Count - 1; i >= 0; i--)
             {
                 Fleet fleet = defeat.fleets[i];
-                fleet.status = 0;
+                fleet.status = FleetStatement.NORMAL;
                 fleet.lost = 3;
                 fleet.deadPoint = fleet.point;
                 if (CheckPoint(fleet.point))
@@ -465,7 +465,7 @@ public partial class StrategyController : StateMachine
             for (int i = defeat.fleets.Count - 1; i >= 0; i--)
             {
                 Fleet fleet = defeat.fleets[i];
-                fleet.status = 0;
+                fleet.status = FleetStatement.NORMAL;
                 fleet.lost = 3;
                 fleet.deadPoint = fleet.point;
                 if (CheckPoint(fleet.point))

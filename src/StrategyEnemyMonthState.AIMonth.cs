@@ -123,7 +123,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 									fleet.units.Remove(escort);
 								}
 							}
-							fleet.status = 0;
+							fleet.status = FleetStatement.NORMAL;
 							fleet.lost = 3;
 							// deadPoint remembers where the fleet died so it can later respawn
 							// near that spot. The map cell is cleared and point is set to (-1,-1)

@@ -57,7 +57,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					}
 					if (report.defenceFleet != null)
 					{
-						report.defenceFleet.status = 0;
+						report.defenceFleet.status = FleetStatement.NORMAL;
 						report.defenceFleet.lost = 3;
 						report.defenceFleet.deadPoint = report.defenceFleet.point;
                         {
@@ -82,7 +82,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							string text = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.defenceAidFleet.commander).name));
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 						}
-                        report.defenceAidFleet.status = 0;
+                        report.defenceAidFleet.status = FleetStatement.NORMAL;
                         report.defenceAidFleet.lost = 3;
 						report.defenceAidFleet.deadPoint = report.defenceAidFleet.point;
 						{
@@ -292,7 +292,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						string text = LanguageCollect.Instance.GetMenuName(2270, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(defenceFaction).name));
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 					}
-					report.attackFleet.status = 0;
+					report.attackFleet.status = FleetStatement.NORMAL;
 					report.attackFleet.lost = 3;
 					report.attackFleet.deadPoint = report.attackFleet.point;
 					{
@@ -312,7 +312,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							string text = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.attackAidFleet.commander).name));
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text));
 						}
-						report.attackAidFleet.status = 0;
+						report.attackAidFleet.status = FleetStatement.NORMAL;
 						report.attackAidFleet.lost = 3;
 						report.attackAidFleet.deadPoint = report.attackAidFleet.point;
 						{

@@ -182,7 +182,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				// successor.
 				if (fleet.commander == 1)
 				{
-					fleet.status = 0;
+					fleet.status = FleetStatement.NORMAL;
 					fleet.lost = 0;
 					if (owner.CheckPoint(fleet.point))
 					{
@@ -801,7 +801,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				// A killed fleet gets lost = 3 and an off-map point (-1, -1). Its last cell is
 				// kept in deadPoint. It leaves any governorship, and its grid cell and map object
 				// are cleared.
-				targetFleet.status = 0;
+				targetFleet.status = FleetStatement.NORMAL;
 				targetFleet.lost = 3;
 				targetFleet.deadPoint = targetFleet.point;
 				owner.GetStrategyPoint(targetFleet.point).fleet = null;
@@ -862,7 +862,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				else
 				{
-					assassinFleet.status = 0;
+					assassinFleet.status = FleetStatement.NORMAL;
 					assassinFleet.lost = 3;
 					assassinFleet.deadPoint = assassinFleet.point;
 					owner.GetStrategyPoint(assassinFleet.point).fleet = null;
@@ -1720,7 +1720,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			{
 				// A killed target is removed exactly as in the paid assassination. Failure uses
 				// the same 30/40/30 split of outcomes.
-				targetFleet.status = 0;
+				targetFleet.status = FleetStatement.NORMAL;
 				targetFleet.lost = 3;
 				targetFleet.deadPoint = targetFleet.point;
 				owner.GetStrategyPoint(targetFleet.point).fleet = null;
@@ -1777,7 +1777,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				else
 				{
-					assassinFleet.status = 0;
+					assassinFleet.status = FleetStatement.NORMAL;
 					assassinFleet.lost = 3;
 					assassinFleet.deadPoint = assassinFleet.point;
 					owner.GetStrategyPoint(assassinFleet.point).fleet = null;

@@ -109,7 +109,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
 						// cell. The GameObject is destroyed last because the lines above still
 						// read the fleet.
 						if (report.defenceFleet != null) {
-							report.defenceFleet.status = 0;
+							report.defenceFleet.status = FleetStatement.NORMAL;
 						    report.defenceFleet.lost = 3;
 						    report.defenceFleet.deadPoint = report.defenceFleet.point;
 						    Informations.Instance.GetFaction(defenceFaction).RemoveGovernor(report.defenceFleet.commander);
@@ -127,7 +127,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                                 content = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.defenceAidFleet.commander).name));
                                 yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), content));
                             }
-                            report.defenceAidFleet.status = 0;
+                            report.defenceAidFleet.status = FleetStatement.NORMAL;
                             report.defenceAidFleet.lost = 3;
                             report.defenceAidFleet.deadPoint = report.defenceAidFleet.point;
                             Informations.Instance.GetFaction(report.defenceAidFleet.faction).RemoveGovernor(report.defenceAidFleet.commander);
@@ -274,7 +274,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
 						yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), content));
 						// The attacking fleet is settled the same way as destroyed defenders in
 						// case 0: cell emptied, point reset, governor removed, object destroyed.
-						report.attackFleet.status = 0;
+						report.attackFleet.status = FleetStatement.NORMAL;
 						report.attackFleet.lost = 3;
 						report.attackFleet.deadPoint = report.attackFleet.point;
 						Informations.Instance.GetFaction(report.attackFleet.faction).RemoveGovernor(report.attackFleet.commander);
@@ -288,7 +288,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                                 content = LanguageCollect.Instance.GetMenuName(2271, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.attackAidFleet.commander).name));
                                 yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), content));
                             }
-                            report.attackAidFleet.status = 0;
+                            report.attackAidFleet.status = FleetStatement.NORMAL;
                             report.attackAidFleet.lost = 3;
                             report.attackAidFleet.deadPoint = report.attackAidFleet.point;
                             Informations.Instance.GetFaction(report.attackAidFleet.faction).RemoveGovernor(report.attackAidFleet.commander);

@@ -986,7 +986,7 @@ public class StrategyMainState : StrategyState
 
                         if (report.defenceFleet != null)
                         {
-                            report.defenceFleet.status = 0;
+                            report.defenceFleet.status = FleetStatement.NORMAL;
                             // lost = 3 together with point (-1,-1) marks the fleet as destroyed.
                             // Every loop in this class skips fleets whose lost is not 0.
                             report.defenceFleet.lost = 3;
@@ -1005,7 +1005,7 @@ public class StrategyMainState : StrategyState
 
                         if (report.defenceAidFleet != null)
                         {
-                            report.defenceAidFleet.status = 0;
+                            report.defenceAidFleet.status = FleetStatement.NORMAL;
                             report.defenceAidFleet.lost = 3;
                             report.defenceAidFleet.deadPoint = report.defenceAidFleet.point;
                             Informations.Instance.GetFaction(report.defenceAidFleet.faction).RemoveGovernor(report.defenceAidFleet.commander);
@@ -1215,7 +1215,7 @@ public class StrategyMainState : StrategyState
 
 
 
-                        report.attackFleet.status = 0;
+                        report.attackFleet.status = FleetStatement.NORMAL;
                         report.attackFleet.lost = 3;
                         report.attackFleet.deadPoint = report.attackFleet.point;
                         Informations.Instance.GetFaction(report.attackFleet.faction).RemoveGovernor(report.attackFleet.commander);
@@ -1232,7 +1232,7 @@ public class StrategyMainState : StrategyState
                                 yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), endsa0, null, true));
                             }
 
-                            report.attackAidFleet.status = 0;
+                            report.attackAidFleet.status = FleetStatement.NORMAL;
                             report.attackAidFleet.lost = 3;
                             report.attackAidFleet.deadPoint = report.attackAidFleet.point;
                             Informations.Instance.GetFaction(report.attackAidFleet.faction).RemoveGovernor(report.attackAidFleet.commander);

@@ -199,7 +199,7 @@ public class StrategyMonthInitState : StrategyState
                             Informations.Instance.GetFaction(fleet.faction).RemoveGovernor(fleet.commander);
                             // Status is reset so the returning fleet does not fall apart again at
                             // once.
-                            fleet.status = 0;
+                            fleet.status = FleetStatement.NORMAL;
 
                             // The map object is destroyed before the cell is cleared. TimePass
                             // builds a fresh controller from the prefab when the fleet returns.
@@ -1619,7 +1619,7 @@ public class StrategyMonthInitState : StrategyState
                     // is redrawn.
                     if (success)
                     {
-                        targetFleet2.status = 0;
+                        targetFleet2.status = FleetStatement.NORMAL;
                         targetFleet2.lost = 3;
                         targetFleet2.deadPoint = targetFleet2.point;
                         owner.GetStrategyPoint(targetFleet2.point).fleet = null;
@@ -1649,7 +1649,7 @@ public class StrategyMonthInitState : StrategyState
                         }
                         else
                         {
-                            assassinFleet2.status = 0;
+                            assassinFleet2.status = FleetStatement.NORMAL;
                             assassinFleet2.lost = 3;
                             assassinFleet2.deadPoint = assassinFleet2.point;
                             owner.GetStrategyPoint(assassinFleet2.point).fleet = null;
@@ -2928,7 +2928,7 @@ public class StrategyMonthInitState : StrategyState
                     // the target fleet's faction.
                     if (success)
                     {
-                        targetFleet11.status = 0;
+                        targetFleet11.status = FleetStatement.NORMAL;
                         targetFleet11.lost = 3;
                         targetFleet11.deadPoint = targetFleet11.point;
                         owner.GetStrategyPoint(targetFleet11.point).fleet = null;
@@ -2955,7 +2955,7 @@ public class StrategyMonthInitState : StrategyState
                         }
                         else
                         {
-                            assassinFleet11.status = 0;
+                            assassinFleet11.status = FleetStatement.NORMAL;
                             assassinFleet11.lost = 3;
                             assassinFleet11.deadPoint = assassinFleet11.point;
                             owner.GetStrategyPoint(assassinFleet11.point).fleet = null;
