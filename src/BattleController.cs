@@ -1160,7 +1160,7 @@ public class BattleController : StateMachine
         troop.SortingOrder();
         // Troops with effect 15 stay visible to their own side and are hidden from the player when
         // they belong to the enemy sides.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             if(troop.Side == Sides.Player || troop.Side == Sides.PlayerAid)
             {
@@ -1764,7 +1764,7 @@ public class BattleController : StateMachine
         {
             return 100;
         }
-        if (pointTile.troop != null && pointTile.troop.CheckEnemy(troop) && !pointTile.troop.EffectListContain(15))
+        if (pointTile.troop != null && pointTile.troop.CheckEnemy(troop) && !pointTile.troop.EffectListContain(TroopEffect.DIVING))
         {
             if (troop.unit.AblityIds.Contains(17))
             {
@@ -1805,7 +1805,7 @@ public class BattleController : StateMachine
                 MapTile tile = GetTile(pointList[i]);
                 if (tile.troop != null)
                 {
-                    if (tile.troop.EffectListContain(15))
+                    if (tile.troop.EffectListContain(TroopEffect.DIVING))
                     {
                         if (!troop.CheckEnemy(tile.troop))
                         {
@@ -1950,7 +1950,7 @@ public class BattleController : StateMachine
                 {
                     if (tile.troop.CheckEnemy(troop))
                     {
-                        if (tile.troop.EffectListContain(15))
+                        if (tile.troop.EffectListContain(TroopEffect.DIVING))
                         {
                             result.Add(point);
                         }
@@ -2023,7 +2023,7 @@ public class BattleController : StateMachine
             return 10001;
         }
         MapTile pointTile = GetTile(point);
-        if (pointTile.troop != null && pointTile.troop.CheckEnemy(troop) && !pointTile.troop.EffectListContain(15))
+        if (pointTile.troop != null && pointTile.troop.CheckEnemy(troop) && !pointTile.troop.EffectListContain(TroopEffect.DIVING))
         {
             if (troop.unit.AblityIds.Contains(17))
             {
@@ -2130,7 +2130,7 @@ public class BattleController : StateMachine
                 foreach (Point point in points)
                 {
                     MapTile tile = GetTile(point);
-                    if (tile.discover && tile.troop != null &&tile.troop.CheckEnemy(troop) && !tile.troop.EffectListContain(15))
+                    if (tile.discover && tile.troop != null &&tile.troop.CheckEnemy(troop) && !tile.troop.EffectListContain(TroopEffect.DIVING))
                     {
                         GameObject effectRegion = Instantiate(Resources.Load("Prefabs/Battle/MapEffect/attackRegion")) as GameObject;
                         effectRegion.transform.SetParent(actionRegion, false);
@@ -2194,7 +2194,7 @@ public class BattleController : StateMachine
             foreach (Point point in points)
             {
                 MapTile tile = GetTile(point);
-                if (tile.discover && tile.troop != null && tile.troop.CheckEnemy(troop) && !tile.troop.EffectListContain(15))
+                if (tile.discover && tile.troop != null && tile.troop.CheckEnemy(troop) && !tile.troop.EffectListContain(TroopEffect.DIVING))
                 {
                     GameObject effectRegion = Instantiate(Resources.Load("Prefabs/Battle/MapEffect/attackRegion")) as GameObject;
                     effectRegion.transform.SetParent(actionRegion, false);
@@ -3231,7 +3231,7 @@ public class BattleController : StateMachine
             {
                 // The morale animation is skipped only for visible-tile enemies that have effect
                 // 15.
-                if(leftList[i].Side != Sides.Enemy && leftList[i].Side != Sides.EnemyAid || !leftList[i].EffectListContain(15))
+                if(leftList[i].Side != Sides.Enemy && leftList[i].Side != Sides.EnemyAid || !leftList[i].EffectListContain(TroopEffect.DIVING))
                 {
                     SetCam(leftList[i].point);
                     yield return StartCoroutine(leftList[i].MoraleAnim(initMorale, leftList[i].currentMorale, 2387));

@@ -208,7 +208,7 @@ public class BattleOtherTurnState : BattleState
                 bool isFocus = false;
                 // Dives only when the troop has ability 1, has no effect 15, and no visible enemy
                 // is next to it; an adjacent enemy that is itself diving does not stop the dive.
-                if (ai.troop.unit.AblityIds.Contains(1) && !ai.troop.EffectListContain(15))
+                if (ai.troop.unit.AblityIds.Contains(1) && !ai.troop.EffectListContain(TroopEffect.DIVING))
                 {
                     isAttackDive = true;
                     foreach (Point circlePoint in owner.GetCircle(ai.troop.point, 1, false))
@@ -1485,7 +1485,7 @@ public class BattleOtherTurnState : BattleState
                                 for (int j = 0; j < eAreas.Count; j++)
                                 {
                                     MapTile tile = owner.GetTile(eAreas[j]);
-                                    if (tile.troop != null && troop.CheckEnemy(tile.troop) && !tile.troop.EffectListContain(TroopEffect.DIVING) && !tile.troop.EffectListContain(64))
+                                    if (tile.troop != null && troop.CheckEnemy(tile.troop) && !tile.troop.EffectListContain(TroopEffect.DIVING) && !tile.troop.EffectListContain(TroopEffectType.Tag))
                                     {
                                         // Lock is worth half the target's Agile, and it is never
                                         // scored against a target that already has effect 64.
@@ -4646,7 +4646,7 @@ public class BattleOtherTurnState : BattleState
                                     if (owner.GetTile(aroundPoint).troop != null && enemys.Contains(owner.GetTile(aroundPoint).troop) && !owner.GetTile(aroundPoint).troop.unit.Organism)
                                     {
                                         Troop t = owner.GetTile(aroundPoint).troop;
-                                        t.AddEffect(new TroopEffect(3, 3));
+                                        t.AddEffect(new TroopEffect(TroopEffect.DISARM, 3));
                                         if (owner.GetTile(aroundPoint).discover)
                                         {
                                             if ((t.Side != Sides.Enemy && t.Side != Sides.EnemyAid) || !t.EffectListContain(TroopEffect.DIVING))

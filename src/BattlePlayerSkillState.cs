@@ -163,7 +163,7 @@ public class BattlePlayerSkillState : BattleState
                         // && binds tighter than ||. The camera and text are skipped only for an
                         // Enemy or EnemyAid troop that carries effect 15. Any other troop is shown
                         // whenever its tile is discovered.
-                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(15))
+                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(TroopEffect.DIVING))
                         {
                             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
                             yield return StartCoroutine(enemys[i].TextAnim(tactic.name));
@@ -194,7 +194,7 @@ public class BattlePlayerSkillState : BattleState
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(34, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.READY_ACTION, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
                 }
@@ -221,7 +221,7 @@ public class BattlePlayerSkillState : BattleState
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(35, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.MORE_ACTION, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
                 }
@@ -249,7 +249,7 @@ public class BattlePlayerSkillState : BattleState
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(37, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.CONCENTRATE, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
                 }
@@ -267,7 +267,7 @@ public class BattlePlayerSkillState : BattleState
                     if ((players[i].Weapons[0] != null && players[i].Weapons[0].ability.id == 1) || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.id == 1))
                     {
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
-                        players[i].AddEffect(new TroopEffect(38, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.QUICKSHOOT, 1));
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
                     }
                 }
@@ -367,7 +367,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (players[i].unit.Type == 1)
                     {
-                        players[i].AddEffect(new TroopEffect(39, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.ASSASSIN_FLY, 1));
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
@@ -402,7 +402,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (owner.GetTile(enemys[i].point).discover)
                     {
-                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(15))
+                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(TroopEffect.DIVING))
                         {
                             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
                         }
@@ -422,7 +422,7 @@ public class BattlePlayerSkillState : BattleState
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(41, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.LANDMINE, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
                 }
@@ -439,7 +439,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (players[i].unit.Type == 1)
                     {
-                        players[i].AddEffect(new TroopEffect(42, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.CELL_PRODUCTION, 1));
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
                     }
@@ -506,7 +506,7 @@ public class BattlePlayerSkillState : BattleState
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(44, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.EW, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
                 }
@@ -545,7 +545,7 @@ public class BattlePlayerSkillState : BattleState
 
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
-                    players[i].AddEffect(new TroopEffect(45, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.DEFEND, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
 
@@ -562,7 +562,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (players[i].unit.Type == 2)
                     {
-                        players[i].AddEffect(new TroopEffect(46, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.BACKSTAGE, 1));
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
@@ -595,7 +595,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (players[i].unit.Type == 3)
                     {
-                        players[i].AddEffect(new TroopEffect(47, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.HIDE_TACTIC, 1));
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
@@ -617,7 +617,7 @@ public class BattlePlayerSkillState : BattleState
                         || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.damageType == 4))
                     {
 
-                        players[i].AddEffect(new TroopEffect(48, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.QUICKSHOOT_BEEM, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -641,7 +641,7 @@ public class BattlePlayerSkillState : BattleState
                         || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.damageType == 1))
                     {
 
-                        players[i].AddEffect(new TroopEffect(49, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.QUICKSHOOT_PHY, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -666,7 +666,7 @@ public class BattlePlayerSkillState : BattleState
                     if (players[i].unit.AblityIds.Contains(12))
                     {
 
-                        players[i].AddEffect(new TroopEffect(50, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.KEYENCHER, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -690,7 +690,7 @@ public class BattlePlayerSkillState : BattleState
                     if (players[i].unit.Type == 2 || players[i].unit.Type == 3 || players[i].unit.Type == 4)
                     {
 
-                        players[i].AddEffect(new TroopEffect(51, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.SWING, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -736,7 +736,7 @@ public class BattlePlayerSkillState : BattleState
                     if (players[i].unit.AblityIds.Contains(14))
                     {
 
-                        players[i].AddEffect(new TroopEffect(52, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.MOBILIZE, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -784,7 +784,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (players[i].unit.Type == 1)
                     {
-                        players[i].AddEffect(new TroopEffect(53, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.RETALIATION, 1));
                         // This adds 1 to the current remaining move rather than resetting it. For
                         // example, 2 left becomes 3.
                         players[i].currentMove = players[i].currentMove + 1;
@@ -809,7 +809,7 @@ public class BattlePlayerSkillState : BattleState
                         || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.damageType == 2))
                     {
 
-                        players[i].AddEffect(new TroopEffect(54, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.RAILGUN, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -829,7 +829,7 @@ public class BattlePlayerSkillState : BattleState
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
 
-                    players[i].AddEffect(new TroopEffect(55, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.CONVERGING_GUARD, 1));
 
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -896,9 +896,9 @@ public class BattlePlayerSkillState : BattleState
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
                         // Dive for submarine
-                        if (!players[i].EffectListContain(15))
+                        if (!players[i].EffectListContain(TroopEffect.DIVING))
                         {
-                            players[i].AddEffect(new TroopEffect(15, 100));
+                            players[i].AddEffect(new TroopEffect(TroopEffect.DIVING, 100));
 
                             players[i].diveShow = true;
                             players[i].diveTime = 0;
@@ -927,7 +927,7 @@ public class BattlePlayerSkillState : BattleState
                     // The effect is given only to troops that survived the 0.1 power cost above.
                     if (!players[i].isDestory)
                     {
-                        players[i].AddEffect(new TroopEffect(56, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.DAWN, 1));
                     }
 
                 }
@@ -943,7 +943,7 @@ public class BattlePlayerSkillState : BattleState
                     enemys[i].AddEffect(new TroopEffect(11, 1));
                     if (owner.GetTile(enemys[i].point).discover)
                     {
-                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(15))
+                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(TroopEffect.DIVING))
                         {
                             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
                             yield return StartCoroutine(enemys[i].TextAnim(tactic.name));
@@ -974,7 +974,7 @@ public class BattlePlayerSkillState : BattleState
 
                     if (owner.GetTile(enemys[i].point).discover)
                     {
-                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(15))
+                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(TroopEffect.DIVING))
                         {
                             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
 
@@ -1039,7 +1039,7 @@ public class BattlePlayerSkillState : BattleState
                     if ((players[i].Weapons[0] != null && players[i].Weapons[0].ability.id == 2) || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.id == 2))
                     {
 
-                        players[i].AddEffect(new TroopEffect(57, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.GUIDE, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -1060,7 +1060,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     if (owner.GetTile(enemys[i].point).discover)
                     {
-                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(15))
+                        if (enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid || !enemys[i].EffectListContain(TroopEffect.DIVING))
                         {
                             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
                             StartCoroutine(enemys[i].TextAnim(tactic.name));
@@ -1084,7 +1084,7 @@ public class BattlePlayerSkillState : BattleState
                         || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.id == 10))
                     {
 
-                        players[i].AddEffect(new TroopEffect(58, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.LANDMINE_TACTICS, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -1206,7 +1206,7 @@ public class BattlePlayerSkillState : BattleState
                 for (int i = enemys.Count - 1; i >= 0; i--)
                 {
                     // Only dived enemies (effect 15) are surfaced. Other enemies are not visited.
-                    if (enemys[i].EffectListContain(15))
+                    if (enemys[i].EffectListContain(TroopEffect.DIVING))
                     {
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
 
@@ -1230,7 +1230,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
-                    players[i].AddEffect(new TroopEffect(59, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.RAILGUN_EX, 1));
                 }
 
                 yield return new WaitForSeconds(0.3f);
@@ -1251,7 +1251,7 @@ public class BattlePlayerSkillState : BattleState
                         yield return StartCoroutine(players[i].TextAnim(tactic.name));
                         // Here the text plays before the effect is attached, the reverse of most
                         // cases.
-                        players[i].AddEffect(new TroopEffect(60, 3));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.FLAGSHIP_GUIDE, 3));
                     }
                 }
 
@@ -1269,7 +1269,7 @@ public class BattlePlayerSkillState : BattleState
                         || (players[i].Weapons[1] != null && players[i].Weapons[1].ability.damageType == 1))
                     {
 
-                        players[i].AddEffect(new TroopEffect(40, 1));
+                        players[i].AddEffect(new TroopEffect(TroopEffect.FIRE, 1));
 
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -1289,7 +1289,7 @@ public class BattlePlayerSkillState : BattleState
                 for (int i = players.Count - 1; i >= 0; i--)
                 {
                     // This effect lasts 3, where most tactics here use 1.
-                    players[i].AddEffect(new TroopEffect(61, 3));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.AUTISM, 3));
 
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
 
@@ -1381,7 +1381,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
-                    players[i].AddEffect(new TroopEffect(67, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.DOOM, 1));
                 }
 
                 yield return new WaitForSeconds(0.3f);
@@ -1417,7 +1417,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
-                    players[i].AddEffect(new TroopEffect(68, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.LOMBARDY, 1));
                 }
 
                 yield return new WaitForSeconds(0.3f);
@@ -1446,7 +1446,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                     yield return StartCoroutine(players[i].TextAnim(tactic.name));
-                    players[i].AddEffect(new TroopEffect(69, 1));
+                    players[i].AddEffect(new TroopEffect(TroopEffect.ALLSPEED_BOOST, 1));
                 }
                 yield return new WaitForSeconds(0.3f);
 
@@ -1460,7 +1460,7 @@ public class BattlePlayerSkillState : BattleState
                 {
                     // Only visible, non-Organism enemies without effect 15 are converted. Unlike
                     // the other enemy loops, hidden ones are left untouched.
-                    if (!enemys[i].unit.Organism && owner.GetTile(enemys[i].point).discover && !enemys[i].EffectListContain(15))
+                    if (!enemys[i].unit.Organism && owner.GetTile(enemys[i].point).discover && !enemys[i].EffectListContain(TroopEffect.DIVING))
                     {
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
 
@@ -1868,7 +1868,7 @@ public class BattlePlayerSkillState : BattleState
                     yield return StartCoroutine(t.TextAnim(tactic.name));
 
                     // A dived troop is surfaced before it is moved or damaged.
-                    if (t.EffectListContain(15))
+                    if (t.EffectListContain(TroopEffect.DIVING))
                     {
                         yield return StartCoroutine(t.RemoveDive());
                     }
@@ -1915,7 +1915,7 @@ public class BattlePlayerSkillState : BattleState
                 if (owner.GetTile(p).troop != null && !owner.GetTile(p).troop.unit.Organism)
                 {
                     Troop t = owner.GetTile(p).troop;
-                    t.AddEffect(new TroopEffect(3, 3));
+                    t.AddEffect(new TroopEffect(TroopEffect.DISARM, 3));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(t.point)));
                     yield return StartCoroutine(t.TextAnim(tactic.name));
                 }
@@ -1937,7 +1937,7 @@ public class BattlePlayerSkillState : BattleState
 
                     // The temporary side and faction make the troop act for the player. Effect 62
                     // lasts 3, and ReActive lets it act this turn.
-                    t.AddEffect(new TroopEffect(62, 3));
+                    t.AddEffect(new TroopEffect(TroopEffect.PARASITIC, 3));
 
                     t.tempSide = Sides.Player;
                     t.tempFaction = Controller.playFaction;
@@ -1955,7 +1955,7 @@ public class BattlePlayerSkillState : BattleState
                 if (owner.GetTile(p).troop != null && friends.Contains(owner.GetTile(p).troop))
                 {
                     Troop t = owner.GetTile(p).troop;
-                    t.AddEffect(new TroopEffect(63, 1));
+                    t.AddEffect(new TroopEffect(TroopEffect.MENTALLY_POWER, 1));
                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(t.point)));
                     yield return StartCoroutine(t.TextAnim(tactic.name));
                 }
@@ -1976,7 +1976,7 @@ public class BattlePlayerSkillState : BattleState
         yield return StartCoroutine(target.TextAnim(tactic.name));
         SoundController.Instance.PlaySound("Effect/UI/join");
 
-        target.AddEffect(new TroopEffect(65, time));
+        target.AddEffect(new TroopEffect(TroopEffect.BETRAY, time));
 
         target.tempSide = Sides.Player;
         target.tempFaction = Controller.playFaction;

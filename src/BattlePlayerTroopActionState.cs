@@ -282,7 +282,7 @@ public class BattlePlayerTroopActionState : BattleState
                             // Single-target abilities only accept an enemy inside the range that
                             // does not have effect 15; any other click clears waiting so the
                             // player can pick again.
-                            if (actionPoints.Contains(point) && tile.troop != null && owner.actTroop.CheckEnemy(tile.troop) == true && tile.troop.EffectListContain(15) == false)
+                            if (actionPoints.Contains(point) && tile.troop != null && owner.actTroop.CheckEnemy(tile.troop) == true && tile.troop.EffectListContain(TroopEffect.DIVING) == false)
                             {
                                 if (owner.actAbility.id == 12)
                                 {
@@ -339,7 +339,7 @@ public class BattlePlayerTroopActionState : BattleState
                                         // The confirm text changes depending on whether the target
                                         // already has effect 3; the player can still confirm in
                                         // either case.
-                                        if (tile.troop.EffectListContain(3))
+                                        if (tile.troop.EffectListContain(TroopEffect.DISARM))
                                         {
                                             isDamage = true;
                                         }
@@ -363,7 +363,7 @@ public class BattlePlayerTroopActionState : BattleState
                                     bool isDamage = false;
                                     string content = LanguageCollect.Instance.GetMenuName(2576, tile.troop.Name);
 
-                                    if (tile.troop.EffectListContain(64))
+                                    if (tile.troop.EffectListContain(TroopEffectType.Tag))
                                     {
                                         isDamage = true;
                                     }
@@ -536,7 +536,7 @@ public class BattlePlayerTroopActionState : BattleState
                             }
 
                         }
-                        else if (tile.troop != null && owner.actTroop.CheckEnemy(tile.troop) == true && tile.troop.EffectListContain(15) == false)
+                        else if (tile.troop != null && owner.actTroop.CheckEnemy(tile.troop) == true && tile.troop.EffectListContain(TroopEffect.DIVING) == false)
                         {
                             yield return StartCoroutine(AttackUIIn(tile.troop));
                         }
@@ -735,7 +735,7 @@ public class BattlePlayerTroopActionState : BattleState
         owner.fightCheckCtrl.rightPanel.anchoredPosition = owner.menuTransformRight;
 
         owner.fightCheckCtrl.gameObject.SetActive(true);
-        owner.fightCheckCtrl.AttackShow(owner.actTroop, targetTroop, owner.actWeapon, owner.actTroop.EffectListContain(15));
+        owner.fightCheckCtrl.AttackShow(owner.actTroop, targetTroop, owner.actWeapon, owner.actTroop.EffectListContain(TroopEffect.DIVING));
 
         owner.fightCheckCtrl.leftPanel.AnchorTo(owner.menuTransformCenter, .2f);
         owner.fightCheckCtrl.rightPanel.AnchorTo(owner.menuTransformCenter, .2f);
@@ -796,7 +796,7 @@ public class BattlePlayerTroopActionState : BattleState
                 // Effect 15, or effect 41 with a ranged (range > 1) single-target weapon, takes
                 // the ambush path, which skips shield checks and counterattacks entirely; the else
                 // branch below mirrors this same condition, so the two must stay in step.
-                if (owner.actTroop.EffectListContain(15) || (owner.actTroop.EffectListContain(41) && owner.actWeapon.ability.target == 1 && owner.actWeapon.ability.range > 1))
+                if (owner.actTroop.EffectListContain(TroopEffect.DIVING) || (owner.actTroop.EffectListContain(TroopEffect.LANDMINE) && owner.actWeapon.ability.target == 1 && owner.actWeapon.ability.range > 1))
                 {
 
 
@@ -825,7 +825,7 @@ public class BattlePlayerTroopActionState : BattleState
 
                 Facings facing = owner.actTroop.GetFacing(targetTroop);
 
-                if (owner.actTroop.EffectListContain(15) || (owner.actTroop.EffectListContain(41) && owner.actWeapon.ability.target == 1 && owner.actWeapon.ability.range > 1))
+                if (owner.actTroop.EffectListContain(TroopEffect.DIVING) || (owner.actTroop.EffectListContain(TroopEffect.LANDMINE) && owner.actWeapon.ability.target == 1 && owner.actWeapon.ability.range > 1))
                 {
                     int times = 0;
                     for (int i = 0; i < owner.actWeapon.count; i++)
@@ -848,15 +848,15 @@ public class BattlePlayerTroopActionState : BattleState
                         yield return StartCoroutine(owner.actTroop.Ambush(targetTroop, owner.actWeapon, times));
                     }
                 }
-                else if (owner.actWeapon.ability.damageType == 3 && targetTroop.Shield != null && targetTroop.Shield.id == 22 && targetTroop.EffectListContain(9) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                else if (owner.actWeapon.ability.damageType == 3 && targetTroop.Shield != null && targetTroop.Shield.id == 22 && targetTroop.EffectListContain(TroopEffect.BEEM_FIELD) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                 {
                     yield return StartCoroutine(AttackEnemyShield());
                 }
-                else if (owner.actWeapon.ability.damageType == 4 && targetTroop.Shield != null && targetTroop.Shield.id == 23 && targetTroop.EffectListContain(10) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                else if (owner.actWeapon.ability.damageType == 4 && targetTroop.Shield != null && targetTroop.Shield.id == 23 && targetTroop.EffectListContain(TroopEffect.MAGNETIC_FIELD) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                 {
                     yield return StartCoroutine(AttackEnemyShield());
                 }
-                else if (targetTroop.Shield != null && targetTroop.Shield.id == 21 && targetTroop.EffectListContain(8) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                else if (targetTroop.Shield != null && targetTroop.Shield.id == 21 && targetTroop.EffectListContain(TroopEffect.BARRIER) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                 {
                     yield return StartCoroutine(AttackEnemyShield());
                 }
@@ -866,7 +866,7 @@ public class BattlePlayerTroopActionState : BattleState
 
                     // The target counters with slot 0 first and only tries slot 1 if slot 0 did
                     // not counter, so at most one counterattack happens per attack.
-                    if (targetTroop.Weapons[0] != null && targetTroop.Weapons[0].ability.target == 1 && targetTroop.currentEnergy >= targetTroop.Weapons[0].Energy && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(5) == false && targetTroop.EffectListContain(6) == false && targetTroop.EffectListContain(12) == false)
+                    if (targetTroop.Weapons[0] != null && targetTroop.Weapons[0].ability.target == 1 && targetTroop.currentEnergy >= targetTroop.Weapons[0].Energy && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(5) == false && targetTroop.EffectListContain(6) == false && targetTroop.EffectListContain(12) == false)
                     {
                         // A hit from behind cannot be countered unless the target has ability 18.
                         if (facing != Facings.Back || targetTroop.unit.AblityIds.Contains(18))
@@ -883,7 +883,7 @@ public class BattlePlayerTroopActionState : BattleState
                     }
 
 
-                    if (!countered && targetTroop.Weapons[1] != null && targetTroop.Weapons[1].ability.target == 1 && targetTroop.currentEnergy >= targetTroop.Weapons[1].Energy && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(5) == false && targetTroop.EffectListContain(7) == false && targetTroop.EffectListContain(12) == false)
+                    if (!countered && targetTroop.Weapons[1] != null && targetTroop.Weapons[1].ability.target == 1 && targetTroop.currentEnergy >= targetTroop.Weapons[1].Energy && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(5) == false && targetTroop.EffectListContain(7) == false && targetTroop.EffectListContain(12) == false)
                     {
 
                         if (facing != Facings.Back || targetTroop.unit.AblityIds.Contains(18))
@@ -909,22 +909,22 @@ public class BattlePlayerTroopActionState : BattleState
                 //检查角色状态
                 if(owner.actTroop.isDestory == false && owner.actTroop.isRetreat == false && targetTroop.isDestory == false && targetTroop.isRetreat == false && owner.actTroop.currentEnergy >= owner.actWeapon.Energy)
                 {
-                    if((owner.actTroop.EffectListContain(48) && owner.actWeapon.ability.damageType == 4) || (owner.actTroop.EffectListContain(49) && owner.actWeapon.ability.damageType == 1))
+                    if((owner.actTroop.EffectListContain(TroopEffect.QUICKSHOOT_BEEM) && owner.actWeapon.ability.damageType == 4) || (owner.actTroop.EffectListContain(TroopEffect.QUICKSHOOT_PHY) && owner.actWeapon.ability.damageType == 1))
                     {
                         owner.enemySelect.localPosition = BattleController.PointToPostion(owner.actTroop.point);
                         owner.enemySelect.MoveToLocal(BattleController.PointToPostion(owner.selectPoint), .5f);
                         yield return new WaitForSeconds(.5f);
 
 
-                        if (owner.actWeapon.ability.damageType == 3 && targetTroop.Shield != null && targetTroop.Shield.id == 22 && targetTroop.EffectListContain(9) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                        if (owner.actWeapon.ability.damageType == 3 && targetTroop.Shield != null && targetTroop.Shield.id == 22 && targetTroop.EffectListContain(TroopEffect.BEEM_FIELD) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                         {
                             yield return StartCoroutine(AttackEnemyShield());
                         }
-                        else if (owner.actWeapon.ability.damageType == 4 && targetTroop.Shield != null && targetTroop.Shield.id == 23 && targetTroop.EffectListContain(10) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                        else if (owner.actWeapon.ability.damageType == 4 && targetTroop.Shield != null && targetTroop.Shield.id == 23 && targetTroop.EffectListContain(TroopEffect.MAGNETIC_FIELD) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                         {
                             yield return StartCoroutine(AttackEnemyShield());
                         }
-                        else if (targetTroop.Shield != null && targetTroop.Shield.id == 21 && targetTroop.EffectListContain(8) == false && targetTroop.EffectListContain(3) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
+                        else if (targetTroop.Shield != null && targetTroop.Shield.id == 21 && targetTroop.EffectListContain(TroopEffect.BARRIER) == false && targetTroop.EffectListContain(TroopEffect.DISARM) == false && targetTroop.EffectListContain(12) == false && targetTroop.currentEnergy >= targetTroop.Shield.energy)
                         {
                             yield return StartCoroutine(AttackEnemyShield());
                         }

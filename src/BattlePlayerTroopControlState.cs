@@ -245,7 +245,7 @@ public class BattlePlayerTroopControlState : BattleState
 			{
 				list.Add(LanguageCollect.Instance.GetMenuName(1860));
 			}
-			if (currentTroop.EffectListContain(15))
+			if (currentTroop.EffectListContain(TroopEffect.DIVING))
 			{
 				list.Add(LanguageCollect.Instance.GetMenuName(2238));
 			}
@@ -258,7 +258,7 @@ public class BattlePlayerTroopControlState : BattleState
 				int num = i;
 				// Ability 1 is hidden while effect 15 is active. The extra entry added for effect
 				// 15 takes its place.
-				if (currentTroop.Ablitys[num].id == 1 && currentTroop.EffectListContain(15))
+				if (currentTroop.Ablitys[num].id == 1 && currentTroop.EffectListContain(TroopEffect.DIVING))
 				{
 					continue;
 				}
@@ -327,7 +327,7 @@ public class BattlePlayerTroopControlState : BattleState
 				MapTile tile = owner.GetTile(point);
 				// Selecting another visible troop re-enters this state for it. Enemy-side troops
 				// with effect 15 count as not selectable.
-				if (tile.troop != null && tile.discover && ((tile.troop.Side != Sides.Enemy && tile.troop.Side != Sides.EnemyAid) || !tile.troop.EffectListContain(15)))
+				if (tile.troop != null && tile.discover && ((tile.troop.Side != Sides.Enemy && tile.troop.Side != Sides.EnemyAid) || !tile.troop.EffectListContain(TroopEffect.DIVING)))
 				{
 					owner.indicator.localPosition = BattleController.PointToPostion(point);
 					owner.selectPoint = point;
@@ -432,7 +432,7 @@ public class BattlePlayerTroopControlState : BattleState
 		// An enemy troop with effect 15 on a path tile stops the move here. The troop stays on the
 		// tile it reached before this step, and the undo backup is dropped so the move cannot be
 		// cancelled.
-		if (newTile.troop != null && newTile.troop.CheckEnemy(currentTroop) && newTile.troop.EffectListContain(15))
+		if (newTile.troop != null && newTile.troop.CheckEnemy(currentTroop) && newTile.troop.EffectListContain(TroopEffect.DIVING))
 		{
 			MapTile mapTile = owner.GetTile(beginPoint);
 			currentTroop.moveBackUp = null;
@@ -451,10 +451,10 @@ public class BattlePlayerTroopControlState : BattleState
 			// The ambusher can strike only with a weapon whose ability target is 1, that it has
 			// the energy for, and that none of effects 3, 5 or 12 (plus 6 for weapon 0, 7 for
 			// weapon 1) block. Weapon 0 is preferred when both qualify.
-			if ((newTile.troop.Weapons[0] != null && !newTile.troop.EffectListContain(3) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(6) && newTile.troop.Weapons[0].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[0].Energy) || (newTile.troop.Weapons[1] != null && !newTile.troop.EffectListContain(3) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(7) && newTile.troop.Weapons[1].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[1].Energy))
+			if ((newTile.troop.Weapons[0] != null && !newTile.troop.EffectListContain(TroopEffect.DISARM) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(6) && newTile.troop.Weapons[0].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[0].Energy) || (newTile.troop.Weapons[1] != null && !newTile.troop.EffectListContain(TroopEffect.DISARM) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(7) && newTile.troop.Weapons[1].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[1].Energy))
 			{
 				int order = 0;
-				order = ((newTile.troop.Weapons[0] != null && !newTile.troop.EffectListContain(3) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(6) && newTile.troop.Weapons[0].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[0].Energy) ? 0 : 1);
+				order = ((newTile.troop.Weapons[0] != null && !newTile.troop.EffectListContain(TroopEffect.DISARM) && !newTile.troop.EffectListContain(5) && !newTile.troop.EffectListContain(12) && !newTile.troop.EffectListContain(6) && newTile.troop.Weapons[0].ability.target == 1 && newTile.troop.currentEnergy >= newTile.troop.Weapons[0].Energy) ? 0 : 1);
 				owner.enemySelect.localPosition = BattleController.PointToPostion(point);
 				owner.enemySelect.gameObject.SetActive(value: true);
 				owner.enemySelect.MoveToLocal(BattleController.PointToPostion(currentTroop.point), 0.2f);
@@ -582,7 +582,7 @@ public class BattlePlayerTroopControlState : BattleState
 			{
 				// The button is still added but disabled, so its index keeps lining up with the
 				// menu text. Organic units skip the energy check.
-				if (currentTroop.EffectListContain(3) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(6) || currentTroop.EffectListContain(12) || (currentTroop.EffectListContain(11) && currentTroop.Weapons[0].ability.target == 1) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons[0].Energy))
+				if (currentTroop.EffectListContain(TroopEffect.DISARM) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(6) || currentTroop.EffectListContain(12) || (currentTroop.EffectListContain(11) && currentTroop.Weapons[0].ability.target == 1) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons[0].Energy))
 				{
 					owner.troopActCtrl.buttons[num].GetComponent<TalkUIButton>().Enable(curbuttonauto: false);
 				}
@@ -595,7 +595,7 @@ public class BattlePlayerTroopControlState : BattleState
 			}
 			if (currentTroop.Weapons[1] != null)
 			{
-				if (currentTroop.EffectListContain(3) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(7) || currentTroop.EffectListContain(12) || (currentTroop.EffectListContain(11) && currentTroop.Weapons[1].ability.target == 1) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons[1].Energy))
+				if (currentTroop.EffectListContain(TroopEffect.DISARM) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(7) || currentTroop.EffectListContain(12) || (currentTroop.EffectListContain(11) && currentTroop.Weapons[1].ability.target == 1) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons[1].Energy))
 				{
 					owner.troopActCtrl.buttons[num].GetComponent<TalkUIButton>().Enable(curbuttonauto: false);
 				}
@@ -626,7 +626,7 @@ public class BattlePlayerTroopControlState : BattleState
 		}
 		if (currentTroop.Weapons[0] != null || currentTroop.Weapons[1] != null)
 		{
-			if (currentTroop.EffectListContain(3) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(12))
+			if (currentTroop.EffectListContain(TroopEffect.DISARM) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(12))
 			{
 				owner.troopActCtrl.buttons[num2].GetComponent<TalkUIButton>().Enable(curbuttonauto: false);
 			}
@@ -637,7 +637,7 @@ public class BattlePlayerTroopControlState : BattleState
 			owner.troopActCtrl.buttons[num2].gameObject.AddComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4551));
 			num2++;
 		}
-		if (currentTroop.EffectListContain(15))
+		if (currentTroop.EffectListContain(TroopEffect.DIVING))
 		{
 			owner.troopActCtrl.buttons[num2].onClick.AddListener(delegate
 			{
@@ -648,11 +648,11 @@ public class BattlePlayerTroopControlState : BattleState
 		}
 		for (int i = 0; i < currentTroop.Ablitys.Count; i++)
 		{
-			if (!currentTroop.Ablitys[i].isAct || (currentTroop.Ablitys[i].id == 1 && currentTroop.EffectListContain(15)))
+			if (!currentTroop.Ablitys[i].isAct || (currentTroop.Ablitys[i].id == 1 && currentTroop.EffectListContain(TroopEffect.DIVING)))
 			{
 				continue;
 			}
-			if (currentTroop.EffectListContain(3) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(12) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Ablitys[i].energy))
+			if (currentTroop.EffectListContain(TroopEffect.DISARM) || currentTroop.EffectListContain(5) || currentTroop.EffectListContain(12) || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Ablitys[i].energy))
 			{
 				owner.troopActCtrl.buttons[num2].GetComponent<TalkUIButton>().Enable(curbuttonauto: false);
 			}

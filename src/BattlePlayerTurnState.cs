@@ -409,7 +409,7 @@ public class BattlePlayerTurnState : BattleState
                 {
                     // Enemy troops with effect 15 cannot be inspected; the move range is only
                     // cleared.
-                    if((tile.troop.Side==Sides.Enemy|| tile.troop.Side == Sides.EnemyAid)&&tile.troop.EffectListContain(15))
+                    if((tile.troop.Side==Sides.Enemy|| tile.troop.Side == Sides.EnemyAid)&&tile.troop.EffectListContain(TroopEffect.DIVING))
                     {
                         owner.ClearMoveRange();
                     }

@@ -241,23 +241,23 @@ public class FightCheckController : MonoBehaviour
 
         //防御側のダメージ軽減タイプ設定
         int defenceActionOrder = 0;
-        if(attackWeapon.ability.damageType == 3 && defenceTroop.Shield != null && defenceTroop.Shield.id == 22 && !isAmbush && !defenceTroop.EffectListContain(9) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
+        if(attackWeapon.ability.damageType == 3 && defenceTroop.Shield != null && defenceTroop.Shield.id == 22 && !isAmbush && !defenceTroop.EffectListContain(TroopEffect.BEEM_FIELD) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
         {
             defenceActionOrder = 3;
         }
-        else if(attackWeapon.ability.damageType == 4 && defenceTroop.Shield != null && defenceTroop.Shield.id == 23 && !isAmbush && !defenceTroop.EffectListContain(10) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
+        else if(attackWeapon.ability.damageType == 4 && defenceTroop.Shield != null && defenceTroop.Shield.id == 23 && !isAmbush && !defenceTroop.EffectListContain(TroopEffect.MAGNETIC_FIELD) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
         {
             defenceActionOrder = 3;
         }
-        else if(defenceTroop.Shield != null && defenceTroop.Shield.id == 21 && !isAmbush && !defenceTroop.EffectListContain(8) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
+        else if(defenceTroop.Shield != null && defenceTroop.Shield.id == 21 && !isAmbush && !defenceTroop.EffectListContain(TroopEffect.BARRIER) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12) && defenceTroop.currentEnergy >= defenceTroop.Shield.energy)
         {
             defenceActionOrder = 3;
         }
-        else if (defenceTroop.Weapons[0] != null && defenceTroop.Weapons[0].ability.target == 1 && defenceTroop.currentEnergy >= defenceTroop.Weapons[0].Energy && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(6) && !defenceTroop.EffectListContain(12) && !lockHit && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[0].ability, true).Contains(attackTroop.point))
+        else if (defenceTroop.Weapons[0] != null && defenceTroop.Weapons[0].ability.target == 1 && defenceTroop.currentEnergy >= defenceTroop.Weapons[0].Energy && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(6) && !defenceTroop.EffectListContain(12) && !lockHit && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[0].ability, true).Contains(attackTroop.point))
         {
             defenceActionOrder = 1;
         }
-        else if (defenceTroop.Weapons[1] != null && defenceTroop.Weapons[1].ability.target == 1 && defenceTroop.currentEnergy >= defenceTroop.Weapons[1].Energy && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(7) && !defenceTroop.EffectListContain(12) && !lockHit && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[1].ability, true).Contains(attackTroop.point))
+        else if (defenceTroop.Weapons[1] != null && defenceTroop.Weapons[1].ability.target == 1 && defenceTroop.currentEnergy >= defenceTroop.Weapons[1].Energy && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(7) && !defenceTroop.EffectListContain(12) && !lockHit && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[1].ability, true).Contains(attackTroop.point))
         {
             defenceActionOrder = 2;
         }
@@ -735,7 +735,7 @@ public class FightCheckController : MonoBehaviour
 
             // These enable rules must match the automatic choice in AttackShow, or the two views
             // would disagree on whether a counter is possible.
-            if (!lockHit && defenceTroop.currentEnergy >= defenceTroop.Weapons[0].Energy && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(6) && !defenceTroop.EffectListContain(12) && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[0].ability, true).Contains(attackTroop.point))
+            if (!lockHit && defenceTroop.currentEnergy >= defenceTroop.Weapons[0].Energy && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(6) && !defenceTroop.EffectListContain(12) && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[0].ability, true).Contains(attackTroop.point))
             {
                 button.GetComponent<SelectOption>().Enable(true);
             }
@@ -758,7 +758,7 @@ public class FightCheckController : MonoBehaviour
 
 
 
-            if (!lockHit && defenceTroop.currentEnergy >= defenceTroop.Weapons[1].Energy && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(7) && !defenceTroop.EffectListContain(12) && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[1].ability, true).Contains(attackTroop.point))
+            if (!lockHit && defenceTroop.currentEnergy >= defenceTroop.Weapons[1].Energy && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(5) && !defenceTroop.EffectListContain(7) && !defenceTroop.EffectListContain(12) && bCtrl.GetWeaponRange(defenceTroop, defenceTroop.Weapons[1].ability, true).Contains(attackTroop.point))
             {
                 button.GetComponent<SelectOption>().Enable(true);
             }
@@ -780,17 +780,17 @@ public class FightCheckController : MonoBehaviour
              */
             if (defenceTroop.Shield.id == 22)
             {
-                button.GetComponent<SelectOption>().Enable(attackWeapon.ability.damageType == 3 && !isAmbush && defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !defenceTroop.EffectListContain(9) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12));
+                button.GetComponent<SelectOption>().Enable(attackWeapon.ability.damageType == 3 && !isAmbush && defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !defenceTroop.EffectListContain(TroopEffect.BEEM_FIELD) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12));
             }
             else if (defenceTroop.Shield.id == 23)
             {
-                button.GetComponent<SelectOption>().Enable(attackWeapon.ability.damageType == 4 && !isAmbush && defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !defenceTroop.EffectListContain(10) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12));
+                button.GetComponent<SelectOption>().Enable(attackWeapon.ability.damageType == 4 && !isAmbush && defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !defenceTroop.EffectListContain(TroopEffect.MAGNETIC_FIELD) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12));
             }
             else
             {
                 // Every other shield id is handled as the general shield and uses effect 8 as its
                 // blocker.
-                button.GetComponent<SelectOption>().Enable(defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !isAmbush && !defenceTroop.EffectListContain(8) && !defenceTroop.EffectListContain(3) && !defenceTroop.EffectListContain(12));
+                button.GetComponent<SelectOption>().Enable(defenceTroop.currentEnergy >= defenceTroop.Shield.energy && !isAmbush && !defenceTroop.EffectListContain(TroopEffect.BARRIER) && !defenceTroop.EffectListContain(TroopEffect.DISARM) && !defenceTroop.EffectListContain(12));
             }
 
 
@@ -882,15 +882,15 @@ public class FightCheckController : MonoBehaviour
         {
             valuelist.Add(LanguageCollect.Instance.GetMenuName(1670), "100%");
         }
-        else if (weapon.ability.damageType == 4 && target.EffectListContain(55))
+        else if (weapon.ability.damageType == 4 && target.EffectListContain(TroopEffect.CONVERGING_GUARD))
         {
             valuelist.Add(LanguageCollect.Instance.GetMenuName(1707), "0%");
         }
-        else if (attack.EffectListContain(34))
+        else if (attack.EffectListContain(TroopEffect.READY_ACTION))
         {
             valuelist.Add(LanguageCollect.Instance.GetMenuName(1686), "100%");
         }
-        else if (attack.EffectListContain(68))
+        else if (attack.EffectListContain(TroopEffect.LOMBARDY))
         {
             valuelist.Add(LanguageCollect.Instance.GetMenuName(2893), "100%");
         }
@@ -939,19 +939,19 @@ public class FightCheckController : MonoBehaviour
             // 効果による回避補正
             foreach (TroopEffect itrEffect in target.effectList)
             {
-                if (itrEffect.effect.id == 64)
+                if (itrEffect.effect.id == TroopEffectType.Tag)
                 {
                     valuelist.Add(LanguageCollect.Instance.GetMenuName(2566), "+ 20%");
                 }
-                if (itrEffect.effect.id == 39 && target.unit.Type == 1)
+                if (itrEffect.effect.id == TroopEffect.ASSASSIN_FLY && target.unit.Type == 1)
                 {
                     valuelist.Add(LanguageCollect.Instance.GetMenuName(1691), "- 30%");
                 }
-                if (itrEffect.effect.id == 44)
+                if (itrEffect.effect.id == TroopEffect.EW)
                 {
                     valuelist.Add(LanguageCollect.Instance.GetMenuName(1696), "- 30%");
                 }
-                if (itrEffect.effect.id == 51)
+                if (itrEffect.effect.id == TroopEffect.SWING)
                 {
                     if (target.unit.Type == 2 || target.unit.Type == 3 || target.unit.Type == 4)
                     {
@@ -980,7 +980,7 @@ public class FightCheckController : MonoBehaviour
             }
 
             // 効果による命中補正
-            if (attack.EffectListContain(59))
+            if (attack.EffectListContain(TroopEffect.RAILGUN_EX))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1711), "+ 10%");
             }
@@ -1008,7 +1008,7 @@ public class FightCheckController : MonoBehaviour
 
 
         //反射による補正
-        if (enemy.EffectListContain(63))
+        if (enemy.EffectListContain(TroopEffect.MENTALLY_POWER))
         {
             valuelist.Add(LanguageCollect.Instance.GetMenuName(2565), "- " + totalDamage);
         }
@@ -1081,7 +1081,7 @@ public class FightCheckController : MonoBehaviour
 
 
             // 効果による補正
-            if (attack.EffectListContain(38))
+            if (attack.EffectListContain(TroopEffect.QUICKSHOOT))
             {
                 if (weapon.ability.id == 1)
                 {
@@ -1089,74 +1089,74 @@ public class FightCheckController : MonoBehaviour
                     damageRate += 0.5;
                 }
             }
-            if (enemy.EffectListContain(37))
+            if (enemy.EffectListContain(TroopEffect.CONCENTRATE))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1689), "- " + (int)(totalDamage * 0.3));
                 damageRate -= 0.3;
             }
-            if (attack.EffectListContain(42) && attack.unit.Type == 1)
+            if (attack.EffectListContain(TroopEffect.CELL_PRODUCTION) && attack.unit.Type == 1)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1694), "+ " + (int)(totalDamage * 0.3));
                 damageRate += 0.3;
             }
             // This uses the non-short-circuit &, but both sides are plain bools, so the result is
             // the same as &&.
-            if (enemy.EffectListContain(45) & countAttack)
+            if (enemy.EffectListContain(TroopEffect.DEFEND) & countAttack)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1697), "- " + (int)(totalDamage * 0.7));
                 damageRate -= 0.7;
             }
-            if (attack.EffectListContain(46) && attack.unit.Type == 2)
+            if (attack.EffectListContain(TroopEffect.BACKSTAGE) && attack.unit.Type == 2)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1698), "+ " + (int)(totalDamage * 0.4));
                 damageRate += 0.4;
             }
-            if (attack.EffectListContain(47) && attack.unit.Type == 3)
+            if (attack.EffectListContain(TroopEffect.HIDE_TACTIC) && attack.unit.Type == 3)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1699), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(53) && attack.unit.Type == 1)
+            if (attack.EffectListContain(TroopEffect.RETALIATION) && attack.unit.Type == 1)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1705), "+ " + (int)(totalDamage * 0.3));
                 damageRate += 0.3;
             }
-            if (attack.EffectListContain(54) && weapon.ability.damageType == 2)
+            if (attack.EffectListContain(TroopEffect.RAILGUN) && weapon.ability.damageType == 2)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1706), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(56))
+            if (attack.EffectListContain(TroopEffect.DAWN))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1708), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(57) && weapon.ability.id == 4)
+            if (attack.EffectListContain(TroopEffect.GUIDE) && weapon.ability.id == 4)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1709), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(58) && weapon.ability.id == 10)
+            if (attack.EffectListContain(TroopEffect.LANDMINE_TACTICS) && weapon.ability.id == 10)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1710), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(59))
+            if (attack.EffectListContain(TroopEffect.RAILGUN_EX))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1711), "+ " + (int)(totalDamage * 0.2));
                 damageRate += 0.2;
             }
-            if (attack.EffectListContain(60) && attack.unit.flagShip)
+            if (attack.EffectListContain(TroopEffect.FLAGSHIP_GUIDE) && attack.unit.flagShip)
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(1712), "+ " + totalDamage);
                 damageRate += 1;
             }
-            if (attack.EffectListContain(67))
+            if (attack.EffectListContain(TroopEffect.DOOM))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(2892), "+ " + (int)(totalDamage * 0.5));
                 damageRate += 0.5;
             }
-            if (attack.EffectListContain(69))
+            if (attack.EffectListContain(TroopEffect.ALLSPEED_BOOST))
             {
                 valuelist.Add(LanguageCollect.Instance.GetMenuName(2894), "+ " + (int)(totalDamage * 0.2));
                 damageRate += 0.2;

@@ -235,7 +235,7 @@ public class FightController : MonoBehaviour
         bool ambush = false;
         // The ambush rule counts when the enemy has effect 15, or effect 41 with a target-1 weapon
         // of range above 1.
-        if (ai.EffectListContain(15) || (ai.EffectListContain(41) && ai.Weapons[enemyWeaponOrder].ability.target == 1 && ai.Weapons[enemyWeaponOrder].ability.range > 1))
+        if (ai.EffectListContain(TroopEffect.DIVING) || (ai.EffectListContain(TroopEffect.LANDMINE) && ai.Weapons[enemyWeaponOrder].ability.target == 1 && ai.Weapons[enemyWeaponOrder].ability.range > 1))
         {
             ambush = true;
         }
@@ -313,19 +313,19 @@ public class FightController : MonoBehaviour
         troopFace = playerTroop.GetFacing(enemyTroop);
         // A shield is raised only when the defender can pay its energy and the matching breakdown
         // effect (9, 10 or 8) is absent.
-        if (playerTroop.Weapons[playerWeaponOrder].ability.damageType == 3 && enemyTroop.Shield != null && enemyTroop.Shield.id == 22 && !enemyTroop.EffectListContain(9) && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
+        if (playerTroop.Weapons[playerWeaponOrder].ability.damageType == 3 && enemyTroop.Shield != null && enemyTroop.Shield.id == 22 && !enemyTroop.EffectListContain(TroopEffect.BEEM_FIELD) && !enemyTroop.EffectListContain(TroopEffect.DISARM) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
         {
             yield return StartCoroutine(FightUIIn());
             yield return StartCoroutine(DirectHit(true, false, false));
             yield return StartCoroutine(FightUIOut());
         }
-        else if (playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4 && enemyTroop.Shield != null && enemyTroop.Shield.id == 23 && !enemyTroop.EffectListContain(10) && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
+        else if (playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4 && enemyTroop.Shield != null && enemyTroop.Shield.id == 23 && !enemyTroop.EffectListContain(TroopEffect.MAGNETIC_FIELD) && !enemyTroop.EffectListContain(TroopEffect.DISARM) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
         {
             yield return StartCoroutine(FightUIIn());
             yield return StartCoroutine(DirectHit(true, false, false));
             yield return StartCoroutine(FightUIOut());
         }
-        else if (enemyTroop.Shield != null && enemyTroop.Shield.id == 21 && !enemyTroop.EffectListContain(8) && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
+        else if (enemyTroop.Shield != null && enemyTroop.Shield.id == 21 && !enemyTroop.EffectListContain(TroopEffect.BARRIER) && !enemyTroop.EffectListContain(TroopEffect.DISARM) && !enemyTroop.EffectListContain(12) && enemyTroop.currentEnergy >= enemyTroop.Shield.energy)
         {
             yield return StartCoroutine(FightUIIn());
             yield return StartCoroutine(DirectHit(true, false, false));
@@ -337,7 +337,7 @@ public class FightController : MonoBehaviour
             // A counter needs a target-1 weapon with enough energy, no fault on that slot (6 for
             // slot 0, 7 for slot 1), no effect 3, 5 or 12, and the attacker inside that weapon's
             // range.
-            if (enemyTroop.Weapons[0] != null && enemyTroop.Weapons[0].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[0].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(6) && !enemyTroop.EffectListContain(12))
+            if (enemyTroop.Weapons[0] != null && enemyTroop.Weapons[0].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[0].Energy && !enemyTroop.EffectListContain(TroopEffect.DISARM) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(6) && !enemyTroop.EffectListContain(12))
             {
                 // A hit from behind blocks the counter unless the defender has ability 18.
                 if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
@@ -352,7 +352,7 @@ public class FightController : MonoBehaviour
                     }
                 }
             }
-            if (!countered && enemyTroop.Weapons[1] != null && enemyTroop.Weapons[1].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[1].Energy && !enemyTroop.EffectListContain(3) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(7) && !enemyTroop.EffectListContain(12))
+            if (!countered && enemyTroop.Weapons[1] != null && enemyTroop.Weapons[1].ability.target == 1 && enemyTroop.currentEnergy >= enemyTroop.Weapons[1].Energy && !enemyTroop.EffectListContain(TroopEffect.DISARM) && !enemyTroop.EffectListContain(5) && !enemyTroop.EffectListContain(7) && !enemyTroop.EffectListContain(12))
             {
                 if (troopFace != Facings.Back || enemyTroop.unit.AblityIds.Contains(18))
                 {
@@ -601,10 +601,10 @@ public class FightController : MonoBehaviour
                             // enemyDead stays false, later shots in the volley can still land.
                             if (enemyTroop.CheckDead() == 1)
                             {
-                                if (enemyTroop.EffectListContain(61))
+                                if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     enemyTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -731,10 +731,10 @@ public class FightController : MonoBehaviour
                         playerExp += playerTroop.unit.GetDamageExp(damage);
                         if (enemyTroop.CheckDead() == 1)
                         {
-                            if (enemyTroop.EffectListContain(61))
+                            if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                             {
                                 enemyTroop.currentPower = 1;
-                                yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                             }
                             else
                             {
@@ -822,11 +822,11 @@ public class FightController : MonoBehaviour
             if (playerTroop.currentEnergy >= playerTroop.Weapons[playerWeaponOrder].Energy && !enemyDead)
             {
                 int re = 0;
-                if (playerTroop.EffectListContain(48) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4)
+                if (playerTroop.EffectListContain(TroopEffect.QUICKSHOOT_BEEM) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4)
                 {
                     re = 1;
                 }
-                else if (playerTroop.EffectListContain(49) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
+                else if (playerTroop.EffectListContain(TroopEffect.QUICKSHOOT_PHY) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
                 {
                     re = 2;
                 }
@@ -949,10 +949,10 @@ public class FightController : MonoBehaviour
                                     playerExp += playerTroop.unit.GetDamageExp(damage);
                                     if (enemyTroop.CheckDead() == 1)
                                     {
-                                        if (enemyTroop.EffectListContain(61))
+                                        if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                                         {
                                             enemyTroop.currentPower = 1;
-                                            yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                            yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                                         }
                                         else
                                         {
@@ -1055,10 +1055,10 @@ public class FightController : MonoBehaviour
                                 playerExp += playerTroop.unit.GetDamageExp(damage);
                                 if (enemyTroop.CheckDead() == 1)
                                 {
-                                    if (enemyTroop.EffectListContain(61))
+                                    if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                                     {
                                         enemyTroop.currentPower = 1;
-                                        yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                        yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                                     }
                                     else
                                     {
@@ -1278,10 +1278,10 @@ public class FightController : MonoBehaviour
                             enemyExp += enemyTroop.unit.GetDamageExp(damage);
                             if (playerTroop.CheckDead() == 1)
                             {
-                                if (playerTroop.EffectListContain(61))
+                                if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     playerTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -1395,10 +1395,10 @@ public class FightController : MonoBehaviour
                         enemyExp += enemyTroop.unit.GetDamageExp(damage);
                         if (playerTroop.CheckDead() == 1)
                         {
-                            if (playerTroop.EffectListContain(61))
+                            if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                             {
                                 playerTroop.currentPower = 1;
-                                yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                             }
                             else
                             {
@@ -1485,11 +1485,11 @@ public class FightController : MonoBehaviour
             if (enemyTroop.currentEnergy >= enemyTroop.Weapons[enemyWeaponOrder].Energy && !playerDead)
             {
                 int re = 0;
-                if (enemyTroop.EffectListContain(48) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 4)
+                if (enemyTroop.EffectListContain(TroopEffect.QUICKSHOOT_BEEM) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 4)
                 {
                     re = 1;
                 }
-                else if (enemyTroop.EffectListContain(49) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
+                else if (enemyTroop.EffectListContain(TroopEffect.QUICKSHOOT_PHY) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
                 {
                     re = 2;
                 }
@@ -1579,10 +1579,10 @@ public class FightController : MonoBehaviour
                                     enemyExp += enemyTroop.unit.GetDamageExp(damage);
                                     if (playerTroop.CheckDead() == 1)
                                     {
-                                        if (playerTroop.EffectListContain(61))
+                                        if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                                         {
                                             playerTroop.currentPower = 1;
-                                            yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                            yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                                         }
                                         else
                                         {
@@ -1685,10 +1685,10 @@ public class FightController : MonoBehaviour
                                 enemyExp += enemyTroop.unit.GetDamageExp(damage);
                                 if (playerTroop.CheckDead() == 1)
                                 {
-                                    if (playerTroop.EffectListContain(61))
+                                    if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                                     {
                                         playerTroop.currentPower = 1;
-                                        yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                        yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                                     }
                                     else
                                     {
@@ -1774,10 +1774,10 @@ public class FightController : MonoBehaviour
         {
             // A troop that has effect 61 survives at 1 power and only shows the effect's name.
             // There is no kill credit and no death.
-            if (playerTroop.EffectListContain(61))
+            if (playerTroop.EffectListContain(TroopEffect.AUTISM))
             {
                 playerTroop.currentPower = 1;
-                yield return StartCoroutine(playerTroop.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(playerTroop.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -1845,10 +1845,10 @@ public class FightController : MonoBehaviour
         yield return StartCoroutine(enemyTroop.AllValueChange(enemyBeginPow, enemyTroop.currentPower, enemyBeginEn, enemyTroop.currentEnergy, enemyBeginMorale, enemyTroop.currentMorale));
         if (enemyDead)
         {
-            if (enemyTroop.EffectListContain(61))
+            if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
             {
                 enemyTroop.currentPower = 1;
-                yield return StartCoroutine(enemyTroop.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(enemyTroop.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -2051,10 +2051,10 @@ public class FightController : MonoBehaviour
                     playerExp += playerTroop.unit.GetDamageExp(damage);
                     if (enemyTroop.CheckDead() == 1)
                     {
-                        if (enemyTroop.EffectListContain(61))
+                        if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                         {
                             enemyTroop.currentPower = 1;
-                            yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                            yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                         }
                         else
                         {
@@ -2170,10 +2170,10 @@ public class FightController : MonoBehaviour
                             enemyExp += enemyTroop.unit.GetDamageExp(damage);
                             if (playerTroop.CheckDead() == 1)
                             {
-                                if (playerTroop.EffectListContain(61))
+                                if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     playerTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -2224,11 +2224,11 @@ public class FightController : MonoBehaviour
             if (playerTroop.currentEnergy >= playerTroop.Weapons[playerWeaponOrder].Energy && !playerDead && !enemyDead)
             {
                 int re = 0;
-                if (playerTroop.EffectListContain(48) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4)
+                if (playerTroop.EffectListContain(TroopEffect.QUICKSHOOT_BEEM) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 4)
                 {
                     re = 1;
                 }
-                else if (playerTroop.EffectListContain(49) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
+                else if (playerTroop.EffectListContain(TroopEffect.QUICKSHOOT_PHY) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
                 {
                     re = 2;
                 }
@@ -2267,10 +2267,10 @@ public class FightController : MonoBehaviour
                             playerExp += playerTroop.unit.GetDamageExp(damage);
                             if (enemyTroop.CheckDead() == 1)
                             {
-                                if (enemyTroop.EffectListContain(61))
+                                if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     enemyTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -2406,10 +2406,10 @@ public class FightController : MonoBehaviour
                     enemyExp += enemyTroop.unit.GetDamageExp(damage);
                     if (playerTroop.CheckDead() == 1)
                     {
-                        if (playerTroop.EffectListContain(61))
+                        if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                         {
                             playerTroop.currentPower = 1;
-                            yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                            yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                         }
                         else
                         {
@@ -2520,10 +2520,10 @@ public class FightController : MonoBehaviour
                             playerExp += playerTroop.unit.GetDamageExp(damage);
                             if (enemyTroop.CheckDead() == 1)
                             {
-                                if (enemyTroop.EffectListContain(61))
+                                if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     enemyTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(false, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -2575,11 +2575,11 @@ public class FightController : MonoBehaviour
             if (enemyTroop.currentEnergy >= enemyTroop.Weapons[enemyWeaponOrder].Energy && !playerDead && !enemyDead)
             {
                 int re = 0;
-                if (enemyTroop.EffectListContain(48) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 4)
+                if (enemyTroop.EffectListContain(TroopEffect.QUICKSHOOT_BEEM) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 4)
                 {
                     re = 1;
                 }
-                else if (enemyTroop.EffectListContain(49) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
+                else if (enemyTroop.EffectListContain(TroopEffect.QUICKSHOOT_PHY) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
                 {
                     re = 2;
                 }
@@ -2618,10 +2618,10 @@ public class FightController : MonoBehaviour
                             enemyExp += enemyTroop.unit.GetDamageExp(damage);
                             if (playerTroop.CheckDead() == 1)
                             {
-                                if (playerTroop.EffectListContain(61))
+                                if (playerTroop.EffectListContain(TroopEffect.AUTISM))
                                 {
                                     playerTroop.currentPower = 1;
-                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(61)));
+                                    yield return StartCoroutine(uiCtrl.AddBuff(true, new TroopEffect(TroopEffect.AUTISM)));
                                 }
                                 else
                                 {
@@ -2689,10 +2689,10 @@ public class FightController : MonoBehaviour
         yield return StartCoroutine(playerTroop.AllValueChange(playerBeginPow, playerTroop.currentPower, playerBeginEn, playerTroop.currentEnergy, playerBeginMorale, playerTroop.currentMorale));
         if (playerDead)
         {
-            if (playerTroop.EffectListContain(61))
+            if (playerTroop.EffectListContain(TroopEffect.AUTISM))
             {
                 playerTroop.currentPower = 1;
-                yield return StartCoroutine(playerTroop.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(playerTroop.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -2746,10 +2746,10 @@ public class FightController : MonoBehaviour
         yield return StartCoroutine(enemyTroop.AllValueChange(enemyBeginPow, enemyTroop.currentPower, enemyBeginEn, enemyTroop.currentEnergy, enemyBeginMorale, enemyTroop.currentMorale));
         if (enemyDead)
         {
-            if (enemyTroop.EffectListContain(61))
+            if (enemyTroop.EffectListContain(TroopEffect.AUTISM))
             {
                 enemyTroop.currentPower = 1;
-                yield return StartCoroutine(enemyTroop.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(enemyTroop.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             playerTroop.killTroops.Add(enemyTroop);
             yield return StartCoroutine(enemyTroop.DeadShow());
@@ -2851,7 +2851,7 @@ public class FightController : MonoBehaviour
                 Weapon longWeapon = playerTroop.Weapons[playerWeaponOrder];
             }
             // Effect 15 on the attacker shows effect 30 and replaces the facing entries.
-            if (enemyTroop.EffectListContain(15))
+            if (enemyTroop.EffectListContain(TroopEffect.DIVING))
             {
                 list.Add(new TroopEffect(30));
             }
@@ -2904,7 +2904,7 @@ public class FightController : MonoBehaviour
             {
                 list.Add(new TroopEffect(17));
             }
-            if (playerTroop.EffectListContain(15))
+            if (playerTroop.EffectListContain(TroopEffect.DIVING))
             {
                 list.Add(new TroopEffect(30));
             }
@@ -3061,7 +3061,7 @@ public class FightController : MonoBehaviour
             int rannum = UnityEngine.Random.Range(0, 100);
             if (rannum < 10)
             {
-                TroopEffect newEffect = new TroopEffect(8, 3);
+                TroopEffect newEffect = new TroopEffect(TroopEffect.BARRIER, 3);
                 rooter.AddEffect(newEffect);
                 showList.Add(newEffect);
             }
@@ -3074,7 +3074,7 @@ public class FightController : MonoBehaviour
                 int rannum = UnityEngine.Random.Range(0, 100);
                 if (rannum < 15)
                 {
-                    TroopEffect newEffect = new TroopEffect(9, 3);
+                    TroopEffect newEffect = new TroopEffect(TroopEffect.BEEM_FIELD, 3);
                     rooter.AddEffect(newEffect);
                     showList.Add(newEffect);
                 }
@@ -3085,7 +3085,7 @@ public class FightController : MonoBehaviour
             int rannum = UnityEngine.Random.Range(0, 100);
             if (rannum < 15)
             {
-                TroopEffect newEffect = new TroopEffect(10, 3);
+                TroopEffect newEffect = new TroopEffect(TroopEffect.MAGNETIC_FIELD, 3);
                 rooter.AddEffect(newEffect);
                 showList.Add(newEffect);
             }
@@ -3119,9 +3119,9 @@ public class FightController : MonoBehaviour
         if (playerAttack && !counter || !playerAttack && counter)
         {
             rooter = enemyTroop;
-            if (playerTroop.EffectListContain(40) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
+            if (playerTroop.EffectListContain(TroopEffect.FIRE) && playerTroop.Weapons[playerWeaponOrder].ability.damageType == 1)
             {
-                TroopEffect newEffect = new TroopEffect(2, 3);
+                TroopEffect newEffect = new TroopEffect(TroopEffectType.Corrosion, 3);
                 rooter.AddEffect(newEffect);
                 showList.Add(newEffect);
             }
@@ -3129,9 +3129,9 @@ public class FightController : MonoBehaviour
         else
         {
             rooter = playerTroop;
-            if (enemyTroop.EffectListContain(40) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
+            if (enemyTroop.EffectListContain(TroopEffect.FIRE) && enemyTroop.Weapons[enemyWeaponOrder].ability.damageType == 1)
             {
-                TroopEffect newEffect = new TroopEffect(2, 3);
+                TroopEffect newEffect = new TroopEffect(TroopEffectType.Corrosion, 3);
                 rooter.AddEffect(newEffect);
                 showList.Add(newEffect);
             }
@@ -3155,7 +3155,7 @@ public class FightController : MonoBehaviour
         }
         else if (UnityEngine.Random.Range(0, 100) < 3)
         {
-            TroopEffect newEffect = new TroopEffect(1, 3);
+            TroopEffect newEffect = new TroopEffect(TroopEffectType.NuclearHit, 3);
             rooter.AddEffect(newEffect);
             showList.Add(newEffect);
         }

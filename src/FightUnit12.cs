@@ -31,7 +31,7 @@ public class FightUnit12 : MonoBehaviour, IFightUnit
         // Move, Stand and Attack read troop, so SetTroop must be called before any of them. Each
         // one re-applies the diving or surface look, because EnemyHit may have switched it to
         // surface.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -59,7 +59,7 @@ public class FightUnit12 : MonoBehaviour, IFightUnit
     //战斗单位自己的待机：一般用于两端循环播放的动画中
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -85,7 +85,7 @@ public class FightUnit12 : MonoBehaviour, IFightUnit
     //战舰进攻 参数为武器编号
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

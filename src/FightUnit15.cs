@@ -39,7 +39,7 @@ public class FightUnit15 : MonoBehaviour, IFightUnit
         // Effect 15 shows the dive overlay and the "diving" state and hides the lastFire flames.
         // Otherwise the surfaced look is restored. The same choice repeats in Stand and Attack, so
         // every entry point resets the pose.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -65,7 +65,7 @@ public class FightUnit15 : MonoBehaviour, IFightUnit
     }
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -89,7 +89,7 @@ public class FightUnit15 : MonoBehaviour, IFightUnit
     }
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

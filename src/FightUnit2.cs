@@ -43,7 +43,7 @@ public class FightUnit2 : MonoBehaviour, IFightUnit
     {
         // Troops with effect 15 show the dive hatch and the "diving" clip, with the exhaust
         // hidden. All others show the "normal" clip with the exhaust visible.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -73,7 +73,7 @@ public class FightUnit2 : MonoBehaviour, IFightUnit
     /// </summary>
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -100,7 +100,7 @@ public class FightUnit2 : MonoBehaviour, IFightUnit
     /// </summary>
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

@@ -56,7 +56,7 @@ public class FightUnit28 : MonoBehaviour, IFightUnit
     /// </summary>
     public IEnumerator Move()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -86,7 +86,7 @@ public class FightUnit28 : MonoBehaviour, IFightUnit
 
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -113,7 +113,7 @@ public class FightUnit28 : MonoBehaviour, IFightUnit
 
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

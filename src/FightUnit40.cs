@@ -46,7 +46,7 @@ public class FightUnit40 : MonoBehaviour, IFightUnit
     {
         // The same surfaced/diving switch is repeated in Stand and Attack, so each entry point
         // sets the look from the troop's current effects rather than relying on a previous call.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             // While diving, the dive visual is shown and the exhaust flames are hidden; the else
             // branch reverses both so the two states never show together.
@@ -86,7 +86,7 @@ public class FightUnit40 : MonoBehaviour, IFightUnit
     /// <returns></returns>
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
 
@@ -119,7 +119,7 @@ public class FightUnit40 : MonoBehaviour, IFightUnit
     //普通攻击
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
 

@@ -32,7 +32,7 @@ public class FightUnit42 : MonoBehaviour,IFightUnit {
 		// Effect 15 puts the unit in its diving look: dive overlay on and exhaust fires hidden.
 		// Stand and Attack repeat the same branch so the look is correct whichever of them runs
 		// first.
-		if(this.troop.EffectListContain(15)){				//干扰
+		if(this.troop.EffectListContain(TroopEffect.DIVING)){				//干扰
 			dive.SetActive(true);
 			commonAnim.Play("diving");
 			for(int i=0;i<lastFire.Length;i++){
@@ -52,7 +52,7 @@ public class FightUnit42 : MonoBehaviour,IFightUnit {
 		yield return new WaitForSeconds (1.0f);
 	}
 	public IEnumerator Stand(){
-		if(this.troop.EffectListContain(15)){
+		if(this.troop.EffectListContain(TroopEffect.DIVING)){
 			dive.SetActive(true);
 			commonAnim.Play("diving");
 			for(int i=0;i<lastFire.Length;i++){

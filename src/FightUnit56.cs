@@ -51,7 +51,7 @@ public class FightUnit56 : MonoBehaviour, IFightUnit {
         // plays and every lastFire object is hidden. Otherwise the cover is hidden, "normal" plays
         // and the fires are shown. Stand and Attack repeat this same check, so the look stays the
         // same whichever coroutine runs first.
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -76,7 +76,7 @@ public class FightUnit56 : MonoBehaviour, IFightUnit {
     //默认状态
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -98,7 +98,7 @@ public class FightUnit56 : MonoBehaviour, IFightUnit {
     //攻击
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

@@ -36,7 +36,7 @@ public class FightUnit67 : MonoBehaviour, IFightUnit
     {
         // Troop effect 15 switches to the diving state and hides the exhaust; troop must already
         // be set through SetTroop or this throws.
-        if (troop.EffectListContain(15))    //进入残心状态
+        if (troop.EffectListContain(TroopEffect.DIVING))    //进入残心状态
         {
             dive.SetActive(true);
             commonAnim.Play("diving");   
@@ -66,7 +66,7 @@ public class FightUnit67 : MonoBehaviour, IFightUnit
     {
 		// Stand repeats the same stance check as Move and snaps straight to the stand point with
 		// no movement.
-		if (troop.EffectListContain(15))    //进入残心状态
+		if (troop.EffectListContain(TroopEffect.DIVING))    //进入残心状态
 		{
 			dive.SetActive(true);
 			commonAnim.Play("diving");   
@@ -90,7 +90,7 @@ public class FightUnit67 : MonoBehaviour, IFightUnit
     //指定武器序号进行攻击，从0开始,0对应武器1，1对应武器2
     public IEnumerator Attack(int weaponOrder)
     {
-		if (troop.EffectListContain(15))    //进入残心状态
+		if (troop.EffectListContain(TroopEffect.DIVING))    //进入残心状态
 		{
 			dive.SetActive(true);
 			commonAnim.Play("diving");   

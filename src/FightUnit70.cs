@@ -46,7 +46,7 @@ public class FightUnit70 : MonoBehaviour,IFightUnit
     /// </summary>
     public IEnumerator Move()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -74,7 +74,7 @@ public class FightUnit70 : MonoBehaviour,IFightUnit
     /// </summary>
     public IEnumerator Stand()
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -104,7 +104,7 @@ public class FightUnit70 : MonoBehaviour,IFightUnit
     /// </summary>
     public IEnumerator Attack(int weaponOrder)
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

@@ -53,7 +53,7 @@ public class FightUnit85 : MonoBehaviour, IFightUnit
 	/// </summary>
 	public IEnumerator Move()
 	{
-		if (troop.EffectListContain(15))
+		if (troop.EffectListContain(TroopEffect.DIVING))
 		{
 			dive.SetActive(true);
 			commonAnim.Play("diving");
@@ -84,7 +84,7 @@ public class FightUnit85 : MonoBehaviour, IFightUnit
 	/// </summary>
 	public IEnumerator Stand()
 	{
-		if (troop.EffectListContain(15))
+		if (troop.EffectListContain(TroopEffect.DIVING))
 		{
 			dive.SetActive(true);
 			commonAnim.Play("diving");
@@ -112,7 +112,7 @@ public class FightUnit85 : MonoBehaviour, IFightUnit
 	/// </summary>
 	public IEnumerator Attack(int weaponOrder)
 	{
-		if (troop.EffectListContain(15))
+		if (troop.EffectListContain(TroopEffect.DIVING))
 		{
 			dive.SetActive(true);
 			commonAnim.Play("diving");

@@ -51,7 +51,7 @@ public class FightUnit98 : MonoBehaviour, IFightUnit
         // Effect 15 on the troop selects the diving look: the dive overlay is shown and the
         // exhausts are hidden. The same block is repeated in Stand and Attack, so a change here
         // has to be made in all three.
-        if(troop.EffectListContain(15))
+        if(troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -80,7 +80,7 @@ public class FightUnit98 : MonoBehaviour, IFightUnit
     public IEnumerator Stand()
     {
 
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");
@@ -109,7 +109,7 @@ public class FightUnit98 : MonoBehaviour, IFightUnit
 	//当飞船行动,未死亡，且本轮攻击目标不是自身时，会最先调用这个方法  需要播放本轮攻击动画
     public IEnumerator Attack(int weaponOrder)                  //weaponOrder为进攻武器在该战斗单位中的编号
     {
-        if (troop.EffectListContain(15))
+        if (troop.EffectListContain(TroopEffect.DIVING))
         {
             dive.SetActive(true);
             commonAnim.Play("diving");

@@ -72,7 +72,7 @@ public class TileInfoController : MonoBehaviour {
 
         // The troop is hidden when the tile is undiscovered, empty, or holds an enemy or enemy-aid
         // troop with effect 15.
-        if(!tile.discover || tile.troop == null || (tile.troop != null && (tile.troop.Side == Sides.Enemy || tile.troop.Side == Sides.EnemyAid) && tile.troop.EffectListContain(15)))
+        if(!tile.discover || tile.troop == null || (tile.troop != null && (tile.troop.Side == Sides.Enemy || tile.troop.Side == Sides.EnemyAid) && tile.troop.EffectListContain(TroopEffect.DIVING)))
         {
             troopBack.SetActive(false);
         }

@@ -393,7 +393,7 @@ public class Troop : MonoBehaviour
         get
         {
             int agile = unit.Agile;
-            if (EffectListContain(60) && unit.flagShip)//战旗+20灵活
+            if (EffectListContain(TroopEffect.FLAGSHIP_GUIDE) && unit.flagShip)//战旗+20灵活
             {
                 agile += 20;
             }
@@ -447,7 +447,7 @@ public class Troop : MonoBehaviour
     {
         // Checks the enemy passed in, not this troop, so it zeroes damage whenever the other side
         // carries effect 63.
-        if (enemy.EffectListContain(63))//缴械
+        if (enemy.EffectListContain(TroopEffect.MENTALLY_POWER))//缴械
         {
             return 0;
         }
@@ -506,66 +506,66 @@ public class Troop : MonoBehaviour
             }
         }
 
-        if (EffectListContain(38) && weapon.ability.id == 1)
+        if (EffectListContain(TroopEffect.QUICKSHOOT) && weapon.ability.id == 1)
         {
             ratio += 0.5;
         }
-        if (enemy.EffectListContain(37))
+        if (enemy.EffectListContain(TroopEffect.CONCENTRATE))
         {
             ratio -= 0.3;
         }
 
-        if (EffectListContain(42) && unit.Type == 1)
+        if (EffectListContain(TroopEffect.CELL_PRODUCTION) && unit.Type == 1)
         {
             ratio += 0.3;
         }
         // The non-short-circuit & still evaluates both operands. The result matches && here
         // because both sides are plain bools with no side effects.
-        if (enemy.EffectListContain(45) & countAttack)
+        if (enemy.EffectListContain(TroopEffect.DEFEND) & countAttack)
         {
             ratio -= 0.7;
         }
-        if (EffectListContain(46) && unit.Type == 2)
+        if (EffectListContain(TroopEffect.BACKSTAGE) && unit.Type == 2)
         {
             ratio += 0.4;
         }
-        if (EffectListContain(47) && unit.Type == 3)
+        if (EffectListContain(TroopEffect.HIDE_TACTIC) && unit.Type == 3)
         {
             ratio += 0.5;
         }
-        if (EffectListContain(53) && unit.Type == 1)
+        if (EffectListContain(TroopEffect.RETALIATION) && unit.Type == 1)
         {
             ratio += 0.3;
         }
-        if (EffectListContain(54) && weapon.ability.damageType == 2)
+        if (EffectListContain(TroopEffect.RAILGUN) && weapon.ability.damageType == 2)
         {
             ratio += 0.5;
         }
-        if (EffectListContain(56))
+        if (EffectListContain(TroopEffect.DAWN))
         {
             ratio += 0.5;
         }
-        if (EffectListContain(57) && weapon.ability.id == 4)
+        if (EffectListContain(TroopEffect.GUIDE) && weapon.ability.id == 4)
         {
             ratio += 0.5;
         }
-        if (EffectListContain(58) && weapon.ability.id == 10)
+        if (EffectListContain(TroopEffect.LANDMINE_TACTICS) && weapon.ability.id == 10)
         {
             ratio += 0.5;
         }
-        if (EffectListContain(59))
+        if (EffectListContain(TroopEffect.RAILGUN_EX))
         {
             ratio += 0.2;
         }
-        if (EffectListContain(60) && unit.flagShip)
+        if (EffectListContain(TroopEffect.FLAGSHIP_GUIDE) && unit.flagShip)
         {
             ratio += 1;
         }
-        if (EffectListContain(67))//引擎过载
+        if (EffectListContain(TroopEffect.DOOM))//引擎过载
         {
             ratio += 0.5;
         }
-        if (EffectListContain(69))//秘术攻势
+        if (EffectListContain(TroopEffect.ALLSPEED_BOOST))//秘术攻势
         {
             ratio += 0.2;
         }
@@ -793,19 +793,19 @@ public class Troop : MonoBehaviour
         // normally prevents duplicates of the same effect.
         foreach (TroopEffect eff in effectList)
         {
-            if (eff.effect.id == 64)//锁定
+            if (eff.effect.id == TroopEffectType.Tag)//锁定
             {
                 add -= 20;
             }
-            if (eff.effect.id == 39 && unit.Type == 1)//小石头
+            if (eff.effect.id == TroopEffect.ASSASSIN_FLY && unit.Type == 1)//小石头
             {
                 add += 30;
             }
-            if (eff.effect.id == 44)//辅助
+            if (eff.effect.id == TroopEffect.EW)//辅助
             {
                 add += 20;
             }
-            if (eff.effect.id == 51)//势力盾
+            if (eff.effect.id == TroopEffect.SWING)//势力盾
             {
                 if (unit.Type == 2 || unit.Type == 3 || unit.Type == 4)
                 {
@@ -988,7 +988,7 @@ public class Troop : MonoBehaviour
                 yield return StartCoroutine(PowerAnim(prePow, currentPower, 511));
             }
         }
-        if (EffectListContain(1))//起火
+        if (EffectListContain(TroopEffectType.NuclearHit))//起火
         {
             int prePow = currentPower;
             // Burn is a flat 100 per turn, whatever the troop's size. Poison is 10% of max power.
@@ -1000,10 +1000,10 @@ public class Troop : MonoBehaviour
             }
             if (tile.discover)
             {
-                yield return StartCoroutine(PowerAnim(prePow, currentPower, Informations.Instance.GetUnitEffect(1).name));
+                yield return StartCoroutine(PowerAnim(prePow, currentPower, Informations.Instance.GetUnitEffect(TroopEffectType.NuclearHit).name));
             }
         }
-        if (EffectListContain(2))//中毒
+        if (EffectListContain(TroopEffectType.Corrosion))//中毒
         {
             int prePow = currentPower;
             int add = (int)(MaxPower * 0.1);
@@ -1014,7 +1014,7 @@ public class Troop : MonoBehaviour
             }
             if (tile.discover)
             {
-                yield return StartCoroutine(PowerAnim(prePow, currentPower, Informations.Instance.GetUnitEffect(2).name));
+                yield return StartCoroutine(PowerAnim(prePow, currentPower, Informations.Instance.GetUnitEffect(TroopEffectType.Corrosion).name));
             }
         }
 
@@ -1023,10 +1023,10 @@ public class Troop : MonoBehaviour
         int deadOrRetreat = CheckDead();
         if (deadOrRetreat == 1)
         {
-            if (EffectListContain(61))//存在免死效果
+            if (EffectListContain(TroopEffect.AUTISM))//存在免死效果
             {
                 currentPower = 1;
-                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -1072,7 +1072,7 @@ public class Troop : MonoBehaviour
                 }
                 else
                 {
-                    if (EffectListContain(15))//潜伏
+                    if (EffectListContain(TroopEffect.DIVING))//潜伏
                     {
                         sr.enabled = false;
                         canvas.enabled = false;
@@ -1146,10 +1146,10 @@ public class Troop : MonoBehaviour
         // On death no power animation plays; the death or effect-61 path runs instead.
         if (CheckDead() == 1)
         {
-            if (EffectListContain(61))//存在免死效果
+            if (EffectListContain(TroopEffect.AUTISM))//存在免死效果
             {
                 currentPower = 1;
-                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -1324,7 +1324,7 @@ public class Troop : MonoBehaviour
             newExp += unit.GetTemptExp(target);
             yield return StartCoroutine(target.TextAnim(2570));
             SoundController.Instance.PlaySound("Effect/UI/join");
-            target.AddEffect(new TroopEffect(65, 1));
+            target.AddEffect(new TroopEffect(TroopEffect.BETRAY, 1));
             // Takes on the tempter's current side and faction, and ReActive lets the converted
             // troop act this turn. Effect 65 lasts 1 turn and undoes the change in BuffPass.
             target.tempSide = Side;
@@ -1383,7 +1383,7 @@ public class Troop : MonoBehaviour
             {
                 time++;
             }
-            target.AddEffect(new TroopEffect(3, time));
+            target.AddEffect(new TroopEffect(TroopEffect.DISARM, time));
 
             yield return StartCoroutine(CheckLevelUp(newExp));
             ActionOver();
@@ -1401,7 +1401,7 @@ public class Troop : MonoBehaviour
 
         newExp = unit.GetActionExp(reduce);
         yield return StartCoroutine(target.TextAnim(2566));
-        target.AddEffect(new TroopEffect(64, 1));
+        target.AddEffect(new TroopEffect(TroopEffectType.Tag, 1));
 
         yield return StartCoroutine(CheckLevelUp(newExp));
         ActionOver();
@@ -1658,11 +1658,11 @@ public class Troop : MonoBehaviour
             // of its power in one attack. Example: 3 hits × a 300 cap = 900.
             damage *= hitCount;
             yield return StartCoroutine(target.HurtAnim(hitCount));
-            if (EffectListContain(40))
+            if (EffectListContain(TroopEffect.FIRE))
             {
                 if (weapon.ability.damageType == 1)//实弹被打击禁techBarrier用
                 {
-                    target.AddEffect(new TroopEffect(2, 3));
+                    target.AddEffect(new TroopEffect(TroopEffectType.Corrosion, 3));
                     yield return StartCoroutine(target.TextAnim(559));
                 }
             }
@@ -1717,10 +1717,10 @@ public class Troop : MonoBehaviour
                 yield return StartCoroutine(target.PowerAnim(beginTargetPower, target.currentPower, target.Shield.name));
                 // Effect 61 leaves the target at 1 power after the zero-power animation has
                 // played. The target counts as neither killed nor giving experience for a kill.
-                if (target.EffectListContain(61))
+                if (target.EffectListContain(TroopEffect.AUTISM))
                 {
                     target.currentPower = 1;
-                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
                 }
                 else
                 {
@@ -1888,11 +1888,11 @@ public class Troop : MonoBehaviour
             int damage = GetDamage(target, weapon, null, counter, false, -1);
             damage *= hitCount;
             yield return StartCoroutine(target.HurtAnim(hitCount));
-            if (EffectListContain(40))
+            if (EffectListContain(TroopEffect.FIRE))
             {
                 if (weapon.ability.damageType == 1)//实弹被打击禁techBarrier用
                 {
-                    target.AddEffect(new TroopEffect(2, 3));
+                    target.AddEffect(new TroopEffect(TroopEffectType.Corrosion, 3));
                     yield return StartCoroutine(target.TextAnim(559));
                 }
             }
@@ -1933,10 +1933,10 @@ public class Troop : MonoBehaviour
             if (stamp == 1)
             {
                 yield return StartCoroutine(target.PowerAnim(beginTargetPower, target.currentPower));
-                if (target.EffectListContain(61))
+                if (target.EffectListContain(TroopEffect.AUTISM))
                 {
                     target.currentPower = 1;
-                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
                 }
                 else
                 {
@@ -2053,11 +2053,11 @@ public class Troop : MonoBehaviour
             damage *= hitCount;
             yield return StartCoroutine(target.HurtAnim(hitCount));
             yield return StartCoroutine(target.MoraleAnim(beginTargetMorale, target.currentMorale, 2235));
-            if (EffectListContain(40))
+            if (EffectListContain(TroopEffect.FIRE))
             {
                 if (weapon.ability.damageType == 1)//实弹被打击禁techBarrier用
                 {
-                    target.AddEffect(new TroopEffect(2, 3));
+                    target.AddEffect(new TroopEffect(TroopEffectType.Corrosion, 3));
                     yield return StartCoroutine(target.TextAnim(559));
                 }
             }
@@ -2072,10 +2072,10 @@ public class Troop : MonoBehaviour
             if (stamp == 1)
             {
                 yield return StartCoroutine(target.PowerAnim(beginTargetPower, target.currentPower));
-                if (target.EffectListContain(61))
+                if (target.EffectListContain(TroopEffect.AUTISM))
                 {
                     target.currentPower = 1;
-                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                    yield return StartCoroutine(target.TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
                 }
                 else
                 {
@@ -2185,15 +2185,15 @@ public class Troop : MonoBehaviour
         {
             return 100;
         }
-        if (weapon.ability.damageType == 4 && target.EffectListContain(55))//烟雾弹回避激光
+        if (weapon.ability.damageType == 4 && target.EffectListContain(TroopEffect.CONVERGING_GUARD))//烟雾弹回避激光
         {
             return 0;
         }
-        if (EffectListContain(34))//target lock
+        if (EffectListContain(TroopEffect.READY_ACTION))//target lock
         {
             return 100;
         }
-        if (EffectListContain(68))//秘术结界-必定命中
+        if (EffectListContain(TroopEffect.LOMBARDY))//秘术结界-必定命中
         {
             return 100;
         }
@@ -2216,7 +2216,7 @@ public class Troop : MonoBehaviour
             hit -= 5;
         }
 
-        if (EffectListContain(59))//针对重型目标
+        if (EffectListContain(TroopEffect.RAILGUN_EX))//针对重型目标
         {
             hit += 10;
         }
@@ -2240,7 +2240,7 @@ public class Troop : MonoBehaviour
     public IEnumerator CheckLevelUp(int count)
     {
         // Effect 35 triples the experience before it is added, so every caller gets the bonus.
-        if (EffectListContain(35))//三倍经验
+        if (EffectListContain(TroopEffect.MORE_ACTION))//三倍经验
         {
             count *= 3;
         }
@@ -2797,11 +2797,11 @@ public class Troop : MonoBehaviour
                 MapTile tile = battleCtrl.GetTile(ps[i]);
                 if (tile.troop != null && CheckEnemy(tile.troop))
                 {
-                    if (EffectListContain(15))//潜伏自己会因为贴住敌人而显示
+                    if (EffectListContain(TroopEffect.DIVING))//潜伏自己会因为贴住敌人而显示
                     {
                         StartCoroutine(RemoveDive());
                     }
-                    if (tile.troop.EffectListContain(15))
+                    if (tile.troop.EffectListContain(TroopEffect.DIVING))
                     {
                         StartCoroutine(tile.troop.RemoveDive());
                     }
@@ -2832,13 +2832,13 @@ public class Troop : MonoBehaviour
             {
                 // When a tempt or resist effect ends, the troop returns to its own side and
                 // sprite.
-                if (eff.effect.id == 62 || eff.effect.id == 65)//反抗 远程干扰 回合结束恢复友军身份
+                if (eff.effect.id == TroopEffect.PARASITIC || eff.effect.id == TroopEffect.BETRAY)//反抗 远程干扰 回合结束恢复友军身份
                 {
                     tempSide = Sides.None;
                     tempFaction = 0;
                     battleCtrl.SetTroopSprite(this);
                 }
-                if (eff.effect.id == 67)//临时过卡叶片
+                if (eff.effect.id == TroopEffect.DOOM)//临时过卡叶片
                 {
                     coward = true;
                 }
@@ -2901,7 +2901,7 @@ public class Troop : MonoBehaviour
     public IEnumerator Dive()
     {
         // 100 turns makes the dive last until something removes it.
-        AddEffect(new TroopEffect(15, 100));
+        AddEffect(new TroopEffect(TroopEffect.DIVING, 100));
         // A player's own diving troop stays visible with a fade pulse. Enemy troops are hidden
         // outright.
         if (Side == Sides.Player || Side == Sides.PlayerAid)
@@ -2928,7 +2928,7 @@ public class Troop : MonoBehaviour
         for (int i = effectList.Count - 1; i >= 0; i--)
         {
             TroopEffect eff = effectList[i];
-            if (eff.effect.id == 15)
+            if (eff.effect.id == TroopEffect.DIVING)
             {
                 effectList.Remove(eff);
                 if (Side == Sides.Player || Side == Sides.PlayerAid)
@@ -3021,7 +3021,7 @@ public class Troop : MonoBehaviour
         foreach (Point p in ps)
         {
             MapTile tile = battleCtrl.GetTile(p);
-            if (tile.troop != null && CheckEnemy(tile.troop) && tile.troop.EffectListContain(15))//潜伏
+            if (tile.troop != null && CheckEnemy(tile.troop) && tile.troop.EffectListContain(TroopEffect.DIVING))//潜伏
             {
                 yield return StartCoroutine(tile.troop.RemoveDive());
             }
@@ -3129,7 +3129,7 @@ public class Troop : MonoBehaviour
             {
                 if (Random.Range(0, 100) < 10)
                 {
-                    AddEffect(new TroopEffect(8, 3));
+                    AddEffect(new TroopEffect(TroopEffect.BARRIER, 3));
                     yield return StartCoroutine(TextAnim(1660));
                 }
             }
@@ -3140,7 +3140,7 @@ public class Troop : MonoBehaviour
                 {
                     if (Random.Range(0, 100) < 15)
                     {
-                        AddEffect(new TroopEffect(9, 3));
+                        AddEffect(new TroopEffect(TroopEffect.BEEM_FIELD, 3));
                         yield return StartCoroutine(TextAnim(1661));
                     }
                 }
@@ -3149,7 +3149,7 @@ public class Troop : MonoBehaviour
             {
                 if (Random.Range(0, 100) < 15)
                 {
-                    AddEffect(new TroopEffect(10, 3));
+                    AddEffect(new TroopEffect(TroopEffect.MAGNETIC_FIELD, 3));
                     yield return StartCoroutine(TextAnim(1662));
                 }
             }
@@ -3176,7 +3176,7 @@ public class Troop : MonoBehaviour
         {
             if (Random.Range(0, 100) < 3)
             {
-                AddEffect(new TroopEffect(1, 3));
+                AddEffect(new TroopEffect(TroopEffectType.NuclearHit, 3));
                 yield return StartCoroutine(TextAnim(1653));
             }
         }
@@ -3271,14 +3271,14 @@ public class Troop : MonoBehaviour
         int stamp = CheckDead();
         if (stamp == 1)
         {
-            if (EffectListContain(61))//存在免死效果
+            if (EffectListContain(TroopEffect.AUTISM))//存在免死效果
             {
                 if (!attack.isDestory && !attack.isRetreat)
                 {
                     yield return StartCoroutine(attack.CheckLevelUp(newExp));
                 }
                 currentPower = 1;
-                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -3309,7 +3309,7 @@ public class Troop : MonoBehaviour
                 yield return StartCoroutine(TextAnim(508));
                 // A survivor that did not retreat, or was saved by ability 20, is set on fire for
                 // 3 turns.
-                AddEffect(new TroopEffect(1, 3));
+                AddEffect(new TroopEffect(TroopEffectType.NuclearHit, 3));
                 yield return StartCoroutine(PowerAnim(beginPower, currentPower, 1653));
             }
             else
@@ -3323,7 +3323,7 @@ public class Troop : MonoBehaviour
             {
                 yield return StartCoroutine(attack.CheckLevelUp(newExp));
             }
-            AddEffect(new TroopEffect(1, 3));
+            AddEffect(new TroopEffect(TroopEffectType.NuclearHit, 3));
             yield return StartCoroutine(PowerAnim(beginPower, currentPower, 1653));
         }
 
@@ -3396,14 +3396,14 @@ public class Troop : MonoBehaviour
         int stamp = CheckDead();
         if (stamp == 1)
         {
-            if (EffectListContain(61))//存在免死效果
+            if (EffectListContain(TroopEffect.AUTISM))//存在免死效果
             {
                 if (!attack.isDestory && !attack.isRetreat)
                 {
                     yield return StartCoroutine(attack.CheckLevelUp(newExp));
                 }
                 currentPower = 1;
-                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -3515,11 +3515,11 @@ public class Troop : MonoBehaviour
         int stamp = CheckDead();
         if (stamp == 1)
         {
-            if (EffectListContain(61))//存在免死效果
+            if (EffectListContain(TroopEffect.AUTISM))//存在免死效果
             {
                 yield return StartCoroutine(attack.CheckLevelUp(newExp));
                 currentPower = 1;
-                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
+                yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(TroopEffect.AUTISM).name));
             }
             else
             {
@@ -3563,11 +3563,11 @@ public class Troop : MonoBehaviour
             if (eff.effect.badEffect)
             {
                 exist = true;
-                if (eff.effect.id == 1)//起火
+                if (eff.effect.id == TroopEffectType.NuclearHit)//起火
                 {
                     onFireShow = true;
                 }
-                else if (eff.effect.id == 2)//中毒
+                else if (eff.effect.id == TroopEffectType.Corrosion)//中毒
                 {
                     poisonShow = true;
                 }
@@ -3637,7 +3637,7 @@ public class Troop : MonoBehaviour
         {
             chance += 10;
         }
-        if (EffectListContain(50))//影壳-暗杀概率+20%
+        if (EffectListContain(TroopEffect.KEYENCHER))//影壳-暗杀概率+20%
         {
             chance += 20;
         }
@@ -3669,7 +3669,7 @@ public class Troop : MonoBehaviour
 
     public int GetTemptRate(Troop target)
     {
-        if (EffectListContain(52))//洗脑装置-必定成功
+        if (EffectListContain(TroopEffect.MOBILIZE))//洗脑装置-必定成功
         {
             return 100;
         }

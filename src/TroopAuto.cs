@@ -93,7 +93,7 @@ public class TroopAuto
         get
         {
             int number = unit.Agile;
-            if (EffectListContain(60))
+            if (EffectListContain(TroopEffect.FLAGSHIP_GUIDE))
             {
                 if (unit.flagShip)
                     number += 20;
@@ -110,7 +110,7 @@ public class TroopAuto
     /// </summary>
     public int GetDamage(TroopAuto enemy,Weapon weapon,UnitWeapon enemyShield,bool countAttack,bool ambush,int autoFacing)
     {
-        if (enemy.EffectListContain(63))
+        if (enemy.EffectListContain(TroopEffect.MENTALLY_POWER))
         {
             return 0;
         }
@@ -137,38 +137,38 @@ public class TroopAuto
             if (EffectListContain(43))
                 searef += 0.6;
         }
-        if (EffectListContain(38) && weapon.ability.id == 1)
+        if (EffectListContain(TroopEffect.QUICKSHOOT) && weapon.ability.id == 1)
             searef += 0.5;
-        if (enemy.EffectListContain(37))
+        if (enemy.EffectListContain(TroopEffect.CONCENTRATE))
             searef -= 0.3;
-        if (EffectListContain(42) && unit.Type == 1)
+        if (EffectListContain(TroopEffect.CELL_PRODUCTION) && unit.Type == 1)
             searef += 0.3;
-        if (enemy.EffectListContain(45) && countAttack)
+        if (enemy.EffectListContain(TroopEffect.DEFEND) && countAttack)
             searef -= 0.7;
-        if (EffectListContain(46) && unit.Type == 2)
+        if (EffectListContain(TroopEffect.BACKSTAGE) && unit.Type == 2)
             searef += 0.4;
-        if (EffectListContain(47) && unit.Type == 3)
+        if (EffectListContain(TroopEffect.HIDE_TACTIC) && unit.Type == 3)
             searef += 0.5;
-        if (EffectListContain(53) && unit.Type == 1)
+        if (EffectListContain(TroopEffect.RETALIATION) && unit.Type == 1)
             searef += 0.3;
-        if (EffectListContain(54) && weapon.ability.damageType == 2)
+        if (EffectListContain(TroopEffect.RAILGUN) && weapon.ability.damageType == 2)
             searef += 0.5;
-        if (EffectListContain(56))
+        if (EffectListContain(TroopEffect.DAWN))
             searef += 0.5;
-        if (EffectListContain(57) && weapon.ability.id == 4)
+        if (EffectListContain(TroopEffect.GUIDE) && weapon.ability.id == 4)
             searef += 0.5;
-        if (EffectListContain(58) && weapon.ability.id == 10)
+        if (EffectListContain(TroopEffect.LANDMINE_TACTICS) && weapon.ability.id == 10)
             searef += 0.5;
-        if (EffectListContain(59))
+        if (EffectListContain(TroopEffect.RAILGUN_EX))
             searef += 0.2;
-        if (EffectListContain(60))
+        if (EffectListContain(TroopEffect.FLAGSHIP_GUIDE))
         {
             if (unit.flagShip)
                 searef += 1;
         }
-        if (EffectListContain(67))
+        if (EffectListContain(TroopEffect.DOOM))
             searef += 0.5;
-        if (EffectListContain(69))
+        if (EffectListContain(TroopEffect.ALLSPEED_BOOST))
             searef += 0.2;
 
         //阵营政策
@@ -363,15 +363,15 @@ public class TroopAuto
         // Stacks per effect entry, so each matching entry in the list adds its bonus again.
         foreach(TroopEffect t in effectList)
         {
-            if (t.effect.id == 64)
+            if (t.effect.id == TroopEffectType.Tag)
                 add += -20;
 
-            if (t.effect.id == 39 && unit.Type == 1)
+            if (t.effect.id == TroopEffect.ASSASSIN_FLY && unit.Type == 1)
                 add += 30;
 
-            if (t.effect.id == 44)
+            if (t.effect.id == TroopEffect.EW)
                 add += 20;
-            if (t.effect.id == 51)
+            if (t.effect.id == TroopEffect.SWING)
             {
                 if (unit.Type == 2 || unit.Type == 3 || unit.Type == 4)
                     add += 30;
@@ -470,11 +470,11 @@ public class TroopAuto
             return 100;
         if (weapon.ability.id == 1 && EffectListContain(18))
             return 100;
-        if (weapon.ability.damageType == 4 && target.EffectListContain(55))
+        if (weapon.ability.damageType == 4 && target.EffectListContain(TroopEffect.CONVERGING_GUARD))
             return 0;
-        if (EffectListContain(34))
+        if (EffectListContain(TroopEffect.READY_ACTION))
             return 100;
-        if (EffectListContain(68))
+        if (EffectListContain(TroopEffect.LOMBARDY))
             return 100;
         // DodgeAdd is called on the target with this troop as enemy, so agility is compared from
         // the target's side.
@@ -493,7 +493,7 @@ public class TroopAuto
             if (target.unit.Commander.talent == 59)
                 hit -= 5;
         }
-        if (EffectListContain(59))
+        if (EffectListContain(TroopEffect.RAILGUN_EX))
             hit += 10;
         // Clamped because dodge bonuses can exceed the weapon's base hit.
         if (hit < 0)
@@ -561,7 +561,7 @@ public class TroopAuto
             if (unit.Commander.talent == 39)
                 baseNumber += 10;
         }
-        if (EffectListContain(50))
+        if (EffectListContain(TroopEffect.KEYENCHER))
             baseNumber += 20;
 
         // Integer math scales by missing power: 40 of 100 power gives 15 - 6 = 9. Throws if
@@ -585,7 +585,7 @@ public class TroopAuto
     /// </summary>
     public int GetTemptRate(TroopAuto target)
     {
-        if (EffectListContain(52))
+        if (EffectListContain(TroopEffect.MOBILIZE))
             return 100;
         int baseNumber = 20;
 
