@@ -239,8 +239,7 @@ public class BattleEndingState : BattleState {
 				// Flagships are never removed, even when destroyed. They survive with power
 				// clamped to at least 1.
 				if(owner.playerTroops[i].isDestory && !owner.playerTroops[i].unit.flagShip){
-					int destoryNum = i;
-					owner.playerFleet.units.RemoveAt(destoryNum);
+					owner.playerFleet.units.RemoveAt(i);
 				}else{
 					// Surviving power is kept between 1 and max, and energy between 0 and max.
 					owner.playerFleet.units[i].power = Mathf.Clamp(owner.playerTroops[i].currentPower, 1, owner.playerFleet.units[i].PowerMax);
@@ -264,8 +263,7 @@ public class BattleEndingState : BattleState {
 					}
 				}
 				if(owner.enemyTroops[i].isDestory && !owner.enemyTroops[i].unit.flagShip){
-					int destoryNum = i;
-					owner.enemyFleet.units.RemoveAt(destoryNum);
+					owner.enemyFleet.units.RemoveAt(i);
 				}else{
 					owner.enemyFleet.units[i].power = Mathf.Clamp(owner.enemyTroops[i].currentPower, 1, owner.enemyFleet.units[i].PowerMax);
 					owner.enemyFleet.units[i].energy = Mathf.Clamp(owner.enemyTroops[i].currentEnergy, 0, owner.enemyFleet.units[i].EnergyMax);
@@ -288,8 +286,7 @@ public class BattleEndingState : BattleState {
 					}
 				}
 				if(owner.playerAidTroops[i].isDestory && !owner.playerAidTroops[i].unit.flagShip){
-					int destoryNum = i;
-					owner.playerAidFleet.units.RemoveAt(destoryNum);
+					owner.playerAidFleet.units.RemoveAt(i);
 				}else{
 					owner.playerAidFleet.units[i].power = Mathf.Clamp(owner.playerAidTroops[i].currentPower, 1, owner.playerAidFleet.units[i].PowerMax);
 					owner.playerAidFleet.units[i].energy = Mathf.Clamp(owner.playerAidTroops[i].currentEnergy, 0, owner.playerAidFleet.units[i].EnergyMax);
@@ -312,8 +309,7 @@ public class BattleEndingState : BattleState {
 					}
 				}
 				if(owner.enemyAidTroops[i].isDestory && !owner.enemyAidTroops[i].unit.flagShip){
-					int destoryNum = i;
-					owner.enemyAidFleet.units.RemoveAt(destoryNum);
+					owner.enemyAidFleet.units.RemoveAt(i);
 				}else{
 					owner.enemyAidFleet.units[i].power = Mathf.Clamp(owner.enemyAidTroops[i].currentPower, 1, owner.enemyAidFleet.units[i].PowerMax);
 					owner.enemyAidFleet.units[i].energy = Mathf.Clamp(owner.enemyAidTroops[i].currentEnergy, 0, owner.enemyAidFleet.units[i].EnergyMax);

@@ -152,34 +152,30 @@ public class CollectUIController : MonoBehaviour {
         //生成指挥官脚本
         for (int i = 0; i < Informations.commanderCollectionCount; i++)
         {
-            // Copied into a local so each iteration passes its own value.
-            int order = i;
             //生成按钮
             GameObject obj = Instantiate(Resources.Load("Prefabs/UI/Collection/collectCommandertButton")) as GameObject;
             obj.transform.SetParent(commanderButtonback, false);
-            obj.GetComponent<CollectCommanderButton>().Show(order);
+            obj.GetComponent<CollectCommanderButton>().Show(i);
             commanderButtons.Add(obj.GetComponent<Button>());
         }
         
         //生成商品脚本
         for (int i = 0; i < Informations.unitCollectionCount; i++)
         {
-            int order = i;
             //生成按钮
             GameObject obj = Instantiate(Resources.Load("Prefabs/UI/Collection/collectUnittButton")) as GameObject;
             obj.transform.SetParent(unitButtonback, false);
-            obj.GetComponent<CollectUnitButton>().Show(order);
+            obj.GetComponent<CollectUnitButton>().Show(i);
             unitButtons.Add(obj.GetComponent<Button>());
         }
 
         //生成好感度请求脚本
         for (int i = 0; i < Informations.eventCollectionCount; i++)
         {
-            int order = i;
             //生成按钮
             GameObject obj = Instantiate(Resources.Load("Prefabs/UI/Collection/collectEventButton")) as GameObject;
             obj.transform.SetParent(eventButtonback, false);
-            obj.GetComponent<CollectEventButton>().Show(order);
+            obj.GetComponent<CollectEventButton>().Show(i);
             eventButtons.Add(obj.GetComponent<Button>());
         }
       

@@ -61,7 +61,6 @@ public class Commander
 
     public void GetCommanderExp(int add)
     {
-        int value = add;
         // Bonuses add rather than multiply: faction 6 policy plus skill 7 gives 1.35, so 100 exp
         // becomes 135.
         double factor = 1;
@@ -78,7 +77,7 @@ public class Commander
             factor += 0.2;
         }
         // The cast truncates, so small gains can lose their fraction, e.g. 3 * 1.2 = 3.6 adds 3.
-        exp += (int)(value * factor);
+        exp += (int)(add * factor);
     }
     private int Faction
     {

@@ -550,8 +550,7 @@ public class DataLoader
 		// 20 slots, and a missing asset is stored as null.
 		for(int i = 0; i <= 19; i++)
 		{
-			int count = i;
-			Informations.factionTextures[count] = Resources.Load("FactionColor/factionColor" + count) as Texture2D;
+			Informations.factionTextures[i] = Resources.Load("FactionColor/factionColor" + i) as Texture2D;
 		}
 	}
 

@@ -1710,8 +1710,7 @@ public class Faction
                 Faction f = Informations.Instance.GetFaction(i);
                 if (f.active == 1 && id != i && !Enemies.Contains(i) && !CheckFriend(i) && f.suzerain <= 0)
                 {
-                    int n = i;
-                    list.Add(n);
+                    list.Add(i);
                 }
             }
             if (list.Count > 0)
@@ -2129,9 +2128,8 @@ public class Faction
         {
             for (int i = 1; i < r; i++)
             {
-                int n = i;
                 bool stop = false;
-                for (int j = 0; j < n; j++)
+                for (int j = 0; j < i; j++)
                 {
                     if (NeedDevelopPlanet(planets[i]) >= NeedDevelopPlanet(l[j]))
                     {

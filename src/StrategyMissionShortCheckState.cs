@@ -1371,11 +1371,10 @@ public class StrategyMissionShortCheckState : StrategyState
                 {
                     if (fleet.lost == 0)
                     {
-                        int newI = k;
                         num++;
                         foreach (Unit unit in fleet.units)
                         {
-                            if (unit.Mold == player.buildableUnits[newI])
+                            if (unit.Mold == player.buildableUnits[k])
                             {
                                 num2++;
                             }

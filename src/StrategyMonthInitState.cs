@@ -1078,8 +1078,7 @@ public class StrategyMonthInitState : StrategyState
 
                             if (temp.Count > 0)
                             {
-                                int j = i;
-                                askerFactionList.Add(enemyForceList[j].id, temp);
+                                askerFactionList.Add(enemyForceList[i].id, temp);
                             }
                             else
                             {
@@ -2679,11 +2678,10 @@ public class StrategyMonthInitState : StrategyState
                         }
                         if(temp.Count > 0)
                         {
-                            int j = i;
-                            assassinAbleTemp.Add(f.fleets[j]);
+                            assassinAbleTemp.Add(f.fleets[i]);
                             // Candidates are keyed by target commander id. Each commander leads
                             // one fleet, so the keys do not repeat.
-                            targetFleetTemp11.Add(f.fleets[j].commander, temp);
+                            targetFleetTemp11.Add(f.fleets[i].commander, temp);
                         }
                     }
                 }

@@ -1099,8 +1099,7 @@ public class Troop : MonoBehaviour
         // target's missing power. Example: healer max 400 heals 170.
         int healPow = 50 + (int)(MaxPower * 0.3);
         // ratio is fixed at 1 here, so it has no effect on the heal.
-        double healMorale = 1;
-        double ratio = healMorale;
+        double ratio = 1;
         for (int i = target.effectList.Count - 1; i >= 0; i--)
         {
             TroopEffect eff = target.effectList[i];

@@ -79,10 +79,7 @@ public class TroopDataController : MonoBehaviour {
 			if(troop.Weapons[i] != null){
 				GameObject weaponObject = Instantiate(Resources.Load("Prefabs/UI/UnitWeaponIcon/unitWeapon" + troop.Weapons[i].ability.id)) as GameObject;
 				weaponObject.transform.SetParent(weapons[i], false);
-				// The index is copied so the tip keeps this slot's value rather than the loop
-				// variable.
-				int w = i;
-				weaponObject.AddComponent<HoverTipController>().SetData(TipType.UnitWeapon, troop.unit, w);
+				weaponObject.AddComponent<HoverTipController>().SetData(TipType.UnitWeapon, troop.unit, i);
 			}
 		}
 		if(troop.Shield != null){
@@ -94,8 +91,7 @@ public class TroopDataController : MonoBehaviour {
 		for(int i = 0;i < troop.unit.AblityIds.Count;i++){
 			GameObject ablityObject = Instantiate(Resources.Load("Prefabs/UI/UnitAblityIcon/unitAblityIcon" + troop.unit.AblityIds[i])) as GameObject;
 			ablityObject.transform.SetParent(ablitys[i], false);
-			int a = i;
-			ablityObject.AddComponent<HoverTipController>().SetData(TipType.UnitAblity, troop.unit, a);
+			ablityObject.AddComponent<HoverTipController>().SetData(TipType.UnitAblity, troop.unit, i);
 		}
 		//顯示狀態效果
 		int showCount = 0;
