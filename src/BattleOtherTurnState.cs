@@ -2475,11 +2475,11 @@ public class BattleOtherTurnState : BattleState
                 battleEnd = true;
                 if (owner.playerAttack)
                 {
-                    owner.DoBattleReport(2);
+                    owner.DoBattleReport((int)battleEnding.attackFailed);
                 }
                 else
                 {
-                    owner.DoBattleReport(0);
+                    owner.DoBattleReport((int)battleEnding.defenceFailed);
                 }
                 // The return keeps the second check from running a second state change.
                 owner.ChangeState<BattleEndingState>();
@@ -2503,11 +2503,11 @@ public class BattleOtherTurnState : BattleState
                     battleEnd = true;
                     if (owner.playerAttack)
                     {
-                        owner.DoBattleReport(0);
+                        owner.DoBattleReport((int)battleEnding.defenceFailed);
                     }
                     else
                     {
-                        owner.DoBattleReport(2);
+                        owner.DoBattleReport((int)battleEnding.attackFailed);
                     }
                     owner.ChangeState<BattleEndingState>();
                 }

@@ -360,11 +360,11 @@ public class BattlePlayerTurnState : BattleState
         // An attacking player who retreats gets report 2, a defending player gets report 0.
         if(owner.playerAttack)
         {
-            owner.DoBattleReport(2);
+            owner.DoBattleReport((int)battleEnding.attackFailed);
         }
         else
         {
-            owner.DoBattleReport(0);
+            owner.DoBattleReport((int)battleEnding.defenceFailed);
         }
         StartCoroutine(IGoEnd());
     }
@@ -452,11 +452,11 @@ public class BattlePlayerTurnState : BattleState
             // and 0 when defending, and the enemy losing all troops gives the opposite.
             if (owner.playerAttack)
             {
-                owner.DoBattleReport(2);
+                owner.DoBattleReport((int)battleEnding.attackFailed);
             }
             else
             {
-                owner.DoBattleReport(0);
+                owner.DoBattleReport((int)battleEnding.defenceFailed);
             }
             ret = true;
         }
@@ -475,11 +475,11 @@ public class BattlePlayerTurnState : BattleState
             {
                 if (owner.playerAttack)
                 {
-                    owner.DoBattleReport(0);
+                    owner.DoBattleReport((int)battleEnding.defenceFailed);
                 }
                 else
                 {
-                    owner.DoBattleReport(2);
+                    owner.DoBattleReport((int)battleEnding.attackFailed);
                 }
                 ret = true;
             }
