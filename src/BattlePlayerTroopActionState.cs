@@ -324,7 +324,7 @@ public class BattlePlayerTroopActionState : BattleState
                                 }
                                 else if (owner.actAbility.id == 19)
                                 {
-                                    // Ability 19 is refused on organism troops, and ability 21
+                                    // Ability 19 is refused on organism troops, and ability 22
                                     // below is refused on non-organism ones; refusal simply clears
                                     // waiting.
                                     if (tile.troop.unit.Organism)

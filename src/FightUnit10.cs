@@ -544,8 +544,7 @@ public class FightUnit10 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three soldiers are turned on before the thresholds are applied, so a troop that
-        // regains strength also shows the soldiers hidden by an earlier call or by a death.
+        // All three soldiers are turned on before the thresholds are applied.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -567,9 +566,8 @@ public class FightUnit10 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // Tints all three bodies, including hidden ones, so a soldier that is later re-enabled
-        // already has the right faction colour. Here the raw Faction value is passed, without the
-        // clamp used for enemies.
+        // Tints all three bodies, including hidden ones. Here the raw Faction value is passed,
+        // without the clamp used for enemies.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

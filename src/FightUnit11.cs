@@ -573,8 +573,7 @@ public class FightUnit11 : MonoBehaviour, IFightUnit
             StartCoroutine(DeadEffect());
             StartCoroutine(DeadBlust());
             // The engine flame animators are switched off so the wreck stops burning. Every other
-            // entry point replays "lastFire" on them, and they would stay disabled if this object
-            // were reused.
+            // entry point replays "lastFire" on them.
             for(var i=0;i<lastFire.Length;i++){
                 lastFire[i].enabled = false;
             }

@@ -577,8 +577,7 @@ public class FightUnit13 : MonoBehaviour,IFightUnit {
 
     public void SetTroop (Troop t) {
         troop = t;
-        // All three soldiers are reactivated first, so a soldier hidden by ActiveFalse in an
-        // earlier fight comes back before the count trims the extras.
+        // All three soldiers are reactivated first, then the count trims the extras.
         soldiers[0].SetActive (true);
         soldiers[1].SetActive (true);
         soldiers[2].SetActive (true);
@@ -596,8 +595,7 @@ public class FightUnit13 : MonoBehaviour,IFightUnit {
             soldiers[1].SetActive (false);
             soldiers[2].SetActive (false);
         }
-        // All three bodies are recoloured, including hidden ones, so a soldier reactivated later
-        // already has the troop's faction colours.
+        // All three bodies are recoloured, including hidden ones.
         for (int i = 0; i < 3; i++) {
             bodys[i].GetComponent<SwapColor> ().Show (troop.Faction);
         }

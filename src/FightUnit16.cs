@@ -717,8 +717,7 @@ public class FightUnit16 : MonoBehaviour,IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are switched on first so a unit reused with more power than before gets its
-        // hidden figures back; only the surplus ones are then turned off.
+        // All three are switched on first; only the surplus ones are then turned off.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -740,8 +739,8 @@ public class FightUnit16 : MonoBehaviour,IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // The loop recolours all three bodies, including hidden ones, so a figure shown again by a
-        // later SetTroop call already has the right faction colour. bodys must hold three entries.
+        // The loop recolours all three bodies, including hidden ones. bodys must hold three
+        // entries.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

@@ -19,8 +19,8 @@ public class FightUnit17 : MonoBehaviour, IFightUnit
     private Vector3 leavePoint = new Vector3(-10, 0, 0);
 
     /// <summary>
-    /// Broken parts start disabled and engine flames enabled so a reused unit always starts intact
-    /// with burning engines.
+    /// Broken parts start disabled and engine flames enabled, so the unit starts intact with
+    /// burning engines.
     /// </summary>
     void Awake()
     {
@@ -648,8 +648,7 @@ public class FightUnit17 : MonoBehaviour, IFightUnit
     }
 
     /// <summary>
-    /// Hides rather than destroys the unit, so it can be shown again later; Awake will not run
-    /// again to reset breakPart and lastFire.
+    /// Hides the unit rather than destroying it.
     /// </summary>
     IEnumerator ActiveFalse()
     {

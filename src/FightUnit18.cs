@@ -729,7 +729,7 @@ public class FightUnit18 : MonoBehaviour,IFightUnit {
 
     /// <summary>
     /// Binds the troop and shows 1 to 3 soldiers based on remaining power. All three are turned on
-    /// first, so a unit that was reused also shows soldiers it had hidden before.
+    /// first.
     /// </summary>
     public void SetTroop(Troop t){
         troop = t;
@@ -749,8 +749,7 @@ public class FightUnit18 : MonoBehaviour,IFightUnit {
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // All three bodies are recoloured, including hidden ones, so they have the right colour if
-        // a later SetTroop shows them again.
+        // All three bodies are recoloured, including hidden ones.
         for (int i=0; i<3; i++) {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);
         }

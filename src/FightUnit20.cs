@@ -550,8 +550,7 @@ public class FightUnit20 : MonoBehaviour, IFightUnit{
 
 	public void SetTroop(Troop t){
 		troop = t;
-		// All three soldiers are reactivated first, so a unit reused for a new troop starts clean.
-		// Then only the surplus ones are switched off.
+		// All three soldiers are reactivated first. Then only the surplus ones are switched off.
 		soldiers [0].SetActive (true);
 		soldiers [1].SetActive (true);
 		soldiers [2].SetActive (true);
@@ -568,8 +567,7 @@ public class FightUnit20 : MonoBehaviour, IFightUnit{
 			soldiers [1].SetActive (false);
 			soldiers [2].SetActive (false);
 		}
-        // All three bodies are recoloured, hidden ones too, so a soldier keeps the right faction
-        // colour if it is shown again later.
+        // All three bodies are recoloured, hidden ones too.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

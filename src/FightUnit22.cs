@@ -526,8 +526,7 @@ public class FightUnit22 : MonoBehaviour, IFightUnit
     }
     public void SetTroop(Troop t){
         troop = t;
-        // All three soldiers are turned on again before the cut. A squad whose soldiers were
-        // hidden by ActiveFalse in an earlier hit comes back to the size its power now allows.
+        // All three soldiers are turned on before the cut.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);

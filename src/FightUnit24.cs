@@ -721,8 +721,7 @@ public class FightUnit24 : MonoBehaviour, IFightUnit
     public void SetTroop (Troop t)
     {
         troop = t;
-        // All three slots are reactivated first, so a troop reused after deaths starts from a full
-        // squad before trimming to soldierCount.
+        // All three slots are reactivated first, then trimmed to soldierCount.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -744,8 +743,7 @@ public class FightUnit24 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // All three bodies are recoloured, including hidden ones, so a slot that is reactivated
-        // later already shows the right faction. bodys must hold three entries.
+        // All three bodies are recoloured, including hidden ones. bodys must hold three entries.
         for(int i=0;i<3;++i)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

@@ -716,15 +716,14 @@ public class FightUnit31 : MonoBehaviour, IFightUnit
         }
         for (int i = 0; i < 3; i++)
         {
-            // All three bodies are recoloured, hidden ones included, so a later SetTroop with
-            // higher strength shows them in the right colours.
+            // All three bodies are recoloured, hidden ones included.
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);
         }
 
     }
     /// <summary>
     /// Uses the same power thresholds as SetTroop but reads the troop's current power, so it can
-    /// differ from the visible count after damage until SetTroop runs again.
+    /// differ from the visible count after damage.
     /// </summary>
     public int SoldierNum()
     {

@@ -763,8 +763,7 @@ public class FightUnit34 : MonoBehaviour, IFightUnit
 			soldiers[2].SetActive(false);
 		}
 	    
-		// All three bodies are recoloured, including hidden ones, so they are correct if a later
-		// SetTroop shows them again.
+		// All three bodies are recoloured, including hidden ones.
 		for(int i =0; i < 3;i++){
 			bodys[i].GetComponent<SwapColor>().Show(troop.Faction);
 		}

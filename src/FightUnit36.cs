@@ -583,8 +583,7 @@ public class FightUnit36 : MonoBehaviour,IFightUnit {
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are switched back on first, so a unit that lost soldiers earlier shows the
-        // right number when it gets a troop again.
+        // All three are switched on first.
         soldiers [0].SetActive (true); 
         soldiers [1].SetActive (true);
         soldiers [2].SetActive (true);
@@ -600,8 +599,7 @@ public class FightUnit36 : MonoBehaviour,IFightUnit {
             soldiers [1].SetActive (false);
             soldiers [2].SetActive (false);
         }
-        // All three bodies are colored, hidden ones too, so a soldier shown later already has the
-        // faction color. Each entry in bodys needs a SwapColor.
+        // All three bodies are colored, hidden ones too. Each entry in bodys needs a SwapColor.
         for (int a = 0; a < 3; a++) {
             bodys [a].GetComponent<SwapColor> ().Show (troop.Faction);
         }

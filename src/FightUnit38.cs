@@ -553,8 +553,7 @@ public class FightUnit38 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t){
         troop = t;
 
-        // All three members are switched back on before the thresholds hide the surplus. This lets
-        // a reused instance recover members that ActiveFalse disabled in an earlier fight.
+        // All three members are switched on before the thresholds hide the surplus.
         soldiers[0].SetActive (true);
         soldiers[1].SetActive (true);
         soldiers[2].SetActive (true);
@@ -572,8 +571,7 @@ public class FightUnit38 : MonoBehaviour, IFightUnit
             soldiers [2].SetActive (false);
         }
 
-        // All three bodies are tinted, including hidden ones, so a member that is switched on
-        // later already has the faction colour.
+        // All three bodies are tinted, including hidden ones.
         for(int i=0 ; i<3 ; i++){
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);
         }

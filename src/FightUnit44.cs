@@ -16,8 +16,7 @@ public class FightUnit44 : MonoBehaviour, IFightUnit
 
     /// <summary>
     /// Break parts start disabled so the intact hull shows. The exhaust and body animators are
-    /// enabled here because the death sequence disables them, and the same object may be shown
-    /// again.
+    /// enabled here.
     /// </summary>
     void Awake(){
         for (int i = 0; i < breakPart.Length; i++)

@@ -690,8 +690,7 @@ public class FightUnit45 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are reactivated first, so a unit reused after losses starts from a full line
-        // before the surplus is hidden again.
+        // All three are reactivated first, then the surplus is hidden.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -716,8 +715,7 @@ public class FightUnit45 : MonoBehaviour, IFightUnit
 
         }
 
-        // Loops over all three bodies, including hidden ones. A soldier that is shown again later
-        // then already has the right faction colours.
+        // Loops over all three bodies, including hidden ones.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

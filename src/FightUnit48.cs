@@ -619,8 +619,7 @@ public class FightUnit48 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are reactivated first, so soldiers hidden after an earlier death come back
-        // before the count is applied again.
+        // All three are reactivated first, then the count is applied.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -641,8 +640,7 @@ public class FightUnit48 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // Colours are applied to all three bodies, hidden ones included, so a soldier that is
-        // shown again later already has the right faction.
+        // Colours are applied to all three bodies, hidden ones included.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

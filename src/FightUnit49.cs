@@ -690,8 +690,8 @@ public class FightUnit49 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // Every soldier is re-enabled first, so a soldier hidden by an earlier death or a larger
-        // squad comes back. The branches below then hide the ones beyond the new count.
+        // Every soldier is re-enabled first. The branches below then hide the ones beyond the new
+        // count.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -716,8 +716,8 @@ public class FightUnit49 : MonoBehaviour, IFightUnit
             soldiers[2].SetActive(false);
         }
 
-		// All three bodies are tinted, even hidden ones, so a soldier shown again later already
-		// has the faction colour. This indexes bodys[0..2], so the array needs three entries.
+		// All three bodies are tinted, even hidden ones. This indexes bodys[0..2], so the array
+		// needs three entries.
 		for (int i = 0; i < 3; i++)
 		{
 			bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

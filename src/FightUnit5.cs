@@ -564,8 +564,7 @@ public class FightUnit5 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are re-enabled first, so a squad that lost soldiers in an earlier fight is
-        // rebuilt from its current strength alone.
+        // All three are re-enabled first.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);

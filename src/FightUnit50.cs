@@ -656,8 +656,7 @@ public class FightUnit50 : MonoBehaviour, IFightUnit
 	public void SetTroop(Troop t)
 	{
 		troop = t;
-		// All three soldiers are reactivated first because EnemyHit can deactivate a dead soldier
-		// through ActiveFalse. Without this step, a reused unit would keep earlier losses hidden.
+		// All three soldiers are reactivated first.
 		soldiers[0].SetActive(true);
 		soldiers[1].SetActive(true);
 		soldiers[2].SetActive(true);
@@ -679,8 +678,7 @@ public class FightUnit50 : MonoBehaviour, IFightUnit
 			soldiers[1].SetActive(false);
 			soldiers[2].SetActive(false);
 		}
-		// Every body is recolored, including hidden ones, so a soldier that is reactivated later
-		// already shows the faction color.
+		// Every body is recolored, including hidden ones.
 		for (int i = 0; i < 3; i++)
 		{
 			bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

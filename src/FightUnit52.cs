@@ -492,8 +492,7 @@ public class FightUnit52 : MonoBehaviour, IFightUnit {
 			blust.transform.localScale = new Vector3(1.5f,1.5f,1f);
 			blust.transform.GetChild(0).GetComponent<Animator>().Play("blust");
 			commonAnims[hitSoldier].Play("dead");
-			// Waiting here means the caller sees the soldier disabled before its next step. A
-			// later SetTroop turns the soldier back on.
+			// Waiting here means the caller sees the soldier disabled before its next step.
 			yield return StartCoroutine(ActiveFalse(hitSoldier));
 		}
 	}
@@ -507,8 +506,7 @@ public class FightUnit52 : MonoBehaviour, IFightUnit {
 	
 	public void SetTroop(Troop t){
 		this.troop = t;
-		// All three are switched on first so that a troop refreshed after losses, or one that
-		// regained strength, starts from a full set before the surplus is hidden again.
+		// All three are switched on first, then the surplus is hidden.
 		soldiers[0].SetActive(true);
 		soldiers[1].SetActive(true);
 		soldiers[2].SetActive(true);
@@ -525,8 +523,7 @@ public class FightUnit52 : MonoBehaviour, IFightUnit {
 			soldiers[1].SetActive(false);
 			soldiers[2].SetActive(false);
 		}
-		// Recolours all three bodies, hidden ones included, so a soldier that becomes active again
-		// later already carries the faction colour. This assumes bodys holds three entries.
+		// Recolours all three bodies, hidden ones included. This assumes bodys holds three entries.
 		for(int i=0;i<3;i++){
 			bodys[i].GetComponent<SwapColor>().Show(troop.Faction);
 		}

@@ -520,8 +520,7 @@ public class FightUnit53 : MonoBehaviour,IFightUnit
 
 	public void SetTroop(Troop t){
 		troop = t;
-		// All three soldiers are re-enabled first, so a unit reused after losses shows the right
-		// number again.
+		// All three soldiers are re-enabled first.
 		soldiers [0].SetActive (true);
 		soldiers [1].SetActive (true);
 		soldiers [2].SetActive (true);
@@ -539,8 +538,7 @@ public class FightUnit53 : MonoBehaviour,IFightUnit
 			soldiers [1].SetActive (false);
 			soldiers [2].SetActive (false);
 		}
-		// All three bodies are recoloured, including hidden ones, so they are correct if they are
-		// shown again later.
+		// All three bodies are recoloured, including hidden ones.
 		for (int i = 0; i < 3; i++) {
 			bodys [i].GetComponent<SwapColor>().Show(troop.Faction);
 		}

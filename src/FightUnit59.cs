@@ -603,7 +603,7 @@ public class FightUnit59 : MonoBehaviour, IFightUnit
 
     /// <summary>
     /// Stores the troop and shows 1, 2 or 3 soldiers by remaining power. All three are activated
-    /// first, so a unit that is reused starts from a full set before the surplus is hidden.
+    /// first, then the surplus is hidden.
     /// </summary>
     public void SetTroop(Troop t)
     {
@@ -629,8 +629,7 @@ public class FightUnit59 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // All three bodies are recoloured, including hidden ones, so a soldier shown again later
-        // already has the faction colour.
+        // All three bodies are recoloured, including hidden ones.
         for (int index = 0; index < 3; ++index)
             bodys[index].GetComponent<SwapColor>().Show(troop.Faction);
     }

@@ -658,7 +658,7 @@ public class FightUnit62 : MonoBehaviour,IFightUnit {
 
 	/// <summary>
 	/// The 1.5 s delay leaves time for the death animation and the explosion before the soldier
-	/// disappears. The soldier is hidden, not destroyed, so SetTroop can show it again.
+	/// disappears.
 	/// </summary>
 	IEnumerator ActiveFalse(int num){
 		yield return new WaitForSeconds (1.5f);
@@ -666,10 +666,9 @@ public class FightUnit62 : MonoBehaviour,IFightUnit {
 	}
 
 	/// <summary>
-	/// Rebuilds squad size from the troop's strength. All three soldiers are re-enabled first, so a
-	/// squad that grew back after earlier losses shows again. Soldiers are dropped from the highest
-	/// index down, which keeps the active ones at indices 0..soldierCount-1, the range every loop
-	/// in this class walks.
+	/// Sets the squad size from the troop's strength. All three soldiers are re-enabled first.
+	/// Soldiers are dropped from the highest index down, which keeps the active ones at indices
+	/// 0..soldierCount-1, the range every loop in this class walks.
 	/// </summary>
 	public void SetTroop(Troop t){
 		troop = t;
@@ -689,8 +688,7 @@ public class FightUnit62 : MonoBehaviour,IFightUnit {
 			soldiers [1].SetActive (false);
 			soldiers [2].SetActive (false);
 		}
-		// Tints all three bodies, hidden ones included, so a soldier re-enabled by a later
-		// SetTroop already has the faction colour.
+		// Tints all three bodies, hidden ones included.
 		for (int i = 0; i < 3; i++) {
 			bodys [i].GetComponent<SwapColor> ().Show (troop.Faction);
 		}

@@ -839,8 +839,7 @@ public class FightUnit63 : MonoBehaviour, IFightUnit
 
     public void SetTroop(Troop t)
     {
-        // All three soldiers are first reset to active, which brings back any that were hidden by
-        // a death in an earlier fight.
+        // All three soldiers are first reset to active.
         troop = t;
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);

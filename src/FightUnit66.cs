@@ -721,8 +721,8 @@ public class FightUnit66 :MonoBehaviour,IFightUnit
     {
         troop = t;
 
-        // All three are reactivated first so a unit reused after earlier deaths starts from full
-        // and only the strength thresholds below decide who is hidden.
+        // All three are reactivated first, and only the strength thresholds below decide who is
+        // hidden.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -745,8 +745,7 @@ public class FightUnit66 :MonoBehaviour,IFightUnit
             soldiers[2].SetActive(false);
         }
 
-        // All three bodies are tinted, including hidden ones, so a soldier that is shown later
-        // already carries the faction colour.
+        // All three bodies are tinted, including hidden ones.
         for(int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

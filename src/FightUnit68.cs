@@ -759,8 +759,8 @@ public class FightUnit68 : MonoBehaviour, IFightUnit
 	}
 
 	/// <summary>
-	/// All three soldiers are reactivated first so that a reused unit starts from a full squad. The
-	/// power thresholds then hide the surplus soldiers, always from the highest index down.
+	/// All three soldiers are reactivated first. The power thresholds then hide the surplus
+	/// soldiers, always from the highest index down.
 	/// </summary>
 	public void SetTroop (Troop t)
 	{
@@ -783,8 +783,7 @@ public class FightUnit68 : MonoBehaviour, IFightUnit
 			soldiers[2].SetActive(false);
 		}
 
-		// All three bodies are recoloured, including hidden ones, so a soldier that is shown again
-		// already has the correct faction colour.
+		// All three bodies are recoloured, including hidden ones.
 		for(int i=0;i<3;i++)
 		{
 			bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

@@ -693,8 +693,7 @@ public class FightUnit73 : MonoBehaviour, IFightUnit
     {
         // Gives the death animation and explosion time to play before the soldier disappears.
         yield return new WaitForSeconds(1.5f);
-        // Deactivating, not destroying, keeps the slot. SetTroop can reactivate it, and every loop
-        // skips it by activeSelf.
+        // Deactivating, not destroying, keeps the slot, and every loop skips it by activeSelf.
         soldiers[num].SetActive(false);
     }
 
@@ -707,8 +706,7 @@ public class FightUnit73 : MonoBehaviour, IFightUnit
     {
         troop = t;
 
-        // All three are enabled first, so a unit reused for a new troop does not keep soldiers
-        // hidden from an earlier fight.
+        // All three are enabled first.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -735,8 +733,7 @@ public class FightUnit73 : MonoBehaviour, IFightUnit
             soldiers[2].SetActive(false);
         }
 
-        // All three are recoloured, including hidden ones, so any soldier reactivated later
-        // already has the right colour.
+        // All three are recoloured, including hidden ones.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

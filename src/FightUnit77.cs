@@ -609,9 +609,7 @@ public class FightUnit77 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three slots are switched back on first, so a soldier hidden by an earlier fight or a
-        // fatal hit reappears when the troop is set again. Only then are the extra ones switched
-        // off.
+        // All three slots are switched on first. Only then are the extra ones switched off.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -633,8 +631,7 @@ public class FightUnit77 : MonoBehaviour, IFightUnit
             soldiers[2].SetActive(false);
         }
 
-        // All three bodies are recoloured, including hidden slots, so a soldier switched back on
-        // later already has the troop's colour.
+        // All three bodies are recoloured, including hidden slots.
         for (int i = 0; i < 3; ++i)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

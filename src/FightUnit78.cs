@@ -620,9 +620,8 @@ public class FightUnit78 : MonoBehaviour, IFightUnit
 	public void SetTroop(Troop t)
 	{
 		this.troop = t;
-		// All three are switched on first because a troop that came back at higher strength must
-		// show soldiers an earlier call had hidden. The branches below then hide only the ones
-		// over the count.
+		// All three are switched on first. The branches below then hide only the ones over the
+		// count.
 		this.soldiers[0].SetActive(true);
 		this.soldiers[1].SetActive(true);
 		this.soldiers[2].SetActive(true);
@@ -646,8 +645,7 @@ public class FightUnit78 : MonoBehaviour, IFightUnit
 		}
 		for (int i = 0; i < 3; i++)
 		{
-			// All three bodies are tinted, hidden ones included, so a soldier shown again later
-			// already has the right colours.
+			// All three bodies are tinted, hidden ones included.
 			this.bodys[i].GetComponent<SwapColor>().Show(this.troop.Faction);
 		}
 	}

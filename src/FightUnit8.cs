@@ -857,8 +857,7 @@ public class FightUnit8 :MonoBehaviour, IFightUnit
     }
 
     /// <summary>
-    /// Rebuilds squad size from the troop's strength. All three soldiers are reactivated first, so
-    /// soldiers hidden by earlier deaths come back when strength allows.
+    /// Sets the squad size from the troop's strength. All three soldiers are reactivated first.
     /// </summary>
     public void SetTroop(Troop t)
     {
@@ -888,8 +887,7 @@ public class FightUnit8 :MonoBehaviour, IFightUnit
             soldiers[2].SetActive(false);
         }
 
-        // All three bodies are tinted, including hidden ones, so a soldier reactivated later
-        // already has the right colour.
+        // All three bodies are tinted, including hidden ones.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

@@ -527,8 +527,7 @@ public class FightUnit81 : MonoBehaviour, IFightUnit
 	}
 
 	/// <summary>
-	/// Hides the wreck 1.5 s after the death effects start. It is not destroyed, so a later Stand
-	/// or Move would reuse this object.
+	/// Hides the wreck 1.5 s after the death effects start.
 	/// </summary>
 	IEnumerator ActiveFalse()
 	{

@@ -590,8 +590,7 @@ public class FightUnit86 : MonoBehaviour, IFightUnit
             StartCoroutine(DeadBlust());
 
             // The engine-fire animators are disabled rather than stopped, so they freeze on their
-            // current frame. Move, Stand and EnemyHit call Play on them but never re-enable them,
-            // so they stay frozen if this object is reused.
+            // current frame. Move, Stand and EnemyHit call Play on them but never re-enable them.
             for (var i = 0; i < lastFire.Length; i++)
                 lastFire[i].enabled = false;
 

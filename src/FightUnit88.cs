@@ -571,7 +571,7 @@ public class FightUnit88 : MonoBehaviour,IFightUnit
 
 	/// <summary>
 	/// Sets the troop shown and how many soldiers stand, based on current power. All three are
-	/// enabled first so a squad that has regained strength shows its soldiers again.
+	/// enabled first.
 	/// </summary>
 	public void SetTroop(Troop t){
 		troop = t;
@@ -591,8 +591,7 @@ public class FightUnit88 : MonoBehaviour,IFightUnit
 			soldiers [1].SetActive (false);
 			soldiers [2].SetActive (false);
 		}
-		// All three bodies are recoloured even when hidden, so a soldier reactivated by a later
-		// SetTroop already has the right faction colour.
+		// All three bodies are recoloured even when hidden.
 		for (int i = 0; i < 3; i++) {
 			bodys[i].GetComponent<SwapColor> ().Show (troop.Faction);
 		}
@@ -600,7 +599,7 @@ public class FightUnit88 : MonoBehaviour,IFightUnit
 
 	/// <summary>
 	/// Uses the same thresholds as SetTroop, but is computed from current power, so it can differ
-	/// from soldierCount until SetTroop is called again.
+	/// from soldierCount.
 	/// </summary>
 	public int SoldierNum(){
 		if(troop.currentPower>troop.MaxPower*0.667){

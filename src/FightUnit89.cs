@@ -575,8 +575,7 @@ public class FightUnit89 : MonoBehaviour,IFightUnit {
 			}
 			StartCoroutine (DeadEffect ());
 			StartCoroutine (DeadBlust ());
-			// The engine-fire animators are switched off so they freeze on death. Awake turns them
-			// back on.
+			// The engine-fire animators are switched off so they freeze on death.
 			for (int i = 0; i < lastFire.Length; i++) {
 				lastFire [i].enabled = false;
 			}

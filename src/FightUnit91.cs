@@ -552,7 +552,6 @@ public class FightUnit91 : MonoBehaviour, IFightUnit
     {
         troop = t;
         // All three soldiers are switched on first, and only the surplus ones are switched off.
-        // This means a troop that regains strength shows its soldiers again.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -574,8 +573,7 @@ public class FightUnit91 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // All three bodies are recoloured, including inactive ones, so a soldier that is switched
-        // back on later already has the troop's faction colour.
+        // All three bodies are recoloured, including inactive ones.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

@@ -600,8 +600,7 @@ public class FightUnit96 : MonoBehaviour, IFightUnit
     public void SetTroop(Troop t)
     {
         troop = t;
-        // All three are reactivated first, so a squad reused after deaths starts from a full set
-        // before it is trimmed.
+        // All three are reactivated first, then trimmed.
         soldiers[0].SetActive(true);
         soldiers[1].SetActive(true);
         soldiers[2].SetActive(true);
@@ -620,8 +619,7 @@ public class FightUnit96 : MonoBehaviour, IFightUnit
             soldiers[1].SetActive(false);
             soldiers[2].SetActive(false);
         }
-        // All three bodies are tinted, including inactive ones, so a later reactivation already
-        // has the right color.
+        // All three bodies are tinted, including inactive ones.
         for (int i = 0; i < 3; i++)
         {
             bodys[i].GetComponent<SwapColor>().Show(troop.Faction);

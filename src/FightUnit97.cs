@@ -631,7 +631,6 @@ public class FightUnit97 : MonoBehaviour, IFightUnit {
 
     /// <summary>
     /// Hides the unit 1.5 s after the death animation starts, giving the explosion time to play.
-    /// The object is deactivated, not destroyed, so it can be re-enabled.
     /// </summary>
     IEnumerator ActiveFalse() {
         yield return new WaitForSeconds(1.5f);

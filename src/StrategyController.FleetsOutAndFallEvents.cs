@@ -286,8 +286,7 @@ public partial class StrategyController : StateMachine
             yield return new WaitForSeconds(0.2f);
             this.dialogueCtrl.eventShowUI.gameObject.SetActive(false);
             this.dialogueCtrl.mask.gameObject.SetActive(false);
-            // The loop runs from 1 to factionNum - 1, so factionNum itself is not visited. Faction
-            // 15 declares war on every active faction that has no suzerain. Fleets are then
+            // Faction 15 declares war on every active faction that has no suzerain. Fleets are then
             // re-evaluated for every visited faction, because new wars change which planets each
             // fleet may hold.
             for (int i = 1; i < Informations.factionNum; i++)
@@ -301,7 +300,7 @@ public partial class StrategyController : StateMachine
                 this.FactionFleetOut(f);
             }
            
-            // Faction 15 is skipped inside the loop, so its own fleets are re-evaluated here.
+            // Faction 15's fleets are re-evaluated a second time.
             this.FactionFleetOut(15);
             // Planets and fleets are redrawn after the fleet moves, so the map shows the new
             // ownership and positions.

@@ -445,8 +445,7 @@ public class Troop : MonoBehaviour
 
     public int GetDamage(Troop enemy, Weapon weapon, UnitWeapon enemyShield = null, bool countAttack = false, bool ambush = false, int autoFacing = -1)//autoFacing是自动反击关联值
     {
-        // Checks the enemy passed in, not this troop, so it zeroes damage whenever the other side
-        // carries effect 63.
+        // Effect 63 on the troop being hit zeroes the damage.
         if (enemy.EffectListContain(TroopEffect.MENTALLY_POWER))//缴械
         {
             return 0;
