@@ -72,7 +72,7 @@ public class TileInfoController : MonoBehaviour {
 
         // The troop is hidden when the tile is undiscovered, empty, or holds an enemy or enemy-aid
         // troop with effect 15.
-        if(!tile.discover || tile.troop == null || (tile.troop != null && (tile.troop.Side == Sides.Enemy || tile.troop.Side == Sides.EnemyAid) && tile.troop.EffectListContain(15)))
+        if(!tile.discover || tile.troop == null || (tile.troop != null && (tile.troop.Side == Sides.Enemy || tile.troop.Side == Sides.EnemyAid) && tile.troop.EffectListContain(TroopEffect.DIVING)))
         {
             troopBack.SetActive(false);
         }
@@ -99,7 +99,7 @@ public class TileInfoController : MonoBehaviour {
 
             // Four sprites per colour style, one per facing, e.g. style 3 facing 2 gives index 14;
             // anything past 79 falls back to sprite 0.
-            int colorIndex = (int)(Informations.Instance.GetFaction(tile.troop.Faction).colorStyle * 4+(int)tile.troop.dir);
+            int colorIndex = Informations.Instance.GetFaction(tile.troop.Faction).colorStyle * 4+(int)tile.troop.dir;
             if (colorIndex > 79)
             {
                 colorIndex = 0;
