@@ -660,17 +660,12 @@ public class AutoBattleController : MonoBehaviour
 													st1.Weapons[valid].ability.damageType == 4 && st2.Shield!=null && st2.Shield.id == 23 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
 												else if(st2.Shield!=null && st2.Shield.id == 21 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
-												else
-												{
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
-												}
+												st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												//shield
 												bool backSide = false;
 												// Type 3 units get a 33% chance of a back-side
@@ -1118,17 +1113,12 @@ public class AutoBattleController : MonoBehaviour
 													st1.Weapons[valid].ability.damageType == 4 && st2.Shield!=null && st2.Shield.id == 23 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
 												else if(st2.Shield!=null && st2.Shield.id == 21 && st2.currentEnergy >= st2.Shield.energy)
 												{
 													st2.currentEnergy -= st2.Shield.energy;
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												}
-												else
-												{
-													st1.currentEnergy -= st1.Weapons[valid].ability.energy;
-												}
+												st1.currentEnergy -= st1.Weapons[valid].ability.energy;
 												//shield
 												bool backSide = false;
 												if(st1.unit.Type == 3 && UnityEngine.Random.Range(0,100) <33)
