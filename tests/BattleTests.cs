@@ -285,6 +285,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheEnemysTacticWaitsForItsOwnPointsNotTheEnemyAidsMaximum()
+	{
+		Play play = Battle(out BattleController board, () => Informations.Instance.GetCommander(BattleController.defenceFleet.commander).tactics = 1);
+		// As after three enemy tactics: its points reach the aid's untouched maximum, but not its own.
+		int max = Informations.tacticsCost + 3 * Informations.tacticsCostAdd;
+		board.enemyTPMax = max;
+		board.enemyTP = board.enemyAidTPMax;
+		EndTurn(play, board);
+		Assert.Equal(max, board.enemyTPMax);
+	}
+
+	[Fact]
 	public void TheEnemyTurnAsksThePlayerHowToMeetItsAttack()
 	{
 		Play play = Battle(out BattleController board);

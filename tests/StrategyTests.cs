@@ -335,6 +335,28 @@ public class StrategyTests
 	}
 
 	[Fact]
+	public void ARightClickWhileTheChosenAidFleetAnswersDoesNotCallTheBattleOff()
+	{
+		Play play = new Play("StartGame");
+		Fleet enemy = null;
+		StrategyController map = NewGameWith(play, player =>
+		{
+			enemy = Informations.Instance.GetFaction(3).fleets[1];
+			enemy.point = new Point(player.fleets[0].point.x + 1, player.fleets[0].point.y);
+			player.fleets[1].point = new Point(enemy.point.x + 1, enemy.point.y);
+		});
+		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+		Attack(play, 0, enemy.point);
+		// The second fleet is the one aid on offer (option 0 is none); it answers, and a right click comes meanwhile.
+		play.Do("click selectOption#1", "click okButton");
+		KeyUntil(play, () => !Active(map.dialogueCtrl.okButton) && Active(map.dialogueCtrl.talkUI));
+		play.Do("rclick", "wait 0.3");
+		Assert.False(Active(map.fleetAttackCancelBack));
+		KeyUntil(play, () => play.log.Contains("== scene Battle =="));
+		Assert.Equal(player.fleets[1], BattleController.attackAidFleet);
+	}
+
+	[Fact]
 	public void AFleetBesiegingAPlanetCapturesItWhenItsDefenceFalls()
 	{
 		Play play = new Play("StartGame");
