@@ -68,6 +68,10 @@ public class StrategyFleetMainState : StrategyState
     {
         this.owner.downUICtrl.leftArrow.onClick.RemoveAllListeners();
         this.owner.downUICtrl.rightArrow.onClick.RemoveAllListeners();
+        for (int i = 0; i < this.owner.downUICtrl.fleetButtons.Length; i++)
+        {
+            this.owner.downUICtrl.fleetButtons[i].onClick.RemoveAllListeners();
+        }
         // RemoveAllListeners is called here as well, so leaving the state also clears every
         // action, capture, prisoner and dialogue button.
         RemoveAllListeners();
@@ -457,7 +461,7 @@ public class StrategyFleetMainState : StrategyState
                             yield return StartCoroutine(IAttackCheck(sPoint.planet));
                         }
                     }
-                    else
+                    else if (!this.transfering)
                     {
                         if (this.currentFleet.faction == Controller.playFaction && (this.owner.CheckPoint(this.currentFleet.moveBackPoint) == false) && (this.currentFleet.actOver == false))
                         {

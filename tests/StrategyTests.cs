@@ -335,6 +335,33 @@ public class StrategyTests
 	}
 
 	[Fact]
+	public void AFleetChoosingWhomToTransferToStaysPutWhenItsOwnEmptyPlanetIsClicked()
+	{
+		Play play = new Play("StartGame");
+		StrategyController map = NewGameWith(play, player => player.fleets[1].point = new Point(17, 4));
+		Fleet fleet = Informations.Instance.GetFaction(Controller.playFaction).fleets[1];
+		Planet planet = Informations.Instance.GetPlanet(2);
+		Assert.True(map.GetMoveRange(fleet).ContainsKey(planet.point));
+		play.Do("click fleetHeadButton#1", "wait 1", "click transferButton", "wait 1", Click(planet.point), "wait 3");
+		Assert.Equal(new Point(17, 4), fleet.point);
+		Assert.True(Active(map.fleetTransferCancelBack));
+	}
+
+	[Fact]
+	public void TheFleetBarDoesNothingWhileThePlanetOrFleetOnATileIsAsked()
+	{
+		Play play = new Play("StartGame");
+		StrategyController map = NewGameWith(play, player => { });
+		Point planet = Informations.Instance.GetPlanet(1).point;
+		// The third fleet selected, then the first planet, where the first fleet stands.
+		play.Do("click fleetHeadButton#2", "wait 1", Click(planet), "wait 1");
+		Assert.IsType<StrategyChooseFleetPlaentState>(map.CurrentState);
+		play.Do("click fleetHeadButton#3", "wait 1");
+		Assert.Equal(planet, map.selectPoint);
+		Assert.False(Active(map.fleetActBack));
+	}
+
+	[Fact]
 	public void ARightClickWhileTheChosenAidFleetAnswersDoesNotCallTheBattleOff()
 	{
 		Play play = new Play("StartGame");
